@@ -1,0 +1,4 @@
+/// <summary>
+/// One bool argument carries the new active state.
+/// </summary>
+public delegate void AlramIconStateDelegate(bool isActive);

@@ -1,0 +1,4 @@
+/// <summary>
+/// One int argument, named as an index.
+/// </summary>
+public delegate void Delegate_Int(int _index);

@@ -1,0 +1,1 @@
+public delegate void DownPerReturn(float _per, int now, int max);

@@ -1,0 +1,1 @@
+public delegate void EquipIcon_ClickDel(EquipmentMatTableData _data);

@@ -1,0 +1,1 @@
+public delegate void GuideLinkDel(GuideObjType _type);

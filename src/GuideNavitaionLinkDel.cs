@@ -1,0 +1,1 @@
+public delegate void GuideNavigationLinkDel(NavitaionGuideType _type);

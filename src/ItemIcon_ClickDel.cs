@@ -1,0 +1,1 @@
+public delegate void ItemIcon_ClickDel(Item_IconObj _obj);

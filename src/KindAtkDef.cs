@@ -1,0 +1,9 @@
+public enum KindAtkDef
+{
+    Def = 0,
+    Atk,
+    /// <summary>
+    /// Total is 2, placed after Def and Atk.
+    /// </summary>
+    Total
+}

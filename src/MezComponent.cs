@@ -1,0 +1,67 @@
+using UnityEngine;
+
+/// <summary>
+/// Base class for crowd-control effects: it cancels the unit's skill and attack and blocks skills
+/// until destroy() clears the block.
+/// </summary>
+public class MezComponent : ComponentBase {
+	protected MezType m_MezType;
+
+	protected float m_fEndTime;
+
+	protected GameObject m_EffectObj;
+
+	public MezComponent(ComponentController _con) : base (_con) {
+	}
+
+	public MezType mezType {
+		get { return m_MezType; }
+	}
+
+	/// <summary>
+	/// Only extends the effect: a shorter duration applied on top never cuts the time that is left.
+	/// </summary>
+	public void reset_EndTime(float _timeValue) {
+		if (m_fEndTime < _timeValue) {
+			m_fEndTime = _timeValue;
+		}
+	}
+
+	protected GameObject effectObj {
+		get { return m_EffectObj; }
+		set { m_EffectObj = value; }
+	}
+
+	public override void InitRound () {
+	}
+
+    public override void init () {
+		comType = ComponentType.MezComponent;
+
+        controller.Reset_Skill(true);
+
+		controller.reset_Attack ();
+		m_State 			= CompState.Init;
+
+		controller.set_SkillCondiFail (true);
+	}
+
+	public override void pauseUnit(bool isPause) {
+		if (isPause) {
+			m_pauseState 	= m_State;
+			m_State 		= CompState.Pause;
+		}else {
+			m_State 		= m_pauseState;
+		}
+	}
+
+	public override void destroy() {
+		if (effectObj != null) {
+			Object.Destroy (effectObj);
+		}
+		controller.set_SkillCondiFail (false);
+	}
+
+	public override void Update () {
+	}
+}

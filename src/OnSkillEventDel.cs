@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Passes the command data together with a skill index.
+/// </summary>
+public delegate void OnSkillEventDel(UnitSkillCmdData cmd, int _nSkIdx);

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public enum RandomChoiceState
+{
+    /// <summary>
+    /// None is zero and is the default.
+    /// </summary>
+    None,
+    Success,
+    Stop,
+    Fail
+}

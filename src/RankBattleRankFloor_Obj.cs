@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class RankBattleRankFloor_Obj : MonoBehaviour 
+{
+    public Transform m_RankTrans;
+    public TextMesh m_RankFloor;
+    public TextMesh m_Distribution;
+
+    public GameObject m_BackLite;
+
+	/// <summary>
+	/// Expects at least three entries: the rank mark suffix, the floor text and the distribution
+	/// text. Each call adds another mark under m_RankTrans.
+	/// </summary>
+	public void set_Data(string[] _data, bool _lite)
+    {
+        GameObject obj = Instantiate(Resources.Load("UI_RH/RankBattleUI/RankMark_" + _data[0])) as GameObject;
+        obj.transform.parent = m_RankTrans;
+        obj.transform.localPosition = Vector3.zero;
+        obj.transform.localScale = Vector3.one * 0.4f;
+
+        m_RankFloor.text = _data[1];
+        m_Distribution.text = _data[2];
+        m_BackLite.SetActive(_lite);
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Takes no arguments.
+/// </summary>
+public delegate void RankRefreshListDel();

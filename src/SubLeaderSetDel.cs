@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Passes the list item being acted on.
+/// </summary>
+public delegate void SubLeaderSetDel(GuildSubLeaderSetListItem _delItem);

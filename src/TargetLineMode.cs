@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public enum TargetLineMode
+{
+    /// <summary>
+    /// None is zero, the default.
+    /// </summary>
+    None,
+    Target,
+    Move,
+    Select,
+    MoveLine,
+}

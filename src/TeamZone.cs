@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum TeamZone
+{
+    /// <summary>
+    /// Blue is zero.
+    /// </summary>
+    Blue,
+    Red
+}
