@@ -68,7 +68,7 @@ public class BaseSkillControl : MonoBehaviour {
 					if(um.cmdType == SkillCommandType.Revival)
 					{
 						BattleManager.instance.revival_Unit(m_pUnitSkillData.con , 
-							m_pUnitSkillData.m_bHeroSkill ? TeamType.HERO : TeamType.MONSTER , 
+							m_pUnitSkillData.m_bHeroSkill ? TeamType.Hero : TeamType.Monster , 
 							um.get_SkillValue(1)) ;
 					}
 					else if(um.cmdType == SkillCommandType.Summon)

@@ -67,7 +67,7 @@ public class BattleManager
     int m_nTotalWaveCount = 0;
 
     BattleRound m_BattleRound = BattleRound.Round1;
-    BattleState m_BattleState = BattleState.None;
+    BattleState m_BattleState = BattleState.Init;
 
     BattleResult m_BattleResult = BattleResult.None;
 
@@ -537,7 +537,7 @@ public class BattleManager
                         List<WaveMonData> m_WaveList = null;
                         // Rounds 1 to 3 are preloaded (Round4 is excluded). Any wave unit of the
                         // RaidBoss group marks the whole stage as a raid-boss stage.
-                        for (BattleRound round = BattleRound.Round1; round < BattleRound.Round4; round++)
+                        for (BattleRound round = BattleRound.Round1; round < BattleRound.Finish; round++)
                         {
                             m_WaveList = StageManager.instance.get_WaveList(round);
                             for (int i = 0; i < m_WaveList.Count; ++i)
@@ -743,7 +743,7 @@ public class BattleManager
     void Receive_EvdafenEnd(Dictionary<string, object> _data)
     {
         EvdafenManager.instance.Receive_EvdafenList(_data);
-        UIManager.instance.addUIMenu((battleResult == BattleResult.Win) ? UI_InfoType.Result_EvdafenMovie : UI_InfoType.Result_EvdafenFail);
+        UIManager.instance.addUIMenu((battleResult == BattleResult.Win) ? UI_InfoType.EvdafenWin : UI_InfoType.EvdafenLose);
     }
 
     public void set_BattleResult(BattleResult result)
@@ -1677,7 +1677,7 @@ public class BattleManager
                     }
                     // Normal stages continue until the round counter, already incremented by
                     // set_Win, reaches Round4. Raid-boss stages clear after their single round.
-                    if (!m_bRaidBossStg && m_BattleRound < BattleRound.Round4)
+                    if (!m_bRaidBossStg && m_BattleRound < BattleRound.Finish)
                     {
                         set_BattleState(BattleState.NextMoveWait);
                     }
@@ -1912,7 +1912,7 @@ public class BattleManager
             if (UnitManager.instance.m_bTimeTowerBuff)
             {
                 // Time-tower buff: the shield is effectively unbreakable (int.MaxValue).
-                monCon.add_Shield((UnitManager.instance.m_timeDgnType == TimeDungeonType.SE) ? SkillCommandType.Attack_SePisode : SkillCommandType.Attack_Episode, int.MaxValue);
+                monCon.add_Shield((UnitManager.instance.m_timeDgnType == TimeDungeonType.Muhsin) ? SkillCommandType.Attack_SePisode : SkillCommandType.Attack_Episode, int.MaxValue, 0f);
             }
         }
     }
@@ -2539,7 +2539,7 @@ public class BattleManager
 
     int get_BattleStarNum()
     {
-        if (GameData.SelectStage != null && GameData.SelectStage.dungeonType == DungeonType.Main)
+        if (GameData.SelectStage != null && GameData.SelectStage.dungeonType == DungeonType.Normal)
         {
             // Main-dungeon stage indices up to 67, plus 70 and 73, always award 3 stars.
             if (GameData.SelectStage.stageIndex <= 67 || GameData.SelectStage.stageIndex == 70 || GameData.SelectStage.stageIndex == 73)
@@ -2607,13 +2607,13 @@ public class BattleManager
     public void Pause_Battle()
     {
         m_bPauseGame = true;
-        UnitManager.instance.pause_Unit();
+        UnitManager.instance.pause_Unit(null);
     }
 
     public void Resume_Battle()
     {
         m_bPauseGame = false;
-        UnitManager.instance.resume_Unit();
+        UnitManager.instance.resume_Unit(null);
     }
 
     public void revival_Unit(ComponentController _pOwner, TeamType _team, float _nHpPer)
@@ -2657,7 +2657,7 @@ public class BattleManager
             udSummon.useSkinNo = (_pOwner.get_TeamType() == TeamType.Hero) ? 0 : 1;
         }
 
-        ComponentController pCon = UnitManager.instance.make_SummonUnit(_pOwner, udSummon, _SummonPos);
+        ComponentController pCon = UnitManager.instance.make_SummonUnit(_pOwner, udSummon, _SummonPos, _SummonPos + _pOwner.get_transform.forward);
         if (battleState == BattleState.ThreeBattle)
             pCon.netUnitKey = ThreeBattleManager.instance.getNetSummonUnitKey(_pOwner.get_TeamType());
 
@@ -2915,7 +2915,7 @@ public class BattleManager
                 touchSelectHero.show_SelectHero(TargetLineMode.Select);
                 // Releasing a drag restores normal or speed-up time, undoing the slow-down that
                 // TouchMoveUpdate applied.
-                TimeManager.instance.set_TimeState((GameData.bSpeedUp) ? TimeState.Speed : TimeState.Normal);
+                TimeManager.instance.set_TimeState((GameData.bSpeedUp) ? TimeState.SpeedUp : TimeState.Normal);
             }
         }
         if (touchUpdateOn)
@@ -3129,7 +3129,7 @@ public class BattleManager
                 m_bMoveLineShow = false;
                 UnitManager.instance.setMonsetSelect(false);
                 UIManager.instance.m_pGameUI.set_selectMonster(false, null);
-                TimeManager.instance.set_TimeState((GameData.bSpeedUp) ? TimeState.Speed : TimeState.Normal);
+                TimeManager.instance.set_TimeState((GameData.bSpeedUp) ? TimeState.SpeedUp : TimeState.Normal);
                 return;
             }
 
@@ -3178,13 +3178,13 @@ public class BattleManager
         set_BattleState(BattleState.Cartoon);
         if (GameData.SelectStage.dungeonType == DungeonType.Daily)
         {
-            UnitManager.instance.resume_Unit();
+            UnitManager.instance.resume_Unit(null);
         }
     }
 
     void set_Cartoon()
     {
-        if (GameData.SelectStage != null && GameData.SelectStage.dungeonType == DungeonType.Main && isRaidBossBattle)//보스 스테이지일 때만 카툰 재생
+        if (GameData.SelectStage != null && GameData.SelectStage.dungeonType == DungeonType.Normal && isRaidBossBattle)//보스 스테이지일 때만 카툰 재생
         {
             string str = "UI_RH/" + TextData.TextureAssetPath(MoneyType.CartoonTex, GameData.SelectStage.worldNum);
             GameObject pPrefab = UnityEngine.Object.Instantiate(Resources.Load(str), new Vector3(-2000, 0, -500), Quaternion.identity) as GameObject;
@@ -3270,7 +3270,7 @@ public class BattleManager
             sd.Add(new UnitSkillData(tstd.TapIdx, TapManager.instance.getSkillLv(3)));
             UnitSkillCmdData uscd = new UnitSkillCmdData(null, sd, null, false, false);
             uscd.m_bHeroSkill = true;
-            SkillManager.instance.makeLinkSkill(preFabPath, targetPos, uscd);
+            SkillManager.instance.makeLinkSkill(preFabPath, targetPos, uscd, Quaternion.identity);
             // Assumes tap skill sounds are consecutive enum values starting at TapSkill_01 for
             // index 1.
             SoundManager.instance.playFxSound((SoundIndex)(SoundIndex.TapSkill_01 + (tstd.TapIdx - 1)));

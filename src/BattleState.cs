@@ -69,5 +69,6 @@ public enum BattleState
 	ReleaseBattle,      //모든게 Clear	
 	//불필요 ui 는 ----
 	UIBattleInit,
-	UIBattle
+	UIBattle,
+	LoadMap
 }

@@ -1,4 +1,3 @@
-public delegate void DestroyBuffEventDel(BuffData pBuffData);
 
 /// <summary>
 /// Timed buff advanced by Update each frame; it notifies its owner once when time runs out.

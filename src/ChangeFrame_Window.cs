@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using EZAnimation;
 
 /// <summary>
 /// Window listing every border frame from the border table; only frames the player owns get an
@@ -36,7 +35,7 @@ public class ChangeFrame_Window : UIBase
 		base.BringIn();
 		setInit();
         AnimateScale.Do(m_Window, ANIM_MODE.FromTo, DefineClass.g0_1Vector, Vector3.one,
-		                EZAnimation.EZAnimation.spring, 0.3f, 0.0f, null);
+		                EZAnimation.spring, 0.3f, 0.0f, null);
 	}
 
 	void setInit()

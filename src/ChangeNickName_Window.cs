@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using EZAnimation;
 
 
 public class ChangeNickName_Window : UIBase 
@@ -34,7 +33,7 @@ public class ChangeNickName_Window : UIBase
 		m_bInit = true;
 
 		AnimateScale.Do(m_Window, ANIM_MODE.FromTo, DefineClass.g0_1Vector, Vector3.one,
-		                EZAnimation.EZAnimation.spring, 0.3f, 0.0f, null);
+		                EZAnimation.spring, 0.3f, 0.0f, null);
 	}
 
 

@@ -257,7 +257,7 @@ public class ComponentController
 			if(BattleManager.instance.battleState == BattleState.InitRealRaidBattle){
                 if (_team == TeamType.Hero)
                 {
-                    add_Component(ComponentType.AIComponent, new RaidHeroAIComponent(this, (RaidManager.instance.MyUnitIndex == netUnitKey) ? RaidAIType.Server : RaidAIType.Net));
+                    add_Component(ComponentType.AIComponent, new RaidHeroAIComponent(this, (RaidManager.instance.MyUnitIndex == netUnitKey) ? RaidAIType.My : RaidAIType.View));
                 }
                 else if (_team == TeamType.HeroAI)
                 {
@@ -328,7 +328,7 @@ public class ComponentController
 	public void release_IngameComponent(){
 		// Queues removal of every component type from InGameComponent upward. This relies on the
 		// enum ordering base types before in-game types.
-		for (ComponentType i = ComponentType.InGameComponent; i < ComponentType.MAX; i++){
+		for (ComponentType i = ComponentType.InGameComponent; i < ComponentType.Max; i++){
 			remove_ComponentInGame(i);
 		}
 	}
@@ -1314,7 +1314,7 @@ public class ComponentController
 	/// </summary>
 	BuffStatType get_BuffStatType(SkillDamageType _type){
 		if((_type & SkillDamageType.ADFixed) != 0 || (_type & SkillDamageType.APFixed) !=0){
-			return BuffStatType.value;
+			return BuffStatType.Fixed;
 		}else{
 			return BuffStatType.Per;
 		}
@@ -2062,7 +2062,7 @@ public class ComponentController
 
     public bool run_UnitSkill()
     {
-        if (BattleManager.instance.battleResult != BattleResultType.None)
+        if (BattleManager.instance.battleResult != BattleResult.None)
         {
             return false;
         }

@@ -64,7 +64,7 @@ public class DailyEvent : PopupControl
         Dictionary<int, MissionTableData> dic = TableDataManager.instance.get_MissionTableDic(MissionType.LogInMission);
         // Odd and even months use different reward sets, e.g. March (3) picks Odd and April (4)
         // picks Even.
-        LoginMissionType type = m_CurrentDay.Month % 2 == 0 ? LoginMissionType.Even : LoginMissionType.Odd;
+        LoginMissionType type = m_CurrentDay.Month % 2 == 0 ? LoginMissionType.EvenDailyLogin : LoginMissionType.OddDailyLogin;
 
         if (dic != null && dic.Count > 0)
         {

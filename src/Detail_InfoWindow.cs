@@ -212,7 +212,7 @@ public class Detail_InfoWindow : UIBase
                 for (int i = 0; i < _gTable.heroList.Count; i++)
                 {
                     // Only heroes whose group type is Normal are listed.
-                    if (TableDataManager.instance.get_UnitTable(_gTable.heroList[i]).monGroupType != MonsterType.Normal)
+                    if (TableDataManager.instance.get_UnitTable(_gTable.heroList[i]).monGroupType != MonGroupType.Normal)
                         continue;
 
                     // The same hero at the same upgrade number can appear in several recipes' grow

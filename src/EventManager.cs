@@ -824,7 +824,7 @@ public class EventManager
     public bool check_PackageEventPop()
     {
          
-        // Only the first two packages can pop up, mapped to Package_First and the following UI
+        // Only the first two packages can pop up, mapped to PackageUI1 and the following UI
         // type. At most one opens per call, and GameData.OpenPackageEvent stops it reopening.
         for (int i = 0; i < packageEventList.Count && i < 2; ++i)
         {
@@ -832,7 +832,7 @@ public class EventManager
             {
                 GameData.OpenPackageEvent[i] = true;
                 UIManager.instance.Dismiss_UI();
-                UIManager.instance.addUIMenu((UI_InfoType)((int)(UI_InfoType.Package_First)+i));
+                UIManager.instance.addUIMenu((UI_InfoType)((int)(UI_InfoType.PackageUI1)+i));
                 return true;
             }
         }

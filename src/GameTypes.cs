@@ -206,6 +206,7 @@ public enum UI_InfoType
     LevelPackageUI2,
     LevelPackageUI3,
     HistoryUI,
+    Init,
     /// <summary>
     /// Members run from 0 without gaps, so Max equals the count of entries above it; new screens go
     /// before it to keep that true.
@@ -218,6 +219,7 @@ public enum UI_Type
     TitleUI,
     MenuUI,
     GameUI,
+    Sub,
 }
 
 /// <summary>
@@ -228,6 +230,9 @@ public enum UNIT_OWNER : byte
     Player,
     UnitCopy,
     SummonUnit,
+    GameUnit = Player,
+    Basic = Player,
+    CopyUnit = UnitCopy,
 }
 
 public enum UnitEffPos
@@ -256,10 +261,10 @@ public enum WorldOpenType
 {
     Scenario,
     DropPos,
+    ClearStage,
 }
 
 public delegate void assetLoadCompleteDel(string _name);
-public delegate void buffIconDel(BuffSkillType _type);
 public delegate void listItemClickDel(MissionListItem item);
 public delegate void loadCompleteDel(string name);
 public delegate void loadUpdateDel(float nPer);

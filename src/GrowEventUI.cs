@@ -54,7 +54,7 @@ public class GrowEventUI : UIBase {
         GameData.OpenGrowPackage = true;
         // Stores today's value under the pass key; the check that hides the offer for the rest of
         // the day compares against it.
-        PlayerPrefs.SetInt(UserMain.instance.GrowPackageSaveName, TimeManager.instance.TodayValue);
+        PlayerPrefs.SetInt(UserMain.instance.get_GrowPackageSaveName(), TimeManager.instance.TodayValue);
         UIManager.instance.TouchBackUIBtn();
     }
     private void init() {

@@ -195,7 +195,7 @@ public class GuildBattleFirstTeamSetUI : UIBase {
 		
 		for( int i = 0; i < firstIndex.Length; ++i )
 		{
-			if( i == (int)AttackType.Support ) continue;
+			if( i == (int)AttackType.Supporter ) continue;
 			
 			if( m_FirstTeamGuildUserIndexList.Count >= 5 )
 				break;

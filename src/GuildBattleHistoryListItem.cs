@@ -3,10 +3,6 @@ using System;
 using System.Collections.Generic;
 
 
-public enum GuildBattleHistoryType {
-    Offence = 0,
-    Defence
-};
 
 public class GuildBattleHistoryListItem : MonoBehaviour {
 

@@ -73,12 +73,12 @@ public class InGameBotUnitIconObj : MonoBehaviour
 		{
 			yield return new WaitForSeconds(0.1f);
 			
-			if(false == m_bDie && m_nSkillCoolGauge != m_pComponentCon.SkillCoolTimeGaugeValue)
+			if(false == m_bDie && m_nSkillCoolGauge != m_pComponentCon.get_SkillCoolTimeGaugeValue())
 			{
-				m_nSkillCoolGauge = m_pComponentCon.SkillCoolTimeGaugeValue;
+				m_nSkillCoolGauge = m_pComponentCon.get_SkillCoolTimeGaugeValue();
 				m_gauge.fillAmount = m_nSkillCoolGauge;
 				// Adds 1 so the label never shows 0 while cooling, e.g. 2.4 s left shows "3".
-				m_coolTiemText.text = ( 1 + (int)m_pComponentCon.SkillCoolTime(false)).ToString();
+				m_coolTiemText.text = ( 1 + (int)m_pComponentCon.get_SkillCoolTime(false)).ToString();
 
 				// Ready state flips only on a change of side around zero, so set_ReadySkill is not
 				// called on every tick.
@@ -121,7 +121,7 @@ public class InGameBotUnitIconObj : MonoBehaviour
 		TutoManager.instance.BtnAdd(9000 + ((int)con.get_UnitTable().tableID), m_SkillBtn.gameObject);
 		if (BattleManager.instance.battleState == BattleState.InitEvdafenBattle)
 		{
-			if (m_pComponentCon.SkillCoolTimeGaugeValue <= 0f)
+			if (m_pComponentCon.get_SkillCoolTimeGaugeValue() <= 0f)
 			{
 				set_ReadySkill(true);
 			}

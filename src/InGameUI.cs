@@ -405,13 +405,13 @@ public class InGameUI : UIBase {
 			// In versus modes a System-owned unit's hit also refreshes its side's panel: index 1
 			// is our side, 0 the enemy.
 			if(uiInfoType == UI_InfoType.InGamePvpUI || uiInfoType == UI_InfoType.InGameEvdafenUI || uiInfoType == UI_InfoType.InGameThreeBattleUI) {
-				if(_con.unitOwnerType == UnitOwnerType.System) {
+				if(_con.unitOwnerType == UNIT_OWNER.GameUnit) {
 					pvpPlayerInfo[1].update_Hp();
 				}
 			}
 		} else {
 			if(uiInfoType == UI_InfoType.InGamePvpUI || uiInfoType == UI_InfoType.InGameEvdafenUI || uiInfoType == UI_InfoType.InGameThreeBattleUI) {
-				if(_con.unitOwnerType == UnitOwnerType.System) {
+				if(_con.unitOwnerType == UNIT_OWNER.GameUnit) {
 					pvpPlayerInfo[0].update_Hp();
 				}
 			}
@@ -457,7 +457,7 @@ public class InGameUI : UIBase {
 	}
 
 	void change_Speed() {
-		TimeManager.instance.set_TimeState(GameData.bSpeedUp ? TimeState.Fast : TimeState.Normal);
+		TimeManager.instance.set_TimeState(GameData.bSpeedUp ? TimeState.SpeedUp : TimeState.Normal);
 	}
 
 	void NextBtnUI() {

@@ -94,8 +94,8 @@ public class LevelPackageManager
                 continue;
 
             OpenLevelPackage[ID] = true;
-            // ID 1 maps to UI_InfoLevel_1, so the enum values must be consecutive in ID order.
-            UIManager.instance.addUIMenu((UI_InfoType)((int)UI_InfoType.UI_InfoLevel_1 + ID - 1));
+            // ID 1 maps to LevelPackageUI1, so the enum values must be consecutive in ID order.
+            UIManager.instance.addUIMenu((UI_InfoType)((int)UI_InfoType.LevelPackageUI1 + ID - 1));
             // At most one package popup opens per call.
             return true;
         }

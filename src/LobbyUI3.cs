@@ -375,10 +375,10 @@ public class LobbyUI3 : UIBase
 	private void PackageEventBtnUI(tk2dUIItem _item) {
 		UIManager.instance.Dismiss_UI();
 		if( _item == m_PackageEvent1Btn ) {
-			UIManager.instance.addUIMenu(UI_InfoType.PackageEventUI1);
+			UIManager.instance.addUIMenu(UI_InfoType.PackageUI1);
 		}
 		else {
-			UIManager.instance.addUIMenu(UI_InfoType.PackageEventUI2);
+			UIManager.instance.addUIMenu(UI_InfoType.PackageUI2);
 		}
 	}
 

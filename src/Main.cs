@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 public class Main : MonoBehaviour
 {
-    public Object m_pDontDestroy;
+    public UnityEngine.Object m_pDontDestroy;
 
     private bool m_bInit;
     private MainState m_state = MainState.Init;
@@ -60,7 +60,7 @@ public class Main : MonoBehaviour
             Application.targetFrameRate = 30;
             // The object in m_pDontDestroy survives scene loads. This controller itself only
             // survives if it sits under that object or is that object.
-            Object.DontDestroyOnLoad(m_pDontDestroy);
+            UnityEngine.Object.DontDestroyOnLoad(m_pDontDestroy);
             this.m_bInit = true;
 
             initLanguageData();
@@ -567,12 +567,12 @@ public class Main : MonoBehaviour
     public void NetErrorReLogin(PopResult _result, object o)
     {
         // Other results, such as No, leave the session as it is.
-        if (_result == PopResult.Yes || _result == PopResult.Ok) restartGame();
+        if (_result == PopResult.Yes || _result == PopResult.OK) restartGame();
     }
 
     public void NetErrorServerDie(PopResult _result, object o)
     {
-        if (_result == PopResult.Yes || _result == PopResult.Ok) ApplicationQuit();
+        if (_result == PopResult.Yes || _result == PopResult.OK) ApplicationQuit();
     }
     #endregion
 

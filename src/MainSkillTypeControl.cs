@@ -34,7 +34,7 @@ public class MainSkillTypeControl : SkillTypeControl
     public override void run_Skill(bool _bGuildBattleChange)
     {
         base.run_Skill(_bGuildBattleChange);
-        if (!m_pCon.isTowerUnit && m_pCon.get_UnitTable().jobType < JobType.Buff)
+        if (!m_pCon.isTowerUnit && m_pCon.get_UnitTable().jobType < JobType.Supporter)
         {
             // Only non-tower units whose job is ordered before Buff get the ground effect.
             EffectManager.instance.make_MainSkEffect(m_pCon, UnitEffPos.Ground);   

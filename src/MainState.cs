@@ -28,4 +28,5 @@ public enum MainState
 	/// EndGame is 21. Implicit values shift if states are inserted above it.
 	/// </summary>
 	EndGame,			// 게임 종료
+	Rank_TopTen,		// 전투 상태의 끝 (restartGame 의 전투 해제 범위)
 }

@@ -5,10 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Gartalin.Manager;
-using Gartalin.Utill;
-using Gartalin.Net;
-public delegate void AlramIconStateDelegate(bool _state);
 public class MissionManager
 {
 	private AlramIconStateDelegate m_alramDel = null;
@@ -628,7 +624,7 @@ public class MissionManager
 		case 12 :
 			if (PopUpManager.instance.checkMenuEnter(20,UIButtonBar.GuildButton))
 			{
-				u_code = (UserMain.instance.GuildIdx == 0? UI_InfoType.GuildFirstStart : UI_InfoType.GuildMain);
+				u_code = (UserMain.instance.GuildIdx == 0? UI_InfoType.GuildList : UI_InfoType.GuildMain);
 			}
 			break;
 		case 14 :
@@ -934,5 +930,78 @@ public class MissionCompare : IComparer<MissionData>
 		if (y.missionTable.idx > x.missionTable.idx)
 			return -1;
 		return 0;
+	}
+}
+
+/// <summary>
+/// One mission of the player: its table row, progress count and status. A server row is read by
+/// position: mission idx, count, status.
+/// </summary>
+public class MissionData
+{
+	private int m_nIdx;
+	private int m_nCount;
+	private MissionTableData m_Table;
+	public MissionSta sta = MissionSta.NoSta;
+
+	public MissionData(List<object> _data)
+	{
+		int nIdx = 0;
+		m_nIdx = Convert.ToInt32(_data[nIdx++]);
+		m_nCount = Convert.ToInt32(_data[nIdx++]);
+		sta = (MissionSta)Convert.ToInt32(_data[nIdx++]);
+		m_Table = TableDataManager.instance.get_MissionTableData(m_nIdx);
+	}
+
+	/// <summary>
+	/// A mission the server reported only by an update; it has no status until its count is set.
+	/// </summary>
+	public MissionData(int _nIdx)
+	{
+		m_nIdx = _nIdx;
+		m_nCount = 0;
+		sta = MissionSta.NoSta;
+		m_Table = TableDataManager.instance.get_MissionTableData(m_nIdx);
+	}
+
+	public int idx
+	{
+		get { return m_nIdx; }
+	}
+
+	public int Count
+	{
+		get { return m_nCount; }
+	}
+
+	public MissionTableData table
+	{
+		get { return m_Table; }
+	}
+
+	public MissionTableData missionTable
+	{
+		get { return m_Table; }
+	}
+
+	/// <summary>
+	/// Sets the progress count. Returns true only when this count finishes a mission that was not
+	/// finished yet; a received or closed mission keeps its status.
+	/// </summary>
+	public bool upDateMissionCount(int _nCount)
+	{
+		m_nCount = _nCount;
+
+		if (sta == MissionSta.Clear || sta == MissionSta.Complete || sta == MissionSta.Close)
+			return false;
+
+		if (m_Table != null && m_nCount >= m_Table.GlCount)
+		{
+			sta = MissionSta.Clear;
+			return true;
+		}
+
+		sta = MissionSta.Open;
+		return false;
 	}
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Common;
 
 /// <summary>
 /// Mission screen: one tab per MissionType, a shared pool of list rows, and a bonus panel that
@@ -158,7 +157,7 @@ public class MissionMainUI : UIBase
 
 		int nCreate = 0;
 		
-		if(_nIndex == (int)MissionType.Day)
+		if(_nIndex == (int)MissionType.Daily)
 		{
 			make_MonthPayGuideItem();
 

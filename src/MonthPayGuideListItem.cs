@@ -1,5 +1,4 @@
 using UnityEngine;
-using Common;
 
 /// <summary>
 /// Monthly-pass promotion row: a shop button while no pass is active, otherwise the time left on

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using BroAction;
 
 /// <summary>
 /// One row in the friend list. Holds the friend's data and handles unfriending, sending a
@@ -117,7 +116,7 @@ public class MyBroListItem : MonoBehaviour
     private void WtBellPresentPopResult(PopResult _result, object _param)
     {
         // Both Yes and Ok count as confirmation, so either kind of popup button sends the gift.
-        if (_result == PopResult.Yes || _result == PopResult.Ok)
+        if (_result == PopResult.Yes || _result == PopResult.OK)
         {
             NetManager.instance.Send_BroActPwGift(m_BroData.ConnectionIdx, WtBellPresentReceive);
         }

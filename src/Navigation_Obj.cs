@@ -154,7 +154,7 @@ public class Navigation_Obj : MonoBehaviour
 
         GameData.SelectStage = new StageData(m_StageData.stageIndex);
         UI_InfoType uiType = GameData.SelectStage.dungeonType == DungeonType.Normal ? 
-                                    UI_InfoType.MainDungeon : UI_InfoType.EliteDungeon;
+                                    UI_InfoType.NormalWorld : UI_InfoType.EliteWorld;
 
         GameData.WorldUIData = new WorldUIData(WorldOpenType.DropPos, m_StageData.stageIndex);
         UIManager.instance.addUIMenu(uiType);

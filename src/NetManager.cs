@@ -773,7 +773,7 @@ public class NetManager : MonoBehaviour
 			{
 				StartCoroutine( Send_ErrLog( waitErrQueue.Dequeue() ) );
 			}
-			else if(Main.instance != null && Main.instance.mainState >= Main.MainState.FieldOpen)
+			else if(Main.instance != null && Main.instance.mainState >= MainState.Menu)
 			{
 				if(!string.IsNullOrEmpty(URLData.SessionID))
 				{

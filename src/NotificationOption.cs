@@ -7,4 +7,8 @@ public enum NotificationOption
     /// </summary>
     GameNoti,
     Max,
+    // 로컬 알림 id: Activity 부터 알림 시각(12시, 18시, 21시)마다 하나씩 이어짐
+    Activity = 100,
+    TeamPower,
+    PartyChange,
 }

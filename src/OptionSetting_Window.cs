@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using EZAnimation;
 
 /// <summary>
 /// Settings window with two tabs: the account panel (default) and the option panel holding sound,

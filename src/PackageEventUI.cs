@@ -91,7 +91,7 @@ public class PackageEventUI : UIBase {
     }
 
     void set_BuyBtnState() {
-        if( KEventComSta.Start == m_pPackageEventData.comSta) {
+        if( KEventComSta.Run == m_pPackageEventData.comSta) {
             m_BuyBtn.enabled=true;
             m_CheckIcon.SetActive(false);
         }

@@ -22,11 +22,11 @@ public class RaidBossPacket
 
     public RaidBossPacket(ComponentController _unit)
     {
-        UnityEngine.Transform trans = _unit.Obj.transform;
+        UnityEngine.Transform trans = _unit.get_Obj().transform;
         m_localPosition = trans.localPosition;
         m_localEulerAngles = trans.localEulerAngles;
-        m_AniState = _unit.AniState;
-        m_AiState = _unit.AIState; 
+        m_AniState = _unit.get_AniState();
+        m_AiState = _unit.get_AIState(); 
         m_nSkillIndex = (ushort)_unit.realRaidSkillIndex;
     }
 
@@ -94,11 +94,11 @@ public class RaidBossPacket
 
     public void set_RaidBossPacket(ComponentController _unit)
     {
-        UnityEngine.Transform trans = _unit.Obj.transform;
+        UnityEngine.Transform trans = _unit.get_Obj().transform;
         m_localPosition = trans.localPosition;
         m_localEulerAngles = trans.localEulerAngles;
-        m_AniState = _unit.AniState;
-        m_AiState = _unit.AIState;  
+        m_AniState = _unit.get_AniState();
+        m_AiState = _unit.get_AIState();  
         m_nSkillIndex = (ushort)_unit.realRaidSkillIndex;
     }
 

@@ -8,5 +8,6 @@ public enum RandomChoiceState
     None,
     Success,
     Stop,
-    Fail
+    Fail,
+    WaitStart           // 결과 전 (결과 이미지 없음)
 }

@@ -343,7 +343,7 @@ public class RankBattleManager
 
         m_pMyRankBattleData.setRankData(nNewRankNum);
 
-        UIManager.instance.addUIMenu(m_bWinner ? UI_InfoType.RankBattle_Win : UI_InfoType.RankBattle_Lose);
+        UIManager.instance.addUIMenu(m_bWinner ? UI_InfoType.PvPWin : UI_InfoType.PvPLose);
 
         m_RankBattleList.Clear();
         NetManager.instance.Send_getRankMatchUsers(recive_RankUserList);

@@ -844,7 +844,7 @@ public class Result_Clear : UIBase
 		BattleManager.instance.set_BattleState(BattleState.ReleaseBattle);
 		Main.instance.set_State(MainState.EndGame);
 		GameData.SelectStage = stage;
-		UIManager.instance.addUIMenu(m_StageData.dungeonType == DungeonType.Elite ? UI_InfoType.EliteStageInfoEnter : UI_InfoType.StageInfoEnter);
+		UIManager.instance.addUIMenu(m_StageData.dungeonType == DungeonType.Elite ? UI_InfoType.EliteStageInfoEnter : UI_InfoType.NormalStageInfoEnter);
 	}
 
 	// 게임 리트라이
@@ -865,9 +865,9 @@ public class Result_Clear : UIBase
 		}
 		else
 		{
-			UIManager.instance.addUIMenu(m_StageData.dungeonType == DungeonType.Elite ? UI_InfoType.EliteStageInfoEnter : UI_InfoType.StageInfoEnter);
+			UIManager.instance.addUIMenu(m_StageData.dungeonType == DungeonType.Elite ? UI_InfoType.EliteStageInfoEnter : UI_InfoType.NormalStageInfoEnter);
 			UIManager.instance.Dismiss_UI();
-			UIManager.instance.addUIMenu(m_StageData.dungeonType == DungeonType.Elite ? UI_InfoType.EliteStageSetPartyEnter : UI_InfoType.StageSetPartyEnter);
+			UIManager.instance.addUIMenu(m_StageData.dungeonType == DungeonType.Elite ? UI_InfoType.EliteStageSetPartyEnter : UI_InfoType.NormalStageSetPartyEnter);
 		}
 	}
 

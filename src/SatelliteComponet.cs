@@ -258,7 +258,7 @@ public class SatelliteComponet : ComponentBase
 
                 if (check_AttackFrame(AttackFrameTime, nUseAttackCount) == true)
                 {
-					DamageData damageData = new DamageData( m_pOwner, m_nDmg, 0, false, true, m_pOwner.get_SubDamageData(), normalAtkData.damageEffect);
+					DamageData damageData = new DamageData( m_pOwner, m_nDmg, 0, false, true, m_pOwner.get_SubDamageData(), normalAtkData.damageEffect, 1, DamageData.DamageType.Normal);
 					
 					UnitSkillCmdData skillData = new UnitSkillCmdData (m_pOwner, m_aUnitSkillDataList, normalAtkData, damageData);
 					skillData.m_bHeroSkill = (m_pOwner.get_TeamType() == TeamType.Hero) ? true : false;

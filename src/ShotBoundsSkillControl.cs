@@ -31,7 +31,7 @@ public class ShotBoundsSkillControl : BaseSkillControl {//팅겨대는 투사체
 			targetUnitList = UnitManager.instance.get_SkillSendTeamList(m_pUnitSkillData.m_bHeroSkill, m_pUnitSkillData.unitSkillDataList[0].target);
 			// teamType is Hero exactly when the send list is monUnitList, and it is passed to the
 			// lookups as is.
-			teamType = (targetUnitList == UnitManager.instance.monUnitList ? TeamType.Hero : TeamType.Enemy);
+			teamType = (targetUnitList == UnitManager.instance.monUnitList ? TeamType.Hero : TeamType.Monster);
 			//첫목표 지정(maxhp 3, 공높3, 마높3, 방높3, 저방어3, 랜덤3, 체력적3, 체력많이3)
 			ComponentController _targetUnit = null;
 			SkillTargetCondi condi = m_pUnitSkillData.unitSkillDataList[0].targetCondi;

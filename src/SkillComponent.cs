@@ -68,7 +68,7 @@ public class SkillComponent : ComponentBase
         {
             // Only ally units and tower units get skill controls; any other unit ends with empty
             // lists, so every skill lookup misses and the cooldown getters return 0.
-            if (controller.unitOwnerType != Defines.UnitOwnerType.ALLY && !controller.isTowerUnit)
+            if (controller.unitOwnerType != UNIT_OWNER.GameUnit && !controller.isTowerUnit)
                 return;
 
             switch (_pData.mainType)
@@ -106,7 +106,7 @@ public class SkillComponent : ComponentBase
                 // run_FirstSkill finds no entry for it and sends it through SkillManager as a
                 // round-start buff.
                 case SkillMainType.RoundStartBuff:
-                    if (controller.unitOwnerType == Defines.UnitOwnerType.ALLY)
+                    if (controller.unitOwnerType == UNIT_OWNER.GameUnit)
                     {
                         m_nFirstSkillIdx = _pData.idx;
                         if (_pData.mainType != SkillMainType.RoundStartBuff)

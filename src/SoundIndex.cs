@@ -5,7 +5,7 @@ using UnityEngine;
 public enum SoundIndex
 {
     /// <summary>
-    /// Values run on from NONE at zero up to Tap_3 at 42, then jump explicitly to 99.
+    /// Values run on from NONE at zero up to Tap_3 at 42 and the tap skill sounds after it, then jump explicitly to 99.
     /// </summary>
     NONE,
     BGM_Main,
@@ -51,6 +51,12 @@ public enum SoundIndex
     Tap_1,
     Tap_2,
     Tap_3,
+    TapSkill_01,
+    TapSkill_02,
+    TapSkill_03,
+    TapSkill_04,
+    TapSkill_05,
+    TapSkill_06,
     /// <summary>
     /// MenuFX is fixed at 99 and members after it continue from there, so menu_button_1 and
     /// EndMenuFX stay at 100 and 101 even if earlier members change.

@@ -1,11 +1,5 @@
 using UnityEngine;
 
-public enum SPAType
-{
-    SPA_MOVE_ATTACK =0,
-    SPA_RANGE,
-    SPA_POSITION,    
-}
 
 /// <summary>
 /// Editor-side frame data for special attacks. Start, end, loop and return frames are animation

@@ -115,7 +115,7 @@ public class StunComponent : ComponentBase
 		if(m_State == CompState.Init)
 		{
 			if(m_cmdType != SkillCommandType.Airborn)
-				m_EffectObj = EffectManager.instance.make_SkCmdEffect(m_cmdType, controller, m_cmdType == SkillCommandType.Stun ? UnitEffPos.Head : UnitEffPos.Feet);
+				m_EffectObj = EffectManager.instance.make_SkCmdEffect(m_cmdType, controller, m_cmdType == SkillCommandType.Stun ? UnitEffPos.Head : UnitEffPos.Bot);
 			controller.set_Stun(m_cmdType);
 			m_State = CompState.Run;
 		}

@@ -154,7 +154,7 @@ public class SweepData
             // success, and the last one as success or failed.
             if (nRDCount == 2)
             {
-                randomChoiceData.Add(new RandomChoiceData(bRDSuccess ? RandomChoiceState.Success : RandomChoiceState.Failed, rdGet, 2));
+                randomChoiceData.Add(new RandomChoiceData(bRDSuccess ? RandomChoiceState.Success : RandomChoiceState.Fail, rdGet, 2));
 
                 // A success below the top multiplier adds a Stop entry at the next multiplier,
                 // e.g. a count of 2 with success gives Success at 2, then Stop at 4.
@@ -164,7 +164,7 @@ public class SweepData
             else if (nRDCount == 4)
             {
                 randomChoiceData.Add(new RandomChoiceData(RandomChoiceState.Success, rdGet, 2));
-                randomChoiceData.Add(new RandomChoiceData(bRDSuccess ? RandomChoiceState.Success : RandomChoiceState.Failed, rdGet, 4));
+                randomChoiceData.Add(new RandomChoiceData(bRDSuccess ? RandomChoiceState.Success : RandomChoiceState.Fail, rdGet, 4));
 
                 if (bRDSuccess)
                     randomChoiceData.Add(new RandomChoiceData(RandomChoiceState.Stop, rdGet, 8));
@@ -178,7 +178,7 @@ public class SweepData
                     randomChoiceData.Add(new RandomChoiceData(RandomChoiceState.Success, rdGet, (int)Mathf.Pow(2, i + 1)));
                 }
 
-                randomChoiceData.Add(new RandomChoiceData(bRDSuccess ? RandomChoiceState.Success : RandomChoiceState.Failed, rdGet, 8));
+                randomChoiceData.Add(new RandomChoiceData(bRDSuccess ? RandomChoiceState.Success : RandomChoiceState.Fail, rdGet, 8));
             }
         }
     }

@@ -14,7 +14,7 @@ public class TargetMeTargetSkillControl : BaseSkillControl {
 		base.InitSkill(_data);
 		
 		// Hero maps to Hero; every other team maps to Enemy.
-		m_targetTeam = (_data.con.get_TeamType() == TeamType.Hero) ? TeamType.Hero : TeamType.Enemy;
+		m_targetTeam = (_data.con.get_TeamType() == TeamType.Hero) ? TeamType.Hero : TeamType.Monster;
 		m_targetTrans = UnitManager.instance.get_TargetMeUnitList(_data.con, m_targetTeam);
 	}
 

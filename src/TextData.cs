@@ -53,6 +53,16 @@ public class TextData
 	public static string MouseY = "Mouse Y";
 	#endregion [Fix Data]
 
+	#region [Text Index]
+	public enum TimeTextIndex { DAY = 4, }
+	public enum StatInfoTextIndex { TO_END_TIME_01 = 0, }
+	public enum GlovalTextIndex { SEVER_TIME_INFO_01 = 65, }
+	public enum ButtonTextName { DUNGEON_ENTER = 26, Title_VIP_ENTER_CNT = 28, }
+	public enum ImageTextName { DAY_MISSION = 40, SP_MISSION = 56, }
+	// UnitSkillInfoKey 순서와 같다.
+	public enum UnitSkillInfo { Power, SkillValueA, SkillValueB, SkillValueC, SkillLevel, SkillValueGreen, SkillCoolTime, }
+	#endregion [Text Index]
+
 	#region [Text Dictionary]
 	public static Dictionary<int, string> TimeText = new Dictionary<int, string>();
 	public static Dictionary<int, string> PopUpText = new Dictionary<int, string>();

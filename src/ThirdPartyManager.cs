@@ -130,7 +130,7 @@ public class ThirdPartyManager : MonoBehaviour
     {
         if(m_pStageTableData != null){
             //종료시 정상적으로 끝난것은 DungeonResult.RESULT_SUCCESE
-            if(_result == DungeonResult.RESULT_SUCCESE)
+            if(_result == DungeonResult.Sucess)
             {
                 m_pGA.LogEvent(StageCom, m_pStageTableData.stageName, m_pStageTableData.dungeonType.ToString(), 0);
                 IgaworksUnityPluginAOS.Adbrix.retention(StageCom, m_pStageTableData.stageName);
@@ -158,7 +158,7 @@ public class ThirdPartyManager : MonoBehaviour
 
     public void setMoneyGain(MoneyType _type, long _nAmount, long _nLeft, NetRequest req)
     {
-        if(_type >= MoneyType.Point && _type <= MoneyType.Pvp && _nAmount != 0){
+        if(_type >= MoneyType.SvBell && _type <= MoneyType.RedCo && _nAmount != 0){
             if(_nAmount > 0){
                 IgaworksUnityPluginAOS.Adbrix.retention(string.Format(TextData.StatInfoText[44],GSCoinGet, _type, req), _nAmount.ToString());
                 m_pGA.LogEvent(GSCoinGet, _type.ToString(), req.ToString(), _nAmount);

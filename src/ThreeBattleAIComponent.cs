@@ -31,7 +31,7 @@ public class ThreeBattleAIComponent : AIComponent
 
             Vector3 pos = Vector3.zero;
             //시소 게임에서 꺼진 후 부활할때 시작 위치로 위치를 이동 시켜 준다
-            if (ThreeBattleManager.instance.teamZone(controller.get_TeamType()) == ThreeBattleManager.TeamZone.Left)
+            if (ThreeBattleManager.instance.teamZone(controller.get_TeamType()) == TeamZone.Blue)
             {
                 pos = CastleManager.instance.getHeroStartPos(BattleManager.instance.battleRound, controller.roundStartPos);
             }

@@ -232,7 +232,7 @@ public class TitleManager
     {
         // The agreement popup is shown only for Korean and only until the stored flag equals 1.
         // Any popup result stores the flag and continues.
-        if (Main.instance.language == (int)Language.ko && PlayerPrefs.GetInt(GameAgreeKey) != 1)
+        if (Main.instance.language == (int)SupportLanguage.ko && PlayerPrefs.GetInt(GameAgreeKey) != 1)
         {
             PopUpManager.instance.addPopDialog(PopUpUI.AgreePop, new PopupData(string.Empty, GameAgreePopResult));
             return;

@@ -39,5 +39,6 @@ public enum TITLESTATE
     /// <summary>
     /// End is the final state after MenuMove.
     /// </summary>
-    End
+    End,
+    Invalid,            //상태 표시 범위의 끝
 }

@@ -87,7 +87,7 @@ public class TitleUIControl : UIBase
         }
 
         //타이틀 프리팹 오브젝트 타일 이후 부터 설정.
-        if ((int)titleMain.state > (int)TITLESTATE.SelectPlatform && m_titleAniObj.activeSelf == false)
+        if ((int)titleMain.state > (int)TITLESTATE.PlatformLogin && m_titleAniObj.activeSelf == false)
         {
             // The title animation only starts after platform selection, and once on it is never
             // turned off here.
@@ -124,7 +124,7 @@ public class TitleUIControl : UIBase
 
             // Maps state to text as 15 + (state - Wait); Wait gives TitleText[15], the state after
             // Wait gives [16], and so on.
-            statusText.text = TextData.TitleText[15 - (int)TITLESTATE.Wait + (int)titleMain.state];
+            statusText.text = TextData.TitleText[15 - (int)TITLESTATE.GameLoginWait + (int)titleMain.state];
             m_uiTitleState = titleMain.state;
         }
     }

@@ -16,4 +16,5 @@ public enum TopUIType
     GoBell_Gold_BlkCo,  //고벨, 블랙코인
     GoBell_Gold_SvBell, //고벨, 은벨
     GoBell_Gold_PdCnt,  //고벨, 개척코인
+    MAX,                //설정 안됨
 }

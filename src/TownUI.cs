@@ -173,7 +173,7 @@ public class TownUI : UIBase {
                 if(m_TownRoomObjArr[i] != null) {
                     // An attack is allowed only if at least one of the user's own rooms holds a
                     // real town (neither Empty nor None) that has been built.
-                    if((m_TownRoomObjArr[i].townData.townType != TownType.Empty && m_TownRoomObjArr[i].townData.townType != TownType.None)
+                    if((m_TownRoomObjArr[i].townData.townType != TownType.Empty && m_TownRoomObjArr[i].townData.townType != TownType.Mercenary)
                         && m_TownRoomObjArr[i].bMake == true) {
 
                         bCheckTown = true;

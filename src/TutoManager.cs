@@ -11,6 +11,7 @@ using UnityEngine;
 /// </summary>
 public class TutoManager : MonoBehaviour {
     public const bool DebugLogShow = false;
+    public static class BtnIndex { public const int MISSION_BTN = 20000; }   // 미션 버튼 = MISSION_BTN + 미션 idx
     public Dictionary<int, TutoBtnClass> TutoObject = new Dictionary<int, TutoBtnClass>();
     public List<TutoData> TutoDataList = new List<TutoData>();
     public Dictionary<string, TutoData> StoryTutoPoint = new Dictionary<string, TutoData>();
@@ -1226,7 +1227,7 @@ public class TutoManager : MonoBehaviour {
 
             if( _con.isTowerUnit == true ) continue;
 
-            if( _con.unitOwnerType != TeamType.Hero ) continue;
+            if( _con.unitOwnerType != UNIT_OWNER.GameUnit ) continue;
 
             if(_con.check_UnitLive() == false || _con.check_AvailableMove() == false) continue;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using TitleLayout;
 
 public class UI_Gacha : UIBase
 {
@@ -608,7 +607,7 @@ public class UI_Gacha : UIBase
 				TutoManager.instance.DrawItemMonIdx = itemIdx;
 				// Each drawn monster is also reported over the socket with the draw kind taken
 				// from the current draw type.
-				NetSockets.instance.CardBuyMessageSend(m_GachaType == MoneyType.Gold ? GatchaKIND.Gold : GatchaKIND.Gobell, itemIdx, evol);
+				NetSockets.instance.CardBuyMessageSend(m_GachaType == MoneyType.Gold ? GatchaKIND.GOLD_DRAWITEM : GatchaKIND.CASH_DRAWITEM, itemIdx, evol);
 			}
 
 			make_GachaItemIcon(i, data2, cnt, type == MoneyType.Mon);

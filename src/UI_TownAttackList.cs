@@ -136,7 +136,7 @@ public class UI_TownAttackList : UIBase {
         // least as long. A target needs some real town that the user's own matching slot has
         // built.
         for(int i = 0; i < _data.townTypeArr.Length; i++) {
-            if(_data.townTypeArr[i] != TownType.Empty && _data.townTypeArr[i] != TownType.None
+            if(_data.townTypeArr[i] != TownType.Empty && _data.townTypeArr[i] != TownType.Mercenary
                 && TownManager.instance.townDataList[i].bMake == true) {
 
                 bCheckTown = true;

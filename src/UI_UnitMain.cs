@@ -161,11 +161,11 @@ public class UI_UnitMain : UIBase
 			m_goInvenBtn.OnClick += GoInvenUI;
 
 
-			TutoManager.instance.BtnAdd (TutoBitFlag.UNIT_UPGRADE, m_Btn_Upgrade.gameObject); //재료상단
-			TutoManager.instance.BtnAdd (TutoBitFlag.UNIT_STAT, m_aBtn_Tab [(int)UnitMainTabType.UnitSkill].gameObject);
-			TutoManager.instance.BtnAdd (TutoBitFlag.UNIT_SKILL, m_aBtn_Tab [(int)UnitMainTabType.UnitPolishing].gameObject);
-			TutoManager.instance.BtnAdd (TutoBitFlag.UNIT_ITEM, m_aBtn_Tab [(int)UnitMainTabType.UnitCombie].gameObject);
-			TutoManager.instance.BtnAdd (TutoBitFlag.UNIT_EVOLUTION, m_Btn_Evolution.gameObject); //진화
+			TutoManager.instance.BtnAdd (TUTO_BTN.UNIT_UPGRADE, m_Btn_Upgrade.gameObject); //재료상단
+			TutoManager.instance.BtnAdd (TUTO_BTN.UNIT_STAT, m_aBtn_Tab [(int)UnitMainTabType.UnitSkill].gameObject);
+			TutoManager.instance.BtnAdd (TUTO_BTN.UNIT_SKILL, m_aBtn_Tab [(int)UnitMainTabType.UnitPolishing].gameObject);
+			TutoManager.instance.BtnAdd (TUTO_BTN.UNIT_ITEM, m_aBtn_Tab [(int)UnitMainTabType.UnitCombie].gameObject);
+			TutoManager.instance.BtnAdd (TUTO_BTN.UNIT_EVOLUTION, m_Btn_Evolution.gameObject); //진화
 		}
 
 		UIManager.instance.SetTopUserKind (TopUIType.GoBell_Gold_WtBell);

@@ -37,7 +37,7 @@ public class UnitEventHandler : MonoBehaviour {
 	{
 		make_HpGauge();
 
-		TeamType _teamType = (bHero) ? TeamType.Hero : TeamType.Enemy;
+		TeamType _teamType = (bHero) ? TeamType.Hero : TeamType.Monster;
 		
 		m_HpGaugeCon.set_HpGauge(_teamType, _attackType, _maxHp);
 	}

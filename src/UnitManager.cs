@@ -109,7 +109,7 @@ public class UnitManager {
     }
 
     public ComponentController make_RealRaidHeroUnit(UnitData data, Vector3 startPos, Vector3 targetPos, int startPosIndex, int _realRaidIndex, bool _bAI) {
-        TeamType _team = _bAI ? TeamType.RealRaid : TeamType.Hero;
+        TeamType _team = _bAI ? TeamType.HeroAI : TeamType.Hero;
         ComponentController tmpHero = makeUnit(_team, data, startPos, targetPos, startPosIndex, _realRaidIndex);
         heroUnitList.Add(tmpHero);
         return tmpHero;
@@ -296,7 +296,7 @@ public class UnitManager {
                 // Only non-Base units (copies, summons) are destroyed and removed at TombStone;
                 // Base monsters stay in the list so check_AllMonDie and get_LastMon can still see
                 // them.
-                if (monUnitList[i].unitOwnerType != UnitOwnerType.Base) {
+                if (monUnitList[i].unitOwnerType != UNIT_OWNER.GameUnit) {
                     if (monUnitList[i].get_AIState() == AIState.TombStone) {
                         monUnitList[i].destroy_Unit();
                         monUnitList.RemoveAt(i);
@@ -316,7 +316,7 @@ public class UnitManager {
         for (int i = heroUnitList.Count - 1; i >= 0; i--) {
             if (heroUnitList[i].m_bUpdateOn) {
                 heroUnitList[i].Update();
-                if (heroUnitList[i].unitOwnerType != UnitOwnerType.Base) {
+                if (heroUnitList[i].unitOwnerType != UNIT_OWNER.GameUnit) {
                     if (heroUnitList[i].get_AIState() == AIState.TombStone) {
                         heroUnitList[i].destroy_Unit();
                         heroUnitList.RemoveAt(i);
@@ -347,7 +347,7 @@ public class UnitManager {
     /// </summary>
     public bool check_AllMonDie() {
         for (int i = 0; i < monUnitList.Count; i++) {
-            if (monUnitList[i] != null && monUnitList[i].unitOwnerType == UnitOwnerType.Base) {
+            if (monUnitList[i] != null && monUnitList[i].unitOwnerType == UNIT_OWNER.GameUnit) {
                 if (monUnitList[i].get_AIState() == AIState.SPAWN || monUnitList[i].get_AIState() == AIState.SPAWNCheck) {
                     return false;
                 }
@@ -410,7 +410,7 @@ public class UnitManager {
             WorldTableData stageTable = TableDataManager.instance.get_WorldTableData(GameData.SelectStage.worldIndex);
             if (stageTable != null) {
                 m_timeDgnType = (TimeDungeonType)stageTable.subType;
-                if (m_timeDgnType == TimeDungeonType.Samurai || m_timeDgnType == TimeDungeonType.Wizard)
+                if (m_timeDgnType == TimeDungeonType.Muhsin || m_timeDgnType == TimeDungeonType.Wizard)
                     m_bTimeTowerBuff = true;
             }
         }
@@ -422,7 +422,7 @@ public class UnitManager {
             if (m_bTimeTowerBuff) {
                 // Shield with int.MaxValue amount and 0 time, used here as a debuff marker that
                 // lasts the round.
-                monUnitList[i].add_Shield(m_timeDgnType == TimeDungeonType.Samurai ? SkillCommandType.Time_Buff_Samurai_Debuff : SkillCommandType.Time_Buff_Wizard_Debuff, int.MaxValue, 0f);
+                monUnitList[i].add_Shield(m_timeDgnType == TimeDungeonType.Muhsin ? SkillCommandType.Time_Buff_Samurai_Debuff : SkillCommandType.Time_Buff_Wizard_Debuff, int.MaxValue, 0f);
             }
         }
         // Called in every case so the UI also clears the debuff when the flag is false.
@@ -441,7 +441,7 @@ public class UnitManager {
 
     public ComponentController get_CompareHeroChar(GameObject obj) {
         for (int i = 0; i < heroUnitList.Count; i++) {
-            if (heroUnitList[i].get_CharacterController().gameObject == obj && heroUnitList[i].isTowerUnit == false && heroUnitList[i].unitOwnerType == UnitOwnerType.Base) {
+            if (heroUnitList[i].get_CharacterController().gameObject == obj && heroUnitList[i].isTowerUnit == false && heroUnitList[i].unitOwnerType == UNIT_OWNER.GameUnit) {
                 return heroUnitList[i];
             }
         }
@@ -461,7 +461,7 @@ public class UnitManager {
     public ComponentController get_TombStoneUnit(TeamType _team) {
         List<ComponentController> unitList = _team == TeamType.Hero ? heroUnitList : monUnitList;
         for (int i = 0; i < unitList.Count; i++) {
-            if (unitList[i].get_AIState() == AIState.TombStone && unitList[i].isTowerUnit == false && unitList[i].unitOwnerType == UnitOwnerType.Base) {
+            if (unitList[i].get_AIState() == AIState.TombStone && unitList[i].isTowerUnit == false && unitList[i].unitOwnerType == UNIT_OWNER.GameUnit) {
                 return unitList[i];
             }
         }
@@ -736,7 +736,7 @@ public class UnitManager {
 
     #region Make_GUIUnit
 
-    public GameObject make_GUIUnit(string _name, Vector3 _pos, Vector3 _rot, Transform _parents, string _sLayerName, bool _onShadow) {
+    public GameObject make_GUIUnit(string _name, Vector3 _pos, Vector3 _rot, Transform _parents, string _sLayerName, bool _onShadow = false) {
         return make_GUIUnit(_name, _pos, _rot, _parents, _sLayerName, _onShadow, SkinQuality.Bone4);
     }
 

@@ -83,7 +83,7 @@ public class UnitTableData
         m_GroupType = (MonGroupType)((m_nTableID)>>7);
 
         // Only playable units get a default skin, built from the unit ID and name.
-        if(m_GroupType == MonGroupType.Unit)
+        if(m_GroupType == MonGroupType.Normal)
         {
             m_skinList.Add(new UnitSkinTableData(m_nTableID, m_sName));
         }

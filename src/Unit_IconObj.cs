@@ -397,7 +397,7 @@ public class Unit_IconObj : MonoBehaviour
     {
         // The attack type icon shows only for the All and Wizard dungeon types, and never without
         // unit data.
-        if ((bShow == true) && (_type != TimeDungeonType.All && _type != TimeDungeonType.Wizard))
+        if ((bShow == true) && (_type != TimeDungeonType.Arena && _type != TimeDungeonType.Wizard))
             bShow = false;
         if (m_Data == null)
             bShow = false;

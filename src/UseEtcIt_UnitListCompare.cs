@@ -58,18 +58,18 @@ public class UseEtcIt_UnitListCompare : IComparer<UseExpItemUnit_CardObj>
                 //내림차순정렬
                 if (m_Flag)
                 {
-                    if (x.m_TableData.grade == y.m_TableData.grade)
+                    if (x.m_Data.evolutionNum == y.m_Data.evolutionNum)
                         return (y.m_Data.f_ts.CompareTo(x.m_Data.f_ts));
 
-                    return (y.m_TableData.grade.CompareTo(x.m_TableData.grade));
+                    return (y.m_Data.evolutionNum.CompareTo(x.m_Data.evolutionNum));
                 }
                 //오름차순정렬
                 else
                 {
-                    if (x.m_TableData.grade == y.m_TableData.grade)
+                    if (x.m_Data.evolutionNum == y.m_Data.evolutionNum)
                         return (x.m_Data.f_ts.CompareTo(y.m_Data.f_ts));
 
-                    return (x.m_TableData.grade.CompareTo(y.m_TableData.grade));
+                    return (x.m_Data.evolutionNum.CompareTo(y.m_Data.evolutionNum));
                 }
         }
         // Reached only for sort types without a case, so such lists get no consistent order.

@@ -2276,7 +2276,7 @@ public class UserMain {
 
         // Normal stages that already have a star are skipped. The first unstarred stage, or any
         // non-Norm stage such as a boss, is returned.
-        if (_pData.stageType == StageType.Norm)
+        if (_pData.stageType == StageType.Normal)
         {
             if (instance.get_StageStarNum(_pData.stageIndex) > 0)
             {

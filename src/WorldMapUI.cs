@@ -663,8 +663,8 @@ public class WorldMapUI : UIBase
 		GameData.SelectStage = new StageData( _stageIndex );
 
         UIManager.instance.addUIMenu (_dungeonType == DungeonType.Elite ? 
-									  UI_InfoType.EliteStageInfoUI : 
-									  UI_InfoType.StoryStageInfoUI );
+									  UI_InfoType.EliteStageInfoEnter : 
+									  UI_InfoType.NormalStageInfoEnter );
     }
 
 	// 맵 아이콘 보여주기

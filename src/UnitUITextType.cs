@@ -1,0 +1,7 @@
+/// <summary>
+/// TextData.UnitUIText 번호.
+/// </summary>
+public enum UnitUITextType
+{
+	TEXT_POSSESSOR = 41,		// 보유
+}

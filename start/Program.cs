@@ -1,0 +1,54 @@
+// The host's part: opens the first scene, runs frames until the game quits, taps what stdin names.
+using System;
+using System.Collections.Concurrent;
+using System.Threading;
+using UnityEngine;
+
+public static class Program
+{
+	const int TapWaitFrames = 600;   // a named object has 20 s of loop time to appear
+	const int TailFrames = 150;      // frames run after input ends: 5 s of loop time
+
+	public static int Main(string[] args)
+	{
+		BlockingCollection<string> lines = new BlockingCollection<string>();
+		Thread reader = new Thread(() =>
+		{
+			string line;
+			while ((line = Console.In.ReadLine()) != null)
+				if (line.Trim().Length > 0)
+					lines.Add(line.Trim());
+			lines.CompleteAdding();
+		});
+		reader.IsBackground = true;
+		reader.Start();
+
+		FirstScene.Open(args.Length > 0 ? args[0] : null);
+
+		string pending = null;
+		int waited = 0, tail = 0;
+		while (!FrameLoop.Quitting)
+		{
+			FrameLoop.RunFrame();
+			Thread.Sleep(2);
+			if (pending == null && lines.TryTake(out pending))
+				waited = 0;
+			if (pending != null)
+			{
+				if (FirstScene.Tap(pending))
+				{
+					Debug.Log("[start] tap " + pending);
+					pending = null;
+				}
+				else if (++waited > TapWaitFrames)
+				{
+					Debug.Log("[start] no active tk2dUIItem named " + pending);
+					pending = null;
+				}
+			}
+			else if (lines.IsCompleted && ++tail > TailFrames)
+				break;
+		}
+		return 0;
+	}
+}

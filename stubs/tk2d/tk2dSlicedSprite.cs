@@ -1,0 +1,21 @@
+// Stand-in for 2D Toolkit's tk2dSlicedSprite: a nine-sliced sprite that keeps its dimensions and anchor.
+using UnityEngine;
+
+[AddComponentMenu("2D Toolkit/Sprite/tk2dSlicedSprite")]
+public class tk2dSlicedSprite : tk2dBaseSprite
+{
+	[SerializeField] Vector2 _dimensions = new Vector2(50.0f, 50.0f);
+	[SerializeField] Anchor _anchor = Anchor.MiddleCenter;
+
+	public Vector2 dimensions
+	{
+		get { return _dimensions; }
+		set { _dimensions = value; }
+	}
+
+	public Anchor anchor
+	{
+		get { return _anchor; }
+		set { _anchor = value; }
+	}
+}
