@@ -224,7 +224,7 @@ public class EventListItem : MonoBehaviour
                 MoneyType _type = (MoneyType)Convert.ToInt32(_list[0]);
                 long _gNum = Convert.ToInt64(_list[1]);
 
-                long _goodsNum = _gNum - UserMain.instance.get_ItemCount(_type);
+                long _goodsNum = _gNum - UserMain.instance.get_ItemCount(_type, 0);
                 UserMain.instance.updateSeverPoint(_type, _gNum);
                 listItem.Add(new GetItemData(_type, 0, _goodsNum));
             }

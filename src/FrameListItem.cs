@@ -30,7 +30,7 @@ public class FrameListItem : MonoBehaviour
 
 		m_UserIcon = UIManager.instance.MakeUserIconObj(m_UserIconTr,Vector3.zero);
 		// The preview combines the player's representative monster with this row's frame.
-		m_UserIcon.set_UserIcon(UserMain.instance.RepMonIdx, _tableID,1,false);
+		m_UserIcon.set_UserIcon(UserMain.instance.RepMonIdx, _tableID,1,false, null);
 
 		m_MissionText.text = TableDataManager.instance.Dic_BorderTable[m_nTableID];
 		

@@ -94,7 +94,7 @@ public class FreeCompanyUI_2 : UIBase {
 		freeCompanyManager.make_HeroTeam();
 		freeCompanyManager.reset_StatInfo();
 		
-		NetManager.instance.Send_FreCmyStart(freeCompanyManager.freeCompanyUnitList);		// update UI
+		NetManager.instance.Send_FreCmyStart(freeCompanyManager.freeCompanyUnitList, freeCompanyManager.Receive_FreeCompanyStart);		// update UI
 	}
 	
 	public override void backPopUp ()

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// Snapshot of a screen's tab, sort and scroll state, stored in GameData.UISaveQueue under the
 /// screen's UI_InfoType so the screen can be restored when it reopens.
 /// </summary>
-public struct UISaveForm
+public class UISaveForm
 {
     public UI_InfoType UIType;      //어느 창 이었는지
     public int         TabIndex;    //장비창에서 어느 텝이었는지? 
@@ -15,7 +15,7 @@ public struct UISaveForm
     public Vector3     ScrollPos;   //스크롤 리스트 일때 이전 위치
     public object      UIObject;
 
-    public UISaveForm(UI_InfoType _uiInfoType, int _tab, SortType _sortType, bool[] _sortFlag, List<int> _idxList, Vector3 _scroll, System.Object _uiObject = null)
+    public UISaveForm(UI_InfoType _uiInfoType, int _tab, SortType _sortType = SortType.Max, bool[] _sortFlag = null, List<int> _idxList = null, Vector3 _scroll = default(Vector3), System.Object _uiObject = null)
     {
         UIType = _uiInfoType;
         TabIndex = _tab;

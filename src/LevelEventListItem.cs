@@ -43,7 +43,7 @@ public class LevelEventListItem : MonoBehaviour {
     }
     void make_ItemIcon(MoneyType _type, int _num) {
         m_Icon = UIManager.instance.MakeItemIconObj(m_IconTr, Vector3.zero);
-        m_Icon.set_IconData(_type);
+        m_Icon.set_IconData(_type, m_MissionData.rewardIdx);
         m_Icon.set_HaveNum(_num);
     }
     void set_State() {

@@ -158,7 +158,7 @@ public class LobbyUI3 : UIBase
 
 		// 미션 재갱신
 		if(curTime.Day != MissionManager.instance.AllMissionReciveDay) {
-			MissionManager.instance.get_AllEventData();
+			MissionManager.instance.get_AllEventData(null);
 		}
 
 		UserMain.instance.noticeData.showNotice();

@@ -74,13 +74,11 @@ public class TimeManager : MonoBehaviour
 	// 오늘을 yyyyMMdd 숫자로. 하루에 한번 보기 저장값에 쓴다.
 	public int TodayValue
 	{
-		get { return get_TodayValue(); }
-	}
-
-	public int get_TodayValue()
-	{
-		DateTime now = Now;
-		return now.Year * 10000 + now.Month * 100 + now.Day;
+		get
+		{
+			DateTime now = Now;
+			return now.Year * 10000 + now.Month * 100 + now.Day;
+		}
 	}
 
 	/// <summary>

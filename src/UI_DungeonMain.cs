@@ -100,7 +100,7 @@ public class UI_DungeonMain : UIBase {
 
 		// The touch lock also marks the UI animation as playing, so the screen counts as busy
 		// while the camera flies or a server reply is pending.
-		m_UIAniState = _bLock ? UIAniState.Play : UIAniState.End;
+		m_UIAniState = _bLock ? UIAniState.Run : UIAniState.End;
 	}
 	
 	#region Refresh

@@ -395,7 +395,7 @@ public class UI_GuildBossRaidRH : UIBase {
 
             // The request passes both the desired Jin stage and the stage the client believes is
             // current.
-            NetManager.instance.Send_GuildRaidTarget(jinStg.stageIndex, myStg.stageIndex, receive_BldAlcSetRaidStgJin);
+            NetManager.instance.Send_GuildRaidTarget(jinStg.stageIndex, myStg.stageIndex, receive_BldAlcSetRaidStgJin, null);
         }
 
     }

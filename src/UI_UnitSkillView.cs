@@ -511,7 +511,7 @@ public class UI_UnitSkillView : UIBase
 			case SkillCommandType.Totem_Clean:
 				if( UnitManager.instance.heroUnitList.Count > 1 )
 				{
-					UnitManager.instance.heroUnitList[1].addMez( MezType.Fear, 10 );
+					UnitManager.instance.heroUnitList[1].addMez( MezType.Fear, 10, null );
 				}
 				break;
 		}

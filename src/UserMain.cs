@@ -176,7 +176,7 @@ public class UserMain {
             return false;
 
         // True only when the stored day value equals today's.
-        if (TimeManager.instance.get_TodayValue() == PlayerPrefs.GetInt(_saveKeyName))
+        if (TimeManager.instance.TodayValue == PlayerPrefs.GetInt(_saveKeyName))
             return true;
 
         return false;

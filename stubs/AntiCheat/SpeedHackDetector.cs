@@ -1,4 +1,4 @@
-// Stand-in for CodeStage Anti-Cheat's SpeedHackDetector: each second compares the game's real-time clock (Time.realtimeSinceStartup) with the system clock and calls its callback (once) when the game's clock runs ahead.
+// Stand-in for CodeStage Anti-Cheat's SpeedHackDetector: each second compares the process's own clock (a Stopwatch, which a speed hack would speed up) with the system clock and calls its callback (once) when the game's clock runs ahead.
 using System;
 using UnityEngine;
 
@@ -7,6 +7,7 @@ namespace CodeStage.AntiCheat.Detectors
 	public class SpeedHackDetector : MonoBehaviour
 	{
 		static SpeedHackDetector instance;
+		static readonly System.Diagnostics.Stopwatch s_Watch = System.Diagnostics.Stopwatch.StartNew();
 
 		/// <summary>Seconds between two checks.</summary>
 		public float interval = 1f;
@@ -37,7 +38,7 @@ namespace CodeStage.AntiCheat.Detectors
 			d.onDetection = callback;
 			d.isRunning = true;
 			d.falsePositives = 0;
-			d.lastRealTime = Time.realtimeSinceStartup;
+			d.lastRealTime = (float)s_Watch.Elapsed.TotalSeconds;
 			d.lastClockTicks = DateTime.UtcNow.Ticks;
 		}
 
@@ -67,7 +68,7 @@ namespace CodeStage.AntiCheat.Detectors
 		{
 			if (!isRunning)
 				return;
-			float realTime = Time.realtimeSinceStartup;
+			float realTime = (float)s_Watch.Elapsed.TotalSeconds;
 			float gameElapsed = realTime - lastRealTime;
 			if (gameElapsed < interval)
 				return;

@@ -26,9 +26,4 @@ public class AnimateScale : EZVector3Animation
 		anim.Setup(sub, mode, false, Vector3.zero, dest, interp, dur, delay, startDel, del);
 		return anim;
 	}
-
-	public static AnimateScale Do(GameObject sub, global::ANIM_MODE mode, Vector3 begin, Vector3 dest, Interpolator interp, float dur, float delay = 0f, CompletionDelegate startDel = null, CompletionDelegate del = null)
-	{
-		return Do(sub, (ANIM_MODE)mode, begin, dest, interp, dur, delay, startDel, del);
-	}
 }

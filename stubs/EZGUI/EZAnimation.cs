@@ -162,10 +162,13 @@ public abstract class EZAnimation
 	}
 }
 
-/// <summary>The animation mode named without its class, as a few screens of the game write it.</summary>
-public enum ANIM_MODE
+/// <summary>
+/// The animation modes named without their class, as a few screens of the game write them (ANIM_MODE.FromTo); each is the
+/// EZAnimation.ANIM_MODE of that name.
+/// </summary>
+public static class ANIM_MODE
 {
-	To = (int)EZAnimation.ANIM_MODE.To,
-	By = (int)EZAnimation.ANIM_MODE.By,
-	FromTo = (int)EZAnimation.ANIM_MODE.FromTo,
+	public const EZAnimation.ANIM_MODE To = EZAnimation.ANIM_MODE.To;
+	public const EZAnimation.ANIM_MODE By = EZAnimation.ANIM_MODE.By;
+	public const EZAnimation.ANIM_MODE FromTo = EZAnimation.ANIM_MODE.FromTo;
 }

@@ -567,7 +567,7 @@ namespace UnityEngine
 			try { more = co.m_Routine.MoveNext(); }
 			catch (Exception e) { Debug.LogException(e); more = false; }
 			if (co.m_Done) return;
-			if (!more) { co.m_Done = true; return; }
+			if (!more) { Finish(co); return; }
 			object y = co.m_Routine.Current;
 			co.m_ResumeFrame = s_FrameCount + 1;
 			if (y == null) return;
@@ -589,6 +589,13 @@ namespace UnityEngine
 				Step(child);
 				return;
 			}
+		}
+
+		static void Finish(Coroutine co)
+		{
+			co.m_Done = true;
+			foreach (Coroutine parent in s_Coroutines.ToArray())
+				if (!parent.m_Done && ReferenceEquals(parent.m_Waiting, co) && !parent.m_Owner.m_Destroyed) Step(parent);
 		}
 
 		static bool Ready(Coroutine co)

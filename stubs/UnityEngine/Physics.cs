@@ -407,13 +407,14 @@ namespace UnityEngine
 			if (cols.Count == 0 && s_Contacts.Count == 0) return;
 			Dictionary<long, KeyValuePair<Collider, Collider>> now = new Dictionary<long, KeyValuePair<Collider, Collider>>();
 			Rigidbody[] rbs = new Rigidbody[cols.Count];
-			for (int i = 0; i < cols.Count; i++) rbs[i] = cols[i].attachedRigidbody;
+			bool[] dyn = new bool[cols.Count];
+			for (int i = 0; i < cols.Count; i++) { rbs[i] = cols[i].attachedRigidbody; dyn[i] = rbs[i] != null || cols[i] is CharacterController; }
 			for (int i = 0; i < cols.Count; i++)
 			{
 				for (int j = i + 1; j < cols.Count; j++)
 				{
 					Collider a = cols[i], b = cols[j];
-					if (rbs[i] == null && rbs[j] == null) continue;
+					if (!dyn[i] && !dyn[j]) continue;
 					if (rbs[i] != null && ReferenceEquals(rbs[i], rbs[j])) continue;
 					if (s_IgnoredLayers.Contains(PairKey(a.gameObject.layer, b.gameObject.layer))) continue;
 					if (s_IgnoredPairs.Contains(PairKey(a.GetInstanceID(), b.GetInstanceID()))) continue;

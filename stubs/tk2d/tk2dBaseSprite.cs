@@ -17,6 +17,7 @@ public abstract class tk2dBaseSprite : MonoBehaviour
 		UpperRight,
 	}
 
+	tk2dSpriteCollectionData collection = null;
 	[SerializeField] string _spriteName = "";
 	[SerializeField] Color _color = Color.white;
 	[SerializeField] Vector3 _scale = Vector3.one;
@@ -44,6 +45,18 @@ public abstract class tk2dBaseSprite : MonoBehaviour
 	public void SetSprite(string spriteName)
 	{
 		_spriteName = spriteName ?? "";
+	}
+
+	/// <summary>Switches to the sprite of that name in another collection.</summary>
+	public void SetSprite(tk2dSpriteCollectionData newCollection, string spriteName)
+	{
+		collection = newCollection;
+		SetSprite(spriteName);
+	}
+
+	public tk2dSpriteCollectionData Collection
+	{
+		get { return collection; }
 	}
 
 	public void SetSprite(int newSpriteId)

@@ -4,21 +4,32 @@ using UnityEngine;
 [AddComponentMenu("2D Toolkit/Sprite/tk2dSpriteFromTexture")]
 public class tk2dSpriteFromTexture : MonoBehaviour
 {
-	public Texture texture = null;
-	public tk2dSpriteCollectionSize spriteCollectionSize = null;
-	public tk2dBaseSprite.Anchor anchor = tk2dBaseSprite.Anchor.MiddleCenter;
-	public Transform targetTransform = null;
+	Texture m_Texture;
+	tk2dSpriteCollectionSize m_SpriteCollectionSize;
+	tk2dBaseSprite.Anchor m_Anchor = tk2dBaseSprite.Anchor.MiddleCenter;
+	Transform m_TargetTransform;
+
+	/// <summary>The texture the sprite shows; null before Create and after Clear.</summary>
+	public Texture texture
+	{
+		get { return m_Texture; }
+	}
+
+	public tk2dBaseSprite.Anchor anchor
+	{
+		get { return m_Anchor; }
+	}
 
 	public void Create(tk2dSpriteCollectionSize spriteCollectionSize, Texture texture, tk2dBaseSprite.Anchor anchor, Transform targetTransform)
 	{
-		this.spriteCollectionSize = spriteCollectionSize;
-		this.texture = texture;
-		this.anchor = anchor;
-		this.targetTransform = targetTransform;
+		m_SpriteCollectionSize = spriteCollectionSize;
+		m_Texture = texture;
+		m_Anchor = anchor;
+		m_TargetTransform = targetTransform;
 	}
 
 	public void Clear()
 	{
-		texture = null;
+		m_Texture = null;
 	}
 }

@@ -37,17 +37,15 @@ public class tk2dUIManager : MonoBehaviour
 	// tk2dUITime is the game's own UI clock (src/tk2dUITime.cs); it lives in the game's assembly, so it is reached by name.
 	static MethodInfo s_UITimeInit;
 	static MethodInfo s_UITimeUpdate;
-	static bool s_UITimeLooked;
 
 	static void CallUITime(bool init)
 	{
-		if (!s_UITimeLooked)
+		if (s_UITimeUpdate == null)
 		{
-			s_UITimeLooked = true;
 			foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
 			{
 				Type t = asm.GetType("tk2dUITime", false);
-				if (t != null && t.Assembly != typeof(tk2dUIManager).Assembly)
+				if (t != null)
 				{
 					s_UITimeInit = t.GetMethod("Init", BindingFlags.Public | BindingFlags.Static);
 					s_UITimeUpdate = t.GetMethod("Update", BindingFlags.Public | BindingFlags.Static);
