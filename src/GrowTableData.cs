@@ -45,8 +45,8 @@ public class GrowTableData
 
         // Job, hero and attack types are all derived from the grow ID. The attack type is what is
         // left after subtracting the job value times 16 and the hero value times 8.
-        m_JobType = (JobType)(m_nGrowID << 4);
-        m_HeroType = (HeroType)(m_nGrowID << 3);
+        m_JobType = (JobType)(m_nGrowID >> 4);
+        m_HeroType = (HeroType)((m_nGrowID - (int)m_JobType * 16) >> 3);
         m_AttackType = (AttackType)(m_nGrowID - (int)m_JobType * 16 - (int)m_HeroType * 8);
     }
 }

@@ -12,15 +12,39 @@ public static class FirstScene
 
 		GameObject root = new GameObject("DontDestroy");
 		root.SetActive(false);
-		Main main = new GameObject("Main").AddComponent<Main>();
-		main.transform.parent = root.transform;
+		Main main = Add<Main>(root);
 		main.m_pDontDestroy = root;
-		new GameObject("ResourceManager").AddComponent<ResourceManager>().transform.parent = root.transform;
-		new GameObject("CameraManager").AddComponent<CameraManager>().transform.parent = root.transform;
-		new GameObject("SkillManager").AddComponent<SkillManager>().transform.parent = root.transform;
-		new GameObject("ThirdPartyManager").AddComponent<ThirdPartyManager>().transform.parent = root.transform;
+		Add<ResourceManager>(root);
+		Add<CameraManager>(root);
+		Add<SkillManager>(root);
+		Add<ThirdPartyManager>(root);
 		root.SetActive(true);
 		return main;
+	}
+
+	static T Add<T>(GameObject root) where T : Component
+	{
+		// The scene is not written: each of its objects is a blank placeholder, whose serialized
+		// fields the stand-in fills with placeholders, as for any missing prefab.
+		GameObject obj = (GameObject)Object.Instantiate(Resources.Load("Scene/" + typeof(T).Name), root.transform);
+		obj.name = typeof(T).Name;
+		return obj.AddComponent<T>();
+	}
+
+	static string s_lastShown;
+
+	// Logs the game's state, its top screen and its top popup when they change: what the player sees.
+	public static void LogChanges()
+	{
+		if (Main.instance == null)
+			return;
+		UIBase ui = UIManager.instance.NowUiBase();
+		PopupControl pop = PopUpManager.instance.get_PopNum() > 0 ? PopUpManager.instance.getLastPopUp() : null;
+		string shown = "state " + Main.instance.mainState + ", screen " + (ui != null ? ui.uiInfoType.ToString() : "-")
+			+ ", popup " + (pop != null ? pop.popupID.ToString() : "-");
+		if (shown != s_lastShown)
+			Debug.Log("[start] " + shown);
+		s_lastShown = shown;
 	}
 
 	// Taps the tk2dUIItem of the active GameObject with that name, as a touch would.

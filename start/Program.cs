@@ -6,8 +6,8 @@ using UnityEngine;
 
 public static class Program
 {
-	const int TapWaitFrames = 600;   // a named object has 20 s of loop time to appear
-	const int TailFrames = 150;      // frames run after input ends: 5 s of loop time
+	const int TapWaitFrames = 600;   // a named object has 20 s to appear
+	const int TailFrames = 150;      // frames run after input ends: 5 s
 
 	public static int Main(string[] args)
 	{
@@ -23,14 +23,20 @@ public static class Program
 		reader.IsBackground = true;
 		reader.Start();
 
+		TextData.debug = true;   // the game's own debug log: title states, requests
 		FirstScene.Open(args.Length > 0 ? args[0] : null);
 
 		string pending = null;
-		int waited = 0, tail = 0;
+		int waited = 0, tail = 0, frames = 0;
+		System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
 		while (!FrameLoop.Quitting)
 		{
 			FrameLoop.RunFrame();
-			Thread.Sleep(2);
+			FirstScene.LogChanges();
+			// frames are paced at the loop's step, so the game runs in real time as on a device
+			int ahead = (int)(frames++ * FrameLoop.StepSeconds * 1000 - clock.ElapsedMilliseconds);
+			if (ahead > 0)
+				Thread.Sleep(ahead);
 			if (pending == null && lines.TryTake(out pending))
 				waited = 0;
 			if (pending != null)

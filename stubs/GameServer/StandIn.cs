@@ -94,13 +94,23 @@ namespace GameServer
 				+ "\",\"SocketIP\":\"127.0.0.1\",\"SocketPort\":" + SocketPort + "}]";
 		}
 
-		public string ReplyFor(string request)
+		// A request whose replies depend on what it asks for has a folder of them, one file per
+		// posted field value: replies/{request}/{field}={value}.json.
+		public string ReplyFor(string request, Dictionary<string, string> fields = null)
 		{
 			lock (m_Replies)
 			{
 				if (m_Replies.TryGetValue(request, out string json))
 					return json;
 			}
+			string dir = Path.Combine(RepliesDir, request);
+			if (fields != null && Directory.Exists(dir))
+				foreach (KeyValuePair<string, string> f in fields)
+				{
+					string byField = Path.Combine(dir, f.Key + "=" + f.Value + ".json");
+					if (File.Exists(byField))
+						return File.ReadAllText(byField);
+				}
 			string file = Path.Combine(RepliesDir, request + ".json");
 			if (File.Exists(file))
 				return File.ReadAllText(file);
@@ -180,7 +190,7 @@ namespace GameServer
 				ParseUrlEncoded(Encoding.UTF8.GetString(body), req.Fields);
 			ExpandJsonData(req.Fields);
 			lock (m_Requests) { m_Requests.Add(req); }
-			return ReplyFor(req.Name);
+			return ReplyFor(req.Name, req.Fields);
 		}
 
 		static void ParseUrlEncoded(string text, Dictionary<string, string> fields)

@@ -237,6 +237,13 @@ namespace UnityEngine
 					foreach (FieldInfo f in Cloner.SerializedFields(ty))
 					{
 						Type ft = f.FieldType;
+						// A serialized array or list is never null after Unity loads a prefab. The missing
+						// prefab's arrays get PlaceholderArrayLength blank elements, its lists none.
+						if ((ft.IsArray || (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))) && f.GetValue(c) == null)
+						{
+							f.SetValue(c, ft.IsArray ? MakeArray(c.m_GameObject, f.Name, ft.GetElementType()) : Activator.CreateInstance(ft));
+							continue;
+						}
 						if (!typeof(Object).IsAssignableFrom(ft)) continue;
 						if (!Object.IsNull((Object)f.GetValue(c))) continue;
 						Object value = MakeFor(c.m_GameObject, f.Name, ft);
@@ -248,6 +255,20 @@ namespace UnityEngine
 			{
 				if (added) s_Chain.Remove(type);
 			}
+		}
+
+		internal const int PlaceholderArrayLength = 8;
+
+		static Array MakeArray(GameObject owner, string name, Type et)
+		{
+			bool blank = typeof(Object).IsAssignableFrom(et) || et.IsValueType || et == typeof(string);
+			Array a = Array.CreateInstance(et, blank ? PlaceholderArrayLength : 0);
+			for (int i = 0; i < a.Length; i++)
+			{
+				if (et == typeof(string)) a.SetValue(string.Empty, i);
+				else if (typeof(Object).IsAssignableFrom(et)) a.SetValue(MakeFor(owner, name + "[" + i + "]", et), i);
+			}
+			return a;
 		}
 
 		static Object MakeFor(GameObject owner, string name, Type ft)
