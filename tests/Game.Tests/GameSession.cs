@@ -1,0 +1,50 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// One game for the whole test run, as a player has one: the game-server stand-in in process, the
+// first scene opened as the start opens it, the title taken to the lobby by taps. Each test starts
+// from the lobby and goes back to it.
+public static class GameSession
+{
+	public static GameServer.StandIn Server;
+
+	public static void ToLobby()
+	{
+		if (Server == null)
+		{
+			Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Application.persistentDataPath);
+			Application.systemLanguage = SystemLanguage.English;
+			Server = new GameServer.StandIn();
+			Server.Start(0);
+			FirstScene.Open(Server.Url);
+			Tap("m_GuestLogin");
+			Tap("btn_Yes");
+			Tap("m_GameStartButton");
+			Assert.True(FrameLoop.RunUntil(() => Main.instance.mainState == MainState.Menu, 600), "the title did not reach the lobby");
+		}
+		PopUpManager.instance.releaseAllPopUp();
+		while (UIManager.instance.GetBaseLitCount() > 1)
+			UIManager.instance.TouchBackUIBtn();
+		FrameLoop.Run(2);
+		Assert.Equal(UI_InfoType.Lobby_Menu, UIManager.instance.NowUiBase().uiInfoType);
+	}
+
+	// Taps the named item as soon as it is on screen, then lets a frame pass.
+	public static void Tap(string name, int maxFrames = 300)
+	{
+		Assert.True(FrameLoop.RunUntil(() => FirstScene.Tap(name), maxFrames), "nothing to tap named " + name);
+		FrameLoop.Run(2);
+	}
+
+	public static UI_InfoType Screen { get { return UIManager.instance.NowUiBase().uiInfoType; } }
+
+	public static PopUpUI Popup
+	{
+		get { return PopUpManager.instance.get_PopNum() > 0 ? PopUpManager.instance.getLastPopUp().popupID : PopUpUI.None; }
+	}
+}
