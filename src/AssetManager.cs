@@ -79,7 +79,7 @@ public class AssetManager : MonoBehaviour
 
 	IEnumerator LoadMapCoroutine(int _nMapID, int _nLoadNo)
 	{
-		ResourceRequest request = Resources.LoadAsync(MapPath + MapName + _nMapID);
+		ResourceRequest request = Resources.LoadAsync(MapPath + MapName + _nMapID, typeof(MapInfo));
 		yield return request;
 
 		if (_nLoadNo != m_nMapLoadNo) yield break;
@@ -90,8 +90,8 @@ public class AssetManager : MonoBehaviour
 			Debug.LogError("Map Load Fail : " + _nMapID);
 			yield break;
 		}
-		GameObject mapObj = Instantiate(m_MapAsset) as GameObject;
-		mapObj.name = MapName + _nMapID;
+		MapInfo mapInfo = Instantiate(m_MapAsset) as MapInfo;
+		mapInfo.gameObject.name = MapName + _nMapID;
 	}
 
 	public void ReleaseMap()

@@ -55,6 +55,7 @@ public class TownRoomObj : MonoBehaviour
 	public void reset_TownData(TownData _data)
 	{
 		m_TownData = _data;
+		if (m_TownData == null) return;
 
 		m_TitleText.text = string.Format(TextData.TownText[24], m_TownData.townIndex);
 		m_RoomBackImg.SetSprite(TownManager.get_TownRoomBackImgName(m_TownData.townType));

@@ -371,6 +371,7 @@ public class UIManager : MonoBehaviour
             case UI_InfoType.GuildMemberInfoWindow:     return typeof(GuildMemberInfoWindow);
             case UI_InfoType.TapMainUI:                 return typeof(UI_TapMain);
             case UI_InfoType.NetDungeonMainUI:          return typeof(NetworkDungeonMain);
+            case UI_InfoType.BroUI:                     return typeof(UI_Bro);
             case UI_InfoType.RealRaidMainUI:            return typeof(RealRaidMainUI);
             case UI_InfoType.RealRaidEnterUI:           return typeof(RealRaidEnterUI);
             case UI_InfoType.RealRaidHeroChangeUI:      return typeof(RealRaidHeroChangeUI);

@@ -105,6 +105,7 @@ public class UnitPoolManager
 			}
 			GameObject obj = Object.Instantiate(prefab) as GameObject;
 			if (obj == null) return null;
+			set_BlankUnitAttack(obj, _assetID);
 			pObj = new PoolObj();
 			pObj.obj = obj;
 			pObj.oriScale = obj.transform.localScale;
@@ -115,6 +116,57 @@ public class UnitPoolManager
 		pObj.obj.SetActive(true);
 		m_UsePool[pObj.obj] = pObj;
 		return pObj.obj;
+	}
+
+	// 빈 유닛 에셋이 갖는 동작 : 대기, 등장, 공격, 피격, 사망, 달리기, 승리, 넉백, 스킬 (각 1초)
+	static readonly AniState[] BlankUnitAni = { AniState.IDLE, AniState.SPAWN, AniState.ATTACK, AniState.HIT, AniState.DIE,
+		AniState.RUN, AniState.WIN, AniState.KnockDown, AniState.MainSkill };
+
+	/// <summary>
+	/// 그림 없는 빈 유닛 에셋은 동작과 공격 정보(UnitAttackData)도 비어 있다 : 기본 동작을 넣고, 유닛 테이블로
+	/// 통상 공격(0번)과 스킬마다 하나씩 채운다. 공격 타이밍은 10 프레임.
+	/// </summary>
+	void set_BlankUnitAttack(GameObject _obj, int _assetID)
+	{
+		UnitAttackData atkData = _obj.GetComponent<UnitAttackData>();
+		if (atkData == null || atkData.m_pAtkDataList.Count > 0) return;
+		Animation ani = _obj.GetComponentInChildren<Animation>();
+		if (ani != null && ani.GetClipCount() == 0)
+		{
+			for (int i = 0; i < BlankUnitAni.Length; i++)
+			{
+				AnimationClip clip = new AnimationClip();
+				clip.name = TextData.Unit_AniName[(int)BlankUnitAni[i]];
+				ani.AddClip(clip, clip.name);
+			}
+		}
+		UnitTableData table = null;
+		foreach (UnitTableData t in TableDataManager.instance.Dic_UnitTable.Values)
+		{
+			if (t.assetID == _assetID) { table = t; break; }
+		}
+		atkData.m_pAtkDataList.Add(make_BlankAttack(_obj, table == null ? 0 : table.normalAttackID, AniState.ATTACK));
+		if (table == null) return;
+		for (int i = 0; i < table.aSkill.Length; i++)
+		{
+			if (table.aSkill[i] > 0)
+				atkData.m_pAtkDataList.Add(make_BlankAttack(_obj, table.aSkill[i], AniState.MainSkill));
+		}
+	}
+
+	AttackData make_BlankAttack(GameObject _obj, int _skillID, AniState _ani)
+	{
+		GameObject atkObj = new GameObject("AttackData_" + _skillID);
+		atkObj.transform.parent = _obj.transform;
+		AttackData atk = atkObj.AddComponent<AttackData>();
+		atk.skillID = _skillID;
+		atk.m_aniState = _ani;
+		atk.attackFrame = 10f;
+		atk.attackEffectName = string.Empty;
+		atk.readyEffectName = string.Empty;
+		atk.damageEffect = string.Empty;
+		atk.FxFrame = new float[0];
+		return atk;
 	}
 
 	public void releaseUnit(GameObject _obj)

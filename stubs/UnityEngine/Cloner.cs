@@ -241,7 +241,7 @@ namespace UnityEngine
 						// prefab's arrays get PlaceholderArrayLength blank elements, its lists none.
 						if ((ft.IsArray || (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))) && f.GetValue(c) == null)
 						{
-							f.SetValue(c, ft.IsArray ? MakeArray(c.m_GameObject, f.Name, ft.GetElementType()) : Activator.CreateInstance(ft));
+							f.SetValue(c, ft.IsArray ? MakeArray(c.m_GameObject, f.Name, ft.GetElementType(), PrefabArrays.Length(ty, f.Name)) : Activator.CreateInstance(ft));
 							continue;
 						}
 						if (!typeof(Object).IsAssignableFrom(ft)) continue;
@@ -259,10 +259,10 @@ namespace UnityEngine
 
 		internal const int PlaceholderArrayLength = 8;
 
-		static Array MakeArray(GameObject owner, string name, Type et)
+		static Array MakeArray(GameObject owner, string name, Type et, int length)
 		{
 			bool blank = typeof(Object).IsAssignableFrom(et) || et.IsValueType || et == typeof(string);
-			Array a = Array.CreateInstance(et, blank ? PlaceholderArrayLength : 0);
+			Array a = Array.CreateInstance(et, blank ? length : 0);
 			for (int i = 0; i < a.Length; i++)
 			{
 				if (et == typeof(string)) a.SetValue(string.Empty, i);

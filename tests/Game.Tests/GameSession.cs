@@ -28,6 +28,13 @@ public static class GameSession
 			Assert.True(FrameLoop.RunUntil(() => Main.instance.mainState == MainState.Menu, 600), "the title did not reach the lobby");
 		}
 		PopUpManager.instance.releaseAllPopUp();
+		// A test that failed half way may have left a battle or another screen stack: the lobby is
+		// rebuilt the way the title opens it.
+		if (Main.instance.mainState != MainState.Menu || UIManager.instance.FindUIBase(UI_InfoType.Lobby_Menu) == null)
+		{
+			UIManager.instance.release_AllUI();
+			Main.instance.set_State(MainState.Menu);
+		}
 		while (UIManager.instance.GetBaseLitCount() > 1)
 			UIManager.instance.TouchBackUIBtn();
 		FrameLoop.Run(2);
