@@ -132,6 +132,8 @@ public class TableDataManager
 			case TableIndex.Skill:
 				{
 					SkillTableData pData = new SkillTableData(_row);
+					// No column gives it: at 100 a skill rises while its level stays below the unit's.
+					pData.maxSkillLv = 100;
 					m_DicSkillTable[pData.idx] = pData;
 				}
 				break;

@@ -674,7 +674,7 @@ public class TitleManager
 
     void resourceLoad()
     {
-        setState(TITLESTATE.LoadTableData);
+        ResourceManager.instance.loadFileResource(resourceLoadCom);
     }
 
     void resourceLoadCom(string name)

@@ -73,6 +73,7 @@ public class UnitBoardMain
 
 		add_List(bestList, _pData, JsonKey.BstLst);
 		addBoardData(_pData);
+		UIManager.instance.addUIMenu(UI_InfoType.UnitBoard);
 	}
 
 	/// <summary>

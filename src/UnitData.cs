@@ -332,6 +332,7 @@ public class UnitData
 				int nMatID = Convert.ToInt32(matList[i]);
 				m_UpgradeUnitMat[i] = (nMatID > 0) ? new UpgradeUnitMatData(nMatID, UpgradeMatState.SET, 1) : null;
 			}
+			reset_UpgradeUnitMatState();
 		}
 
 		if (_data.ContainsKey(JsonKey.MonPol))
@@ -738,7 +739,7 @@ public class UnitData
 		m_fAttackSpeed = Mathf.Min(m_UnitTableData.DefAtkSpd + nDex, 4000f);
 		m_fAttackDelay = get_AttackDelay(m_fAttackSpeed);
 		m_fMoveSpeed = m_UnitTableData.DefMoveSpd;
-		m_fMainSkillDelay = 1f + nDex * 0.001f;
+		m_fMainSkillDelay = 10f / (1f + nDex * 0.001f);
 
 		m_nPower = (int)(m_nMaxHp / 10 + m_fAD + m_fAP + m_fAdDefence + m_fApDefence + m_fCri + m_fAdAvoid + m_fApAvoid);
 	}

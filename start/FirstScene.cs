@@ -18,6 +18,7 @@ public static class FirstScene
 		Add<CameraManager>(root);
 		Add<SkillManager>(root);
 		Add<ThirdPartyManager>(root);
+		Add<AntiCheatMain>(root);
 		root.SetActive(true);
 		return main;
 	}

@@ -225,6 +225,14 @@ namespace UnityEngine
 			return go.AddComponentInternal(t, true, true);
 		}
 
+		// What a missing prefab holds in its children: a placeholder child, named after the type, with it.
+		internal static Component AddChildFor(GameObject go, Type requested)
+		{
+			Type t = FrameLoop.ConcreteComponentType(requested);
+			if (t == null) return null;
+			return NewChild(go, t.Name).AddComponentInternal(t, true, true);
+		}
+
 		internal static void FillFields(Component c)
 		{
 			if (!(c is MonoBehaviour)) return;
@@ -237,6 +245,8 @@ namespace UnityEngine
 					foreach (FieldInfo f in Cloner.SerializedFields(ty))
 					{
 						Type ft = f.FieldType;
+						Array typed = PrefabArrays.Typed(ty, f.Name, ft, c.m_GameObject);
+						if (typed != null) { f.SetValue(c, typed); continue; }
 						// A serialized array or list is never null after Unity loads a prefab. The missing
 						// prefab's arrays get PlaceholderArrayLength blank elements, its lists none.
 						if ((ft.IsArray || (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))) && f.GetValue(c) == null)
@@ -299,7 +309,7 @@ namespace UnityEngine
 			catch (Exception) { return null; }
 		}
 
-		static GameObject NewChild(GameObject owner, string name)
+		internal static GameObject NewChild(GameObject owner, string name)
 		{
 			GameObject child = new GameObject(name, owner.m_Hidden);
 			child.m_Placeholder = true;

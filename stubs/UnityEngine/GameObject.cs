@@ -179,7 +179,7 @@ namespace UnityEngine
 		public Component GetComponentInChildren(Type type, bool includeInactive)
 		{
 			Component c = FindInChildren(this, type, includeInactive);
-			if (c == null && m_Placeholder && !m_Destroyed) c = Placeholders.AddFor(this, type);
+			if (c == null && m_Placeholder && !m_Destroyed) c = Placeholders.AddChildFor(this, type);
 			return c;
 		}
 		static Component FindInChildren(GameObject go, Type type, bool includeInactive)

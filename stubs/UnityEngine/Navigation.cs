@@ -109,7 +109,8 @@ namespace UnityEngine
 			get
 			{
 				if (!m_HasPath) return 0f;
-				return Vector3.Distance(Position, m_Destination);
+				float d = Vector3.Distance(Position, m_Destination);
+				return d <= 1e-4f ? 0f : d;
 			}
 		}
 

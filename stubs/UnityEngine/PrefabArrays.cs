@@ -1,4 +1,4 @@
-// Stand-in for the game's missing prefabs (Unity engine side): how many elements some of their serialized arrays hold, where the game's code counts on that number.
+// Stand-in for the game's missing prefabs (Unity engine side): how many elements some of their serialized arrays hold, and which components, where the game's code counts on that.
 using System;
 using System.Collections.Generic;
 
@@ -10,12 +10,32 @@ namespace UnityEngine
 		static readonly Dictionary<string, int> s_Lengths = new Dictionary<string, int>
 		{
 			{ "UI_UnitList.m_aBtn_Sort", 3 }, { "UI_UnitList.m_aSp_Sort", 3 }, { "UI_UnitList.m_aSp_SortText", 3 }, { "UI_UnitList.m_aSp_SortArrow", 3 },
+			{ "SoStone_NaviWindow.m_aSkillIcon", 3 }, { "SoStone_NaviWindow.m_aSkillInfoIcon", 3 }, { "SoStone_NaviWindow.m_aSkillTexture", 3 },
+			{ "UnitPopup.m_aSkillIcon", 3 }, { "UnitPopup.m_aSkillInfoIcon", 3 }, { "UnitPopup.m_aSkillTexture", 3 },
+			{ "MissionMainUI.m_AlramIcons", 4 },
+		};
+
+		// "Class.field" → the component class of each element, for arrays of a base class whose elements are
+		// subclasses (a field initializer's array is replaced by the prefab's, as Unity does).
+		static readonly Dictionary<string, string[]> s_Types = new Dictionary<string, string[]>
+		{
+			{ "UI_UnitMain.m_aTab", new[] { "UI_UnitMainBase", "UI_UnitSkill", "UI_UnitPolishing", "UI_UnitCombieData" } },
 		};
 
 		internal static int Length(Type declaring, string field)
 		{
 			int n;
 			return s_Lengths.TryGetValue(declaring.Name + "." + field, out n) ? n : Placeholders.PlaceholderArrayLength;
+		}
+
+		internal static Array Typed(Type declaring, string field, Type arrayType, GameObject owner)
+		{
+			string[] names;
+			if (!arrayType.IsArray || !s_Types.TryGetValue(declaring.Name + "." + field, out names)) return null;
+			Array a = Array.CreateInstance(arrayType.GetElementType(), names.Length);
+			for (int i = 0; i < names.Length; i++)
+				a.SetValue(Placeholders.NewChild(owner, field + "[" + i + "]").AddComponentInternal(declaring.Assembly.GetType(names[i]), true, true), i);
+			return a;
 		}
 	}
 }

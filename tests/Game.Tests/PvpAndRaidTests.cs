@@ -4,40 +4,90 @@ using Xunit;
 
 public class PvpAndRaidTests
 {
+	static void PickAllUnits(System.Collections.Generic.List<Unit_IconObj> icons)
+	{
+		foreach (Unit_IconObj icon in icons.ToList())
+			icon.m_UnitIconObj.SimulateClick();
+		FrameLoop.Run(2);
+	}
+
+	// Rank battle: the rivals, a challenge with a chosen party, the fight, the result and the history.
 	[Fact]
-	public void RankBattleEntersFightsAndEnds()
+	public void ARankFightAgainstARivalRaisesTheRankAndShowsInTheHistory()
 	{
 		GameSession.ToLobby();
 		NetManager.instance.Send_PvpEnter(RankBattleManager.instance.setRankUserBattleDataOpenUI);
 		Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.RankBattle_Main, 300));
-		RankBattle_Main main = Object.FindObjectOfType<RankBattle_Main>();
-		Assert.Equal("120", main.m_RankingPoint.text);
+		Assert.Equal("120", Object.FindObjectOfType<RankBattle_Main>().m_RankingPoint.text);
+		Assert.Equal(3, RankBattleManager.instance.rankUserList.Count);
+
 		GameSession.Tap("m_Btn_Challenge");
 		Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.RankBattle_GameEnter, 300));
 		RankBattle_GameEnter enter = Object.FindObjectOfType<RankBattle_GameEnter>();
-		System.Console.WriteLine("units " + enter.m_aUnitList.Count);
-		foreach (Unit_IconObj icon in enter.m_aUnitList.ToList()) icon.m_UnitIconObj.SimulateClick();
-		FrameLoop.Run(2);
-		System.Console.WriteLine("party " + string.Join(",", enter.partyUnitTableList) + " " + enter.m_PartyPower.text);
+		Assert.Equal(3, RankBattleManager.instance.battleEnemyUser.unitList.Count);
+		PickAllUnits(enter.m_aUnitList);
+		Assert.NotEmpty(enter.partyUnitTableList);
 		GameSession.Tap("m_Btn_Start");
-		System.Console.WriteLine("popup " + GameSession.Popup + " state " + Main.instance.mainState);
-		int n = 0;
-		FrameLoop.RunUntil(() => { n++; return Main.instance.mainState == MainState.UserBattle; }, 600);
-		System.Console.WriteLine("frames " + n + " state " + Main.instance.mainState + " bs " + BattleManager.instance.battleState);
-		n = 0;
-		FrameLoop.RunUntil(() => { n++; return GameSession.Screen == UI_InfoType.PvPWin || GameSession.Screen == UI_InfoType.PvPLose; }, 20000);
-		System.Console.WriteLine("frames " + n + " state " + Main.instance.mainState + " bs " + BattleManager.instance.battleState + " screen " + GameSession.Screen + " popup " + GameSession.Popup);
-		System.Console.WriteLine("rk " + RankBattleManager.instance.myRankData.RkNum + " actpw " + UserMain.instance.playerPoint(MoneyType.ActPw));
+		if (GameSession.Popup == PopUpUI.NormalPop)
+			GameSession.Tap("btn_Yes");
+		Assert.True(FrameLoop.RunUntil(() => Main.instance.mainState == MainState.UserBattle, 600));
+		long enemy = RankBattleManager.instance.battleEnemyUser.UserID;
+		Assert.Contains(GameSession.Server.Requests, r => r.Name == "RkFight" && r.Fields["PtnUserID"] == enemy.ToString());
+		Assert.Equal(4, RankBattleManager.instance.todayBattleCnt);
+
+		Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.PvPWin || GameSession.Screen == UI_InfoType.PvPLose, 20000));
+		Assert.Contains(GameSession.Server.Requests, r => r.Name == "RkEnd" && r.Fields["PtnNum"] == "7");
+		Assert.Equal(101, RankBattleManager.instance.myRankData.RkNum);
+		Assert.Equal(65, UserMain.instance.playerPoint(MoneyType.ActPw));
 		PopUpManager.instance.releaseAllPopUp();
 		GameSession.Tap("m_Btn_Ok");
-		n = 0;
-		FrameLoop.RunUntil(() => { n++; return Main.instance.mainState == MainState.Menu; }, 600);
-		System.Console.WriteLine("frames " + n + " state " + Main.instance.mainState + " screen " + GameSession.Screen);
+		Assert.True(FrameLoop.RunUntil(() => Main.instance.mainState == MainState.Menu && GameSession.Screen == UI_InfoType.RankBattle_Main, 600));
+
 		GameSession.Tap("m_Btn_BattleHistory");
-		FrameLoop.Run(30);
-		System.Console.WriteLine("screen " + GameSession.Screen + " his " + RankBattleManager.instance.RankHisList.Count);
-		foreach (var r in GameSession.Server.Requests.Skip(27)) System.Console.WriteLine("req " + r.Name + " " + string.Join(";", r.Fields.Select(f => f.Key + "=" + f.Value)));
-		foreach (var e in FrameLoop.Exceptions) System.Console.WriteLine("EX " + e.ToString().Split('\n')[0] + e.ToString().Split('\n')[1]);
+		Assert.True(FrameLoop.RunUntil(() => RankBattleManager.instance.RankHisList.Count == 2, 300));
+		Assert.Equal("Rival B", RankBattleManager.instance.RankHisList[1].ptnNickName);
+		Assert.False(RankBattleManager.instance.RankHisList[1].isWin);
+		GameSession.ToLobby();
+	}
+
+	// Three battle: a party of three is chosen and the player joins the match over the socket.
+	[Fact]
+	public void TheThreeBattlePartyOfThreeJoinsTheMatchOverTheSocket()
+	{
+		GameSession.ToLobby();
+		ThreeBattleManager.instance.FriendlyMatch = false;
+		UIManager.instance.addUIMenu(UI_InfoType.ThreeBattle_SetParty);
+		FrameLoop.Run(2);
+		ThreeBattle_SetParty setParty = Object.FindObjectOfType<ThreeBattle_SetParty>();
+		PickAllUnits(setParty.m_aUnitList);
+		Assert.Equal(3, setParty.partyUnitTableList.Count);
+		GameSession.Tap("m_Btn_Start");
+		Assert.True(FrameLoop.RunUntil(() => ThreeBattleManager.instance.JoinPvp, 300));
+		Assert.Equal(setParty.partyUnitTableList, UserMain.instance.get_PartyInfo(DungeonType.Three, 0));
+		ThreeBattleManager.instance.JoinPvp = false;
+		GameSession.ToLobby();
+	}
+
+	// The viewer scene: a unit loaded under UnitTestControlView, led across the ground.
+	[Fact]
+	public void TheUnitViewerLoadsAUnitAndPlaysItsRunAndIdleAnimations()
+	{
+		GameSession.ToLobby();
+		GameObject scene = new GameObject("UnitViewTest");
+		scene.AddComponent<UnitViewTest>();
+		string asset = TableDataManager.instance.get_UnitTable(1).assetID.ToString();
+		GameObject unit = null;
+		AssetManager.instance.LoadUnit(asset, name => unit = UnitManager.instance.make_GUIUnit(name, Vector3.zero, Vector3.zero, scene.transform, TextData.GUILayer, true));
+		Assert.True(FrameLoop.RunUntil(() => unit != null, 300));
+		unit.GetComponent<UnitAttackData>();
+		Animation ani = unit.GetComponent<Animation>();
+		UnitTestControlView view = scene.AddComponent<UnitTestControlView>();
+		FrameLoop.Run(2);
+		view.set_AIState(AIState.ControlHero, new Vector3(30, 0, 0));
+		Assert.True(ani.IsPlaying(TextData.Unit_AniName[(int)AniState.RUN]));
+		Assert.True(FrameLoop.RunUntil(() => ani.IsPlaying(TextData.Unit_AniName[(int)AniState.IDLE]), 600));
+		Assert.Equal(30f, unit.transform.position.x, 1);
+		Object.Destroy(scene);
 		GameSession.ToLobby();
 	}
 }

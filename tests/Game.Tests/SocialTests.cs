@@ -107,17 +107,178 @@ public class SocialTests
 		GameSession.ToLobby();
 	}
 
+	// Another player on the same socket server: writes packets in the game's wire format.
+	static void SendAs(System.Net.Sockets.TcpClient other, NETKIND kind, int userID, string nick, params string[] texts)
+	{
+		byte[] msg = new byte[NETPACKET.MaxPacketSize];
+		int i = 0;
+		NETPACKET.InPutByte(msg, ref i, userID);
+		NETPACKET.InPutByte(msg, ref i, nick);
+		foreach (string t in texts)
+			NETPACKET.InPutByte(msg, ref i, t);
+		byte[] wire = new NETPACKET { Kind = kind, Message = NETPACKET.ArrayCopy(msg, i) }.SendData();
+		other.GetStream().Write(wire, 0, wire.Length);
+	}
+
+	static System.Net.Sockets.TcpClient OtherPlayer()
+	{
+		int clients = GameSession.Server.SocketClientCount;
+		var other = new System.Net.Sockets.TcpClient("127.0.0.1", GameSession.Server.SocketPort);
+		Assert.True(WaitReal(() => GameSession.Server.SocketClientCount > clients), "the other player did not connect");
+		return other;
+	}
+
+	static bool ChatShows(string line)
+	{
+		return WaitReal(() => All<MsgListItem>().Any(m => m.m_MsgText.text == line));
+	}
+
 	[Fact]
-	public void ChatSendsAChannelLineOverTheSocketAndShowsItWhenItComesBack()
+	public void ChatSendsAChannelLineAndAShoutAndBlocksAnotherPlayer()
 	{
 		GameSession.ToLobby();
 		Assert.Equal(NETSTATE.CONNECT, NetSockets.instance.state);
 		GameSession.Tap("m_ChattingBtn");
 		Assert.Equal(UI_InfoType.ChattingUI, GameSession.Screen);
+		string me = UserMain.instance.playerNickName;
 
 		Chatting_Window.instance.m_InputText.SimulateKeyboardInput("hello channel");
-		Assert.True(WaitReal(() => All<MsgListItem>().Any(m => m.m_MsgText.text == UserMain.instance.playerNickName + " : hello channel")), "the line did not come back");
+		Assert.True(ChatShows(me + " : hello channel"), "the line did not come back");
 		Assert.Equal("", Chatting_Window.instance.m_InputText.Text);
+
+		// The shout popup is a prefab the window only instantiates; on the stand-in its script is
+		// found on the placeholder copy.
+		GameSession.Tap("m_ShotBtn");
+		Chatting_Shout shout = GameObject.Find("Chatting_shout(Clone)").GetComponent<Chatting_Shout>();
+		FrameLoop.Run(1);
+		shout.m_InputText.Text = "big news";
+		shout.m_ShoutBtn.SimulateClick();
+		Assert.True(ChatShows("[!] " + me + " : big news"), "the shout did not come back");
+
+		using (var other = OtherPlayer())
+		{
+			SendAs(other, NETKIND.CHANEL_MESSAGE, 2101, "Elin", "hi all");
+			Assert.True(ChatShows("Elin : hi all"), "the other player's line did not show");
+			MsgListItem line = All<MsgListItem>().Single(m => m.m_MsgText.text == "Elin : hi all");
+			line.m_NickCollider.GetComponent<tk2dUIItem>().SimulateClick();
+			FrameLoop.Run(2);
+			Chatting_UserInfoPop info = All<Chatting_UserInfoPop>().Single();
+			Assert.Equal("Elin", info.m_UserName.text);
+			info.m_BlockBtn.SimulateClick();
+			Assert.True(FrameLoop.RunUntil(() => NetSockets.instance.Check_BlockUser(2101), 100), "the player was not blocked");
+			Assert.Equal("0", LastRequest("SetChatBlc").Fields["BlcClrTp"]);
+		}
+		NetSockets.instance.BlockList.Remove(2101);
 		GameSession.ToLobby();
+	}
+
+	[Fact]
+	public void FriendsScreenGiftsInvitesClaimsALevelRewardAndCutsAFriend()
+	{
+		GameSession.ToLobby();
+		GameSession.Tap("m_BroBtn");
+		Assert.Equal(UI_InfoType.BroUI, GameSession.Screen);
+		Func<string, MyBroListItem> friend = name => All<MyBroListItem>().SingleOrDefault(r => r.m_BroInfo.m_UserName.text == name);
+		Assert.NotNull(friend("Elin"));
+		Assert.NotNull(friend("Finn"));
+
+		friend("Elin").m_WtBellPresentBtn.SimulateClick();
+		GameSession.Tap("btn_Yes");
+		Assert.True(FrameLoop.RunUntil(() => friend("Elin").broData.TodayPresent, 100), "the bell was not sent");
+		Assert.Equal("11", LastRequest("BroActPwGift").Fields["ConIdx"]);
+		Assert.False(friend("Elin").m_WtBellPresentBtn.enabled);
+
+		GameSession.Tap("m_InviteTabBtn");
+		Assert.True(FrameLoop.RunUntil(() => All<BroInviteListItem>().Length == 2, 100), "no recommended players");
+		UI_Bro screen = (UI_Bro)UIManager.instance.NowUiBase();
+		screen.m_SearchInput.Text = "Iris";
+		GameSession.Tap("m_SearchBtn");
+		Assert.True(FrameLoop.RunUntil(() => All<BroInviteListItem>().Length == 1, 100), "the search found nobody");
+		All<BroInviteListItem>()[0].m_InviteBtn.SimulateClick();
+		GameSession.Tap("btn_Yes");
+		Assert.True(FrameLoop.RunUntil(() => GameData.InviteBroList.Contains(2301), 100), "the invite was not sent");
+		Assert.Equal("Iris", LastRequest("BroNickFind").Fields["NickName"]);
+
+		GameSession.Tap("m_RewardTabBtn");
+		BroGetRewardListItem level20 = All<BroGetRewardListItem>().Single(r => r.m_GetRewardBtn.enabled);
+		Assert.Equal(20, level20.m_TableData.level);
+		level20.m_GetRewardBtn.SimulateClick();
+		Assert.True(FrameLoop.RunUntil(() => UserMain.instance.playerPoint(MoneyType.SvBell) == 200, 100), "the reward was not received");
+		Assert.Equal(20, BroManager.instance.myBroDataList.Single(b => b.UserName == "Elin").RewardBroLv);
+		Assert.False(level20.m_GetRewardBtn.enabled);
+
+		GameSession.Tap("m_HistoryTabBtn");
+		Assert.True(FrameLoop.RunUntil(() => All<BroHistoryListItem>().Any(h => h.m_MsgTextLabel.text == "Elin sent you a bell"), 100), "no history");
+
+		GameSession.Tap("m_MyBroTabBtn");
+		friend("Finn").m_BroCutBtn.SimulateClick();
+		GameSession.Tap("btn_Yes");
+		Assert.True(FrameLoop.RunUntil(() => friend("Finn") == null, 100), "the friend was not cut");
+		Assert.Equal("12", LastRequest("BroCut").Fields["ConIdx"]);
+		Assert.Single(BroManager.instance.myBroDataList);
+
+		BroManager.instance.load_BroDataList();
+		FrameLoop.RunUntil(() => BroManager.instance.myBroDataList.Count == 2, 100);
+		GameSession.ToLobby();
+	}
+
+	[Fact]
+	public void ChatPacketsKeepTheirKindAndFieldsThroughTheWireFormat()
+	{
+		byte[] msg = new byte[NETPACKET.MaxPacketSize];
+		int n = 0;
+		NETPACKET.InPutByte(msg, ref n, 2101);
+		NETPACKET.InPutByte(msg, ref n, "엘린");
+		NETPACKET.InPutByte(msg, ref n, true);
+		NETPACKET.InPutByte(msg, ref n, 1.5f);
+		NETPACKET.InPutByte(msg, ref n, "hi 안녕");
+		byte[] wire = new NETPACKET { Kind = NETKIND.USER_SECRET_TALK, Message = NETPACKET.ArrayCopy(msg, n) }.SendData();
+		Assert.Equal(wire.Length, BitConverter.ToInt32(wire, 0));
+		Assert.Equal(NETPACKET.HeaderSize + n, wire.Length);
+
+		// The receive buffer is the full 2048 bytes, zeroed: only the header's length belongs to the packet.
+		byte[] buffer = new byte[2048];
+		Buffer.BlockCopy(wire, 0, buffer, 0, wire.Length);
+		NETPACKET got = new NETPACKET();
+		got.SetData(buffer);
+		Assert.Equal(NETKIND.USER_SECRET_TALK, got.Kind);
+		Assert.Equal(n, got.Message.Length);
+		int r = 0, id = 0;
+		string nick = null, text = null;
+		bool flag = false;
+		float f = 0;
+		NETPACKET.OutPutVariable(got.Message, ref r, ref id);
+		NETPACKET.OutPutVariable(got.Message, ref r, ref nick);
+		NETPACKET.OutPutVariable(got.Message, ref r, ref flag);
+		NETPACKET.OutPutVariable(got.Message, ref r, ref f);
+		NETPACKET.OutPutVariable(got.Message, ref r, ref text);
+		Assert.Equal((2101, "엘린", true, 1.5f, "hi 안녕", n), (id, nick, flag, f, text, r));
+	}
+
+	[Fact]
+	public void ChatDropsBlockedPlayersAndWhispersMeantForOthers()
+	{
+		GameSession.ToLobby();
+		string me = UserMain.instance.playerNickName;
+		Func<ChattingKind, string, bool> listed = (kind, view) => NetSockets.instance.GetListData(kind).Any(c => c.ViewText == view);
+		using (var other = OtherPlayer())
+		{
+			SendAs(other, NETKIND.USER_SECRET_TALK, 2102, "Finn", "Gale", "not for you");
+			Thread.Sleep(50);
+			SendAs(other, NETKIND.USER_SECRET_TALK, 2102, "Finn", me, "psst");
+			Assert.True(WaitReal(() => listed(ChattingKind.SecretTalk, "[From] Finn : psst")), "the whisper to the player did not arrive");
+			Assert.False(listed(ChattingKind.SecretTalk, "[From] Finn : not for you"));
+
+			NetSockets.instance.BlockList[2102] = "Finn";
+			try
+			{
+				SendAs(other, NETKIND.CHANEL_MESSAGE, 2102, "Finn", "blocked line");
+				Thread.Sleep(50);
+				SendAs(other, NETKIND.CHANEL_MESSAGE, 2103, "Gale", "open line");
+				Assert.True(WaitReal(() => listed(ChattingKind.Chanel, "Gale : open line")), "the unblocked line did not arrive");
+				Assert.False(listed(ChattingKind.Chanel, "Finn : blocked line"));
+			}
+			finally { NetSockets.instance.BlockList.Remove(2102); }
+		}
 	}
 }

@@ -1,36 +1,155 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
+// Jobs 11-14: world map and stage info, party, stage battle, sweep.
 public class StageTests
 {
-	[Fact]
-	public void Explore()
+	const int Stage = 65;
+
+	// Lobby -> story world map -> the stage's icon -> stage info.
+	static UI_NormalStgEnterInfo OpenStageInfo(int _stageIndex)
 	{
 		GameSession.ToLobby();
-		Console.WriteLine("units " + UserMain.instance.get_UnitDataDic.Count);
 		GameSession.Tap("m_StoryBtn");
-		FrameLoop.Run(10);
-		Console.WriteLine("SCREEN " + GameSession.Screen + " popup " + GameSession.Popup);
-		StageObj st = UnityEngine.Object.FindObjectsOfType<StageObj>().First(s => s.m_nStageIndex == 65);
-		st.m_NormalStageBtn.SimulateClick();
-		FrameLoop.Run(5);
-		Console.WriteLine("SCREEN " + GameSession.Screen + " popup " + GameSession.Popup);
-		UI_NormalStgEnterInfo info = (UI_NormalStgEnterInfo)UIManager.instance.NowUiBase();
-		info.m_StageStart.SimulateClick();
-		FrameLoop.Run(5);
-		Console.WriteLine("SCREEN " + GameSession.Screen + " popup " + GameSession.Popup);
-		UI_NormalStgEnterSetParty party = (UI_NormalStgEnterSetParty)UIManager.instance.NowUiBase();
-		Console.WriteLine("unitlist " + party.m_aUnitList.Count + " party " + party.partyUnitTableList.Count);
-		foreach (Unit_IconObj u in party.m_aUnitList.Take(5).ToList()) { u.m_UnitIconObj.SimulateClick(); FrameLoop.Run(1); }
-		Console.WriteLine("party " + party.partyUnitTableList.Count);
-		party.m_StageStart.SimulateClick();
-		for (int i = 0; i < 3000; i++)
+		Assert.Equal(UI_InfoType.NormalWorld, GameSession.Screen);
+		StageObj icon = UnityEngine.Object.FindObjectsOfType<StageObj>().First(s => s.m_nStageIndex == _stageIndex);
+		(icon.m_NormalStageBtn != null ? icon.m_NormalStageBtn : icon.m_BossStageBtn).SimulateClick();
+		FrameLoop.Run(2);
+		Assert.Equal(UI_InfoType.NormalStageInfoEnter, GameSession.Screen);
+		return (UI_NormalStgEnterInfo)UIManager.instance.NowUiBase();
+	}
+
+	static UI_NormalStgEnterSetParty OpenParty(int _stageIndex)
+	{
+		OpenStageInfo(_stageIndex).m_StageStart.SimulateClick();
+		FrameLoop.Run(2);
+		Assert.True(UI_InfoType.NormalStageSetPartyEnter == GameSession.Screen, "screen " + GameSession.Screen + " popup " + GameSession.Popup);
+		return (UI_NormalStgEnterSetParty)UIManager.instance.NowUiBase();
+	}
+
+	// Taps every owned unit into the party and starts; a party short of five asks first.
+	static void StartWithAllUnits(UI_NormalStgEnterSetParty _party)
+	{
+		foreach (Unit_IconObj icon in _party.m_aUnitList.Where(u => !u.m_bIsSelect).Take(5 - _party.partyUnitTableList.Count).ToList())
 		{
+			icon.m_UnitIconObj.SimulateClick();
 			FrameLoop.Run(1);
-			if (i == 200 || i == 210) foreach (ComponentController h in UnitManager.instance.heroUnitList.Concat(UnitManager.instance.monUnitList)) { Animation a = h.get_Obj().GetComponentInChildren<Animation>(); foreach (AnimationState st2 in a) Console.WriteLine("  ani " + st2.name + " en " + st2.enabled + " t " + st2.time + " sp " + st2.speed + " len " + st2.length + " wrap " + st2.wrapMode + "/" + a.wrapMode); Console.WriteLine(" hp " + h.get_UnitData(StatType.Hp) + " range " + h.get_UnitData(StatType.Range) + " delay " + h.get_UnitData(StatType.AttackDelay)+ " msd " + h.get_UnitData(StatType.MainSkillDelay)); }
-			if (i % 30 == 0) Console.WriteLine(i + " state " + Main.instance.mainState + " battle " + BattleManager.instance.battleState + " round " + BattleManager.instance.battleRound + " screen " + (UIManager.instance.NowUiBase() == null ? "-" : UIManager.instance.NowUiBase().uiInfoType.ToString()) + " popup " + GameSession.Popup + " heroes " + UnitManager.instance.heroUnitList.Count + " mons " + UnitManager.instance.monUnitList.Count + " camAni " + CastleManager.instance.isPlayAni + " " + string.Join(",", UnitManager.instance.heroUnitList.Select(h => h.get_AIState() + "/" + h.get_AniState() + "@" + h.get_Pos())) + " | " + string.Join(",", UnitManager.instance.monUnitList.Select(h => h.get_AIState() + "/" + h.get_AniState() + "@" + h.get_Pos() + " hp" + h.get_UnitData(StatType.Hp))));
+		}
+		_party.m_StageStart.SimulateClick();
+		FrameLoop.Run(2);
+		if (GameSession.Popup == PopUpUI.NormalPop)
+			GameSession.Tap("btn_Yes");
+	}
+
+	static void RunBattleTo(BattleState _end)
+	{
+		Assert.True(FrameLoop.RunUntil(() => Main.instance.mainState == MainState.Game && BattleManager.instance.battleState == _end, 6000),
+			"the battle stopped at " + Main.instance.mainState + "/" + BattleManager.instance.battleState + " round " + BattleManager.instance.battleRound);
+		FrameLoop.Run(5);
+	}
+
+	// A battle spends stamina (WtBell) as the canned replies say; tests share one player, so it is put back.
+	static long s_WtBell;
+	static void KeepStamina() { GameSession.ToLobby(); s_WtBell = UserMain.instance.playerPoint(MoneyType.WtBell); }
+	static void RestoreStamina() { UserMain.instance.updateSeverPoint(MoneyType.WtBell, s_WtBell); }
+
+	static int RequestCount(string _name)
+	{
+		return GameSession.Server.Requests.Count(r => r.Name == _name);
+	}
+
+	[Fact]
+	public void TheWorldMapOpensTheStageInfoOfTheTappedStage()
+	{
+		UI_NormalStgEnterInfo info = OpenStageInfo(Stage);
+		Assert.Equal("1-1", info.m_StageTitle.text);
+		Assert.Equal("6", info.m_NeedWtBell.text);
+		info.m_BackBtn.SimulateClick();
+		FrameLoop.Run(2);
+		Assert.Equal(UI_InfoType.NormalWorld, GameSession.Screen);
+	}
+
+	[Fact]
+	public void ThePartyChosenOnTheScreenIsSentWithTheStageStartAndKept()
+	{
+		KeepStamina();
+		try
+		{
+			UI_NormalStgEnterSetParty party = OpenParty(Stage);
+			int before = RequestCount("StgStart");
+			StartWithAllUnits(party);
+			List<int> chosen = new List<int>(GameData.battlePartyList);
+			Assert.NotEmpty(chosen);
+			Assert.Equal(before + 1, RequestCount("StgStart"));
+			Assert.Equal(chosen, UserMain.instance.get_PartyInfo(DungeonType.Normal, Stage));
+			Assert.Equal(4, UserMain.instance.playerPoint(MoneyType.WtBell));
+			RunBattleTo(BattleState.Clear);
+			((Result_Clear)UIManager.instance.NowUiBase()).m_Btn_Ok.SimulateClick();
+			FrameLoop.Run(5);
+		}
+		finally
+		{
+			RestoreStamina();
+		}
+	}
+
+	[Fact]
+	public void AStageBattleIsWonThroughItsThreeRoundsAndClearsTheStage()
+	{
+		KeepStamina();
+		int expBefore = UserMain.instance.playerExp;
+		try
+		{
+		StartWithAllUnits(OpenParty(Stage));
+		Assert.True(FrameLoop.RunUntil(() => BattleManager.instance.battleState == BattleState.Battle, 600));
+		Assert.Equal(GameData.battlePartyList.Count, UnitManager.instance.heroUnitList.Count);
+		Assert.Equal(2, UnitManager.instance.monUnitList.Count);
+		RunBattleTo(BattleState.Clear);
+
+		Assert.Equal(BattleResult.Win, BattleManager.instance.battleResult);
+		Assert.All(UnitManager.instance.monUnitList, m => Assert.False(m.check_UnitLive()));
+		Assert.Equal(UI_InfoType.BattleWin, GameSession.Screen);
+		Assert.Equal(3, UserMain.instance.get_StageStarNum(Stage));
+		Assert.Contains(GameSession.Server.Requests, r => r.Name == "StgEnd");
+		Result_Clear result = (Result_Clear)UIManager.instance.NowUiBase();
+		Assert.Contains((150 - expBefore).ToString(), result.m_getExp.text);
+		Assert.Equal(150, UserMain.instance.playerExp);
+
+		result.m_Btn_Ok.SimulateClick();
+		FrameLoop.Run(5);
+		Assert.Equal(MainState.Menu, Main.instance.mainState);
+		}
+		finally
+		{
+			RestoreStamina();
+		}
+	}
+
+	[Fact]
+	public void AStageBattleAgainstAStrongerWaveIsLost()
+	{
+		KeepStamina();
+		try
+		{
+			GameSession.Server.SetReply("StgStart", "{\"Data\":{\"CnsmGds\":8,\"CnsmGdsptn\":10,\"WvLst\":["
+				+ string.Join(",", Enumerable.Range(1, 5).Select(p => "{\"Rnd\":1,\"MonLoc\":" + p + ",\"MonIdx\":129,\"MonLv\":60}")) + "]}}");
+			int stgEnds = RequestCount("StgEnd");
+			StartWithAllUnits(OpenParty(Stage));
+			RunBattleTo(BattleState.Lose);
+			Assert.Equal(BattleResult.Lose, BattleManager.instance.battleResult);
+			Assert.Equal(UI_InfoType.BattleLose, GameSession.Screen);
+			Assert.Equal(0, GameData.StageStarNum);
+			Assert.Equal(stgEnds + 1, RequestCount("StgEnd"));
+			GameSession.Tap("m_CloseBtn");
+			Assert.Equal(MainState.Menu, Main.instance.mainState);
+		}
+		finally
+		{
+			GameSession.Server.ClearReplies();
+			RestoreStamina();
 		}
 	}
 }

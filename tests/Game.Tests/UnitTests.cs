@@ -1,17 +1,177 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
+// Jobs 4-9: the hero list, growth, materials, skills, polishing and skins, and the hero board.
+// The player owns the Knight (1), Swordsman (3) and Priest (6) and 4 Archer (4) pieces.
 public class UnitTests
 {
+	static UI_UnitList OpenList()
+	{
+		GameSession.Tap("m_aMenu_ListButton[1]");
+		Assert.Equal(UI_InfoType.UnitUI, GameSession.Screen);
+		return (UI_UnitList)UIManager.instance.NowUiBase();
+	}
+
+	static UI_UnitMain OpenHero(int id)
+	{
+		OpenList();
+		GameData.m_aUnitList.First(c => c.m_Data.unitTableID == id).m_UnitCardObj.SimulateClick();
+		FrameLoop.Run(2);
+		Assert.Equal(UI_InfoType.Unit_Main, GameSession.Screen);
+		return (UI_UnitMain)UIManager.instance.NowUiBase();
+	}
+
+	// The session is shared: what a test spends is given back at its end.
+	static void GiveBack(long gold)
+	{
+		UserMain.instance.updateSeverPoint(MoneyType.Gold, gold);
+	}
+
 	[Fact]
-	public void Explore()
+	public void TheHeroListFiltersByJobAndOpensAHeroWithItsStats()
 	{
 		GameSession.ToLobby();
-		Console.WriteLine("UNITS " + UserMain.instance.get_UnitDataDic.Count + " tuto " + TutoManager.instance.IsPlay);
-		GameSession.Tap("m_aMenu_ListButton[1]");
-		FrameLoop.Run(10);
-		Console.WriteLine("SCREEN " + GameSession.Screen + " popup " + GameSession.Popup);
+		UI_UnitList list = OpenList();
+		Func<int[]> shown = () => list.Get_UnitList.Where(c => c.gameObject.activeSelf).Select(c => c.m_Data.unitTableID).OrderBy(i => i).ToArray();
+		Assert.Equal(new[] { 1, 3, 4, 6 }, shown());
+		Assert.Equal(new[] { 1, 3, 6 }, list.Get_UnitList.Where(c => c.m_bIsHave).Select(c => c.m_Data.unitTableID).OrderBy(i => i).ToArray());
+
+		GameSession.Tap("m_aBtn_Type[2]");
+		Assert.Equal(new[] { 6 }, shown());
+		GameSession.Tap("m_aBtn_Type[0]");
+		Assert.Equal(new[] { 1 }, shown());
+		GameSession.Tap("m_aBtn_Type[3]");
+		Assert.Equal(4, shown().Length);
+
+		list.Get_UnitList.First(c => c.m_Data.unitTableID == 1).m_UnitCardObj.SimulateClick();
+		FrameLoop.Run(2);
+		UI_UnitMain main = (UI_UnitMain)UIManager.instance.NowUiBase();
+		UnitData knight = UserMain.instance.get_UnitData(1);
+		Assert.Same(knight, main.unitdata);
+		Assert.Equal("Lv." + knight.level, main.m_unitLv.text);
+		Assert.Equal(knight.power.ToString(), main.m_bpText.text);
+		Assert.True(knight.power > 0);
+	}
+
+	[Fact]
+	public void EvolvingAndUpgradingAHeroSpendsGoldAndRaisesItsStars()
+	{
+		GameSession.ToLobby();
+		long gold = UserMain.instance.playerPoint(MoneyType.Gold);
+		try
+		{
+			UI_UnitMain main = OpenHero(1);
+			UnitData knight = main.unitdata;
+			int stars = knight.evolutionNum;
+			GameSession.Tap("m_Btn_Evolution");
+			Assert.Equal(PopUpUI.NormalPop, GameSession.Popup);
+			GameSession.Tap("btn_Yes");
+			Assert.True(FrameLoop.RunUntil(() => knight.evolutionNum == stars + 1, 100), "the evolution was not applied");
+			Assert.Equal(5, knight.piece);
+			Assert.Equal(45000, UserMain.instance.playerPoint(MoneyType.Gold));
+			Assert.Equal("5 / 50", main.m_HaveSoStone.text);
+
+			// The Priest has all six promotion materials in place: the upgrade button is up.
+			GameSession.ToLobby();
+			main = OpenHero(6);
+			UnitData priest = main.unitdata;
+			Assert.True(main.m_Btn_Upgrade.gameObject.activeSelf);
+			GameSession.Tap("m_Btn_Upgrade");
+			GameSession.Tap("btn_Yes");
+			Assert.True(FrameLoop.RunUntil(() => priest.upgradeNum == 3, 100), "the upgrade was not applied");
+			Assert.All(priest.upgradeUnitMat, m => Assert.NotEqual(UpgradeMatState.SET, m.state));
+			Assert.False(main.m_Btn_Upgrade.gameObject.activeSelf);
+			Assert.Equal(48000, UserMain.instance.playerPoint(MoneyType.Gold));
+		}
+		finally { GiveBack(gold); }
+	}
+
+	[Fact]
+	public void EquippingAllMaterialsFillsTheLastSlotAndTheNavigationShowsWhereToGetPieces()
+	{
+		GameSession.ToLobby();
+		UI_UnitMain main = OpenHero(1);
+		UnitData knight = main.unitdata;
+		int power = knight.power;
+		Assert.Equal(UpgradeMatState.HAVE, knight.upgradeUnitMat[5].state);
+		GameSession.Tap("m_Btn_AllEquip");
+		GameSession.Tap("btn_Yes");
+		Assert.True(FrameLoop.RunUntil(() => knight.upgradeUnitMat[5].state == UpgradeMatState.SET, 100), "the material was not put on");
+		Assert.Equal("6", GameSession.Server.Requests.Last(r => r.Name == "PmtMtrWr").Fields["PmtMtrSlotIdx"]);
+		Assert.Equal(1, UserMain.instance.get_UpgradeUnitMatCount(6));
+		Assert.True(knight.power > power);
+		Assert.Equal(knight.power.ToString(), main.m_bpText.text);
+		Assert.True(main.m_Btn_Upgrade.gameObject.activeSelf);
+
+		GameSession.Tap("m_Btn_Navigation");
+		Assert.Equal(UI_InfoType.SoStone_NaviWindow, GameSession.Screen);
+	}
+
+	[Fact]
+	public void ASkillLevelsUpForSkillPoints()
+	{
+		GameSession.ToLobby();
+		long gold = UserMain.instance.playerPoint(MoneyType.Gold);
+		try
+		{
+			UI_UnitMain main = OpenHero(1);
+			GameSession.Tap("m_aBtn_Tab[1]");
+			Unit_SkillObj first = main.GetComponentsInChildren<Unit_SkillObj>().First();
+			first.m_Btn_SkillUp.SimulateClick();
+			Assert.True(FrameLoop.RunUntil(() => main.unitdata.skillLevelArr[0] == 2, 100), "the skill did not level up");
+			Assert.Equal(9, UserMain.instance.playerPoint(MoneyType.SkPo));
+			Assert.Contains(GameSession.Server.Requests, r => r.Name == "MonSkLvUp");
+		}
+		finally { GiveBack(gold); }
+	}
+
+	[Fact]
+	public void PolishingRollsAndCommitsAndASkinIsWorn()
+	{
+		GameSession.ToLobby();
+		UI_UnitMain main = OpenHero(3);
+		GameSession.Tap("m_aBtn_Tab[2]");
+		UnitPolishingListItem star3 = main.GetComponentsInChildren<UnitPolishingListItem>().First();
+		int power = main.unitdata.power;
+		star3.m_polishingBtn.SimulateClick();
+		Assert.True(FrameLoop.RunUntil(() => star3.m_applyBtn.gameObject.activeSelf, 100), "no polishing result");
+		Assert.Equal(2, UserMain.instance.get_PolishingTk(1));
+		star3.m_applyBtn.SimulateClick();
+		Assert.True(FrameLoop.RunUntil(() => main.unitdata.getUnitPolishingData(3, 2) == 10, 100), "the polishing was not applied");
+		Assert.True(main.unitdata.power > power);
+
+		GameSession.ToLobby();
+		main = OpenHero(1);
+		GameSession.Tap("m_TouchUnitInfo");
+		Assert.Equal(PopUpUI.Unit3DModelPop, GameSession.Popup);
+		GameSession.Tap("m_Btn_Right");
+		GameSession.Tap("m_Btn_Use");
+		GameSession.Tap("m_Btn_Out");
+		Assert.Contains(GameSession.Server.Requests, r => r.Name == "ChgSkn");
+		Assert.Equal(1, main.unitdata.useSkinNo);
+		Assert.Equal("Knight - Black Armor", main.m_UnitName.text);
+	}
+
+	[Fact]
+	public void TheHeroBoardListsPostsAndTakesARating()
+	{
+		GameSession.ToLobby();
+		OpenHero(1);
+		GameSession.Tap("m_TouchBoard");
+		Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.UnitBoard, 100), "the board did not open");
+		UI_UnitBoard board = (UI_UnitBoard)UIManager.instance.NowUiBase();
+		Assert.Equal("Knight", board.m_unitName.text);
+		string[] posts = board.GetComponentsInChildren<UnitBoardListItem>().Where(i => i.gameObject.activeSelf).Select(i => i.boardData.BrdTxt).ToArray();
+		Assert.Equal(new[] { "Best tank early on.", "Upgrade him first." }, posts);
+
+		GameSession.Tap("m_starBtn");
+		Assert.Equal(PopUpUI.UnitBoardStarPop, GameSession.Popup);
+		GameSession.Tap("m_aStarBtn[3]");
+		GameSession.Tap("m_BtnOK");
+		Assert.True(FrameLoop.RunUntil(() => UnitBoardMain.instance.ItrNum == 4.0f, 100), "the rating was not taken");
+		Assert.Equal("4", GameSession.Server.Requests.Last(r => r.Name == "ChkMon").Fields["ItrNum"]);
 	}
 }
