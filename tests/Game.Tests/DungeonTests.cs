@@ -48,8 +48,16 @@ public class DungeonTests
 		Assert.Equal(1, UserMain.instance.playerPoint(MoneyType.RsWkDgnCnt));
 		PopUpManager.instance.releaseAllPopUp();
 
-		// level 4 needs team level 35, level 1 opens the stage info
-		select.m_aLevelBtn[3].GetComponent<tk2dUIItem>().SimulateClick();
+		// level 4 needs team level 35; level 1 opens its stage's info
+		select.m_aLevelBtn[3].m_Btn.SimulateClick();
+		FrameLoop.Run(2);
+		Assert.Equal(PopUpUI.TimePop, GameSession.Popup);
+		Assert.Equal(UI_InfoType.Dungeon_SelectLevel, GameSession.Screen);
+		PopUpManager.instance.releaseAllPopUp();
+		select.m_aLevelBtn[0].m_Btn.SimulateClick();
+		FrameLoop.Run(2);
+		Assert.Equal(UI_InfoType.EliteStageInfoEnter, GameSession.Screen);
+		Assert.Equal(8257, GameData.SelectStage.stageIndex);
 		GameSession.ToLobby();
 	}
 

@@ -5,7 +5,6 @@ using Xunit;
 
 public class LobbyAndAccountTests
 {
-	static LobbyAndAccountTests() { Console.SetOut(new System.IO.StreamWriter("/tmp/ja/stdout.txt") { AutoFlush = true }); }
 	static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
 
 	static GameServer.ReceivedRequest LastRequest(string name)
@@ -96,7 +95,7 @@ public class LobbyAndAccountTests
 	}
 
 	[Fact]
-	public void TheLanguageChangeReloadsTheGameInTheNewLanguageAndLogoutGoesBackToTheTitle()
+	public void LogoutGoesBackToTheTitleAndTheGuestLogsInAgain()
 	{
 		GameSession.ToLobby();
 		GameSession.Tap("m_OptionBtn");

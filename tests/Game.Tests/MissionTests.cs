@@ -35,4 +35,38 @@ public class MissionTests
 		Assert.Equal(50, UserMain.instance.VIPPoint);
 		Assert.False(Find<MissionMainUI>(u => true).m_SpRewardButton.gameObject.activeSelf);
 	}
+
+	[Fact]
+	public void AStarRewardOfTheWorldIsClaimedOnce()
+	{
+		GameSession.ToLobby();
+		GameData.AchieveDungeonType = DungeonType.Normal;
+		GameData.AchieveWorldNum = 1;
+		PopUpManager.instance.addPopDialog(PopUpUI.ClearStarAchievePopUp, new PopupData(PopupType.Notice, string.Empty));
+		FrameLoop.Run(2);
+		ClearStarAchieveObj[] rewards = Object.FindObjectsOfType<ClearStarAchieveObj>();
+		ClearStarAchieveObj second = rewards.First(o => o.achieveTable.achieveIndex == 130);
+		Assert.False(rewards.First(o => o.achieveTable.achieveIndex == 131).m_GetBtn.enabled);   // 40 stars of 48
+
+		second.m_GetBtn.SimulateClick();
+		FrameLoop.Run(5);
+		Assert.Equal("130", GameSession.Server.Requests.Last(r => r.Name == "GetAchiReward").Fields["AchiIdx"]);
+		Assert.Equal(350, UserMain.instance.playerPoint(MoneyType.GoBell));
+		Assert.False(second.m_GetBtn.enabled);
+		Assert.True(second.m_ComImg.activeSelf);
+		Assert.True(rewards.First(o => o.achieveTable.achieveIndex == 129).m_GetBtn.enabled);
+	}
+
+	// The total list shows what can be claimed first, then what is open, closed, done.
+	[Fact]
+	public void TheTotalMissionListPutsClaimableMissionsFirst()
+	{
+		GameSession.ToLobby();
+		System.Collections.Generic.List<MissionData> list = new[] {
+			new[] { 3003, 1, (int)MissionSta.Complete }, new[] { 3001, 9, (int)MissionSta.Open },
+			new[] { 4001, 10, (int)MissionSta.Clear }, new[] { 3002, 0, (int)MissionSta.Close } }
+			.Select(r => new MissionData(r.Cast<object>().ToList())).ToList();
+		list.Sort(new MissionCompare(MissionType.Always));
+		Assert.Equal(new[] { 4001, 3001, 3002, 3003 }, list.Select(m => m.idx));
+	}
 }
