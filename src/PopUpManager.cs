@@ -187,6 +187,7 @@ public class PopUpManager : MonoBehaviour
             case PopUpUI.ChargeGoldPopUp:
             case PopUpUI.ChargeWtBellPopUp:         return typeof(ChargePopUp);
             case PopUpUI.CouponPop:                 return typeof(CouponPopControl);
+            case PopUpUI.LanguagePop:               return typeof(LanguagePopControl);
             case PopUpUI.VipLevelUpPopup:           return typeof(VipLevelUpPopup);
             case PopUpUI.DailyEvent:                return typeof(DailyEvent);
             case PopUpUI.GetUnitPopUp:              return typeof(GetUnitPopUp);

@@ -13,6 +13,7 @@ namespace UnityEngine
 			{ "SoStone_NaviWindow.m_aSkillIcon", 3 }, { "SoStone_NaviWindow.m_aSkillInfoIcon", 3 }, { "SoStone_NaviWindow.m_aSkillTexture", 3 },
 			{ "UnitPopup.m_aSkillIcon", 3 }, { "UnitPopup.m_aSkillInfoIcon", 3 }, { "UnitPopup.m_aSkillTexture", 3 },
 			{ "MissionMainUI.m_AlramIcons", 4 },
+			{ "LanguagePopControl.m_LanguageBtns", 10 },
 		};
 
 		// "Class.field" → the component class of each element, for arrays of a base class whose elements are

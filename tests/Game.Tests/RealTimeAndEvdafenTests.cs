@@ -1,0 +1,177 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Sockets;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// Jobs 18 (real-time raid rooms over the socket) and 22 (Evdafen).
+public class RealTimeAndEvdafenTests
+{
+	static T[] All<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectsOfType<T>(); }
+
+	// The socket runs on the wall clock: frames run while waiting.
+	static bool WaitReal(Func<bool> cond, int ms = 3000)
+	{
+		return FrameLoop.RunUntil(() => { if (cond()) return true; Thread.Sleep(5); return false; }, ms / 5);
+	}
+
+	// The room server's part, played by a second client of the echo stand-in: it reads what the
+	// game sends and writes the room in the layout the game reads.
+	sealed class RoomServer : IDisposable
+	{
+		readonly TcpClient m_Client;
+		readonly List<byte> m_Buffer = new List<byte>();
+		readonly List<NETPACKET> m_Got = new List<NETPACKET>();
+
+		public RoomServer()
+		{
+			int clients = GameSession.Server.SocketClientCount;
+			m_Client = new TcpClient("127.0.0.1", GameSession.Server.SocketPort);
+			Assert.True(WaitReal(() => GameSession.Server.SocketClientCount > clients), "the room server did not connect");
+		}
+
+		void Pump()
+		{
+			while (m_Client.Available > 0)
+			{
+				byte[] b = new byte[m_Client.Available];
+				int n = m_Client.GetStream().Read(b, 0, b.Length);
+				m_Buffer.AddRange(b.Take(n));
+			}
+			while (m_Buffer.Count >= NETPACKET.HeaderSize && m_Buffer.Count >= BitConverter.ToInt32(m_Buffer.ToArray(), 0))
+			{
+				int len = BitConverter.ToInt32(m_Buffer.ToArray(), 0);
+				NETPACKET p = new NETPACKET();
+				p.SetData(m_Buffer.GetRange(0, len).ToArray());
+				m_Got.Add(p);
+				m_Buffer.RemoveRange(0, len);
+			}
+		}
+
+		// The next packet of that kind the game sent, its message read from just after the sender's ID.
+		public byte[] Next(NETKIND kind, out int sender)
+		{
+			NETPACKET found = null;
+			Assert.True(WaitReal(() => { Pump(); found = m_Got.FirstOrDefault(p => p.Kind == kind); return found != null; }), "no " + kind + " came");
+			m_Got.Remove(found);
+			sender = BitConverter.ToInt32(found.Message, 0);
+			return found.Message.Skip(4).ToArray();
+		}
+
+		public void Send(NETKIND kind, byte[] msg, int len)
+		{
+			byte[] wire = new NETPACKET { Kind = kind, Message = NETPACKET.ArrayCopy(msg, len) }.SendData();
+			m_Client.GetStream().Write(wire, 0, wire.Length);
+		}
+
+		// MATCH_SET_USER: room state, master slot, count, then per slot user ID, RaidUserData, ready.
+		public void SendRoom(RoomState state, int master, params (int id, string nick, int unit, bool ready)[] users)
+		{
+			byte[] m = new byte[NETPACKET.MaxPacketSize];
+			int i = 0;
+			NETPACKET.InPutByte(m, ref i, 0);
+			NETPACKET.InPutByte(m, ref i, (int)state);
+			NETPACKET.InPutByte(m, ref i, master);
+			NETPACKET.InPutByte(m, ref i, users.Length);
+			foreach (var u in users)
+			{
+				NETPACKET.InPutByte(m, ref i, u.id);
+				NETPACKET.InPutByte(m, ref i, false);
+				NETPACKET.InPutByte(m, ref i, (byte)20);
+				NETPACKET.InPutByte(m, ref i, u.nick);
+				NETPACKET.InPutByte(m, ref i, false);
+				NETPACKET.InPutByte(m, ref i, u.unit);
+				if (u.unit != 0)
+				{
+					foreach (int v in new[] { u.unit, 10, 1, 1, 1, 1, 1, 0, 0, 0, 0 })
+						NETPACKET.InPutByte(m, ref i, v);
+				}
+				NETPACKET.InPutByte(m, ref i, u.ready);
+			}
+			Send(NETKIND.MATCH_SET_USER, m, i);
+		}
+
+		public void Dispose() { m_Client.Dispose(); }
+	}
+
+	static RealRaidEnterListItem Slot(string nick)
+	{
+		return All<RealRaidEnterListItem>().SingleOrDefault(s => s.m_UserNickName.text == nick);
+	}
+
+	[Fact]
+	public void ARaidRoomIsMadeAHeroChosenAndTheRoomChatsReadiesAndLeavesOverTheSocket()
+	{
+		GameSession.ToLobby();
+		Assert.Equal(NETSTATE.CONNECT, NetSockets.instance.state);
+		UIManager.instance.Dismiss_UI();
+		UIManager.instance.addUIMenu(UI_InfoType.NetDungeonMainUI);
+		FrameLoop.Run(2);
+		NetworkDungeonMain menu = (NetworkDungeonMain)UIManager.instance.NowUiBase();
+		Assert.True(menu.m_RealRaid.m_Btn.enabled, "the raid row is closed");
+		menu.m_RealRaid.m_Btn.SimulateClick();
+		FrameLoop.Run(5);
+		Assert.Equal(UI_InfoType.RealRaidMainUI, GameSession.Screen);
+
+		int me = (int)UserMain.instance.UserID;
+		string nick = UserMain.instance.playerNickName;
+		using (RoomServer server = new RoomServer())
+		{
+			GameSession.Tap("m_RoomMakeBtn");
+			Assert.True(GameSession.Screen == UI_InfoType.RealRaidEnterUI, "DBG " + GameSession.Popup + " " + UserMain.instance.get_RealRaidFreeCnt() + " " + NetSockets.instance.state + " " + TableDataManager.instance.get_RealRaidTableDic().Count);
+			int sender, r = 0, raid = 0;
+			string name = null;
+			byte level = 0;
+			byte[] create = server.Next(NETKIND.RAID_SCERET_ROOMCREATE, out sender);
+			NETPACKET.OutPutVariable(create, ref r, ref name);
+			NETPACKET.OutPutVariable(create, ref r, ref level);
+			NETPACKET.OutPutVariable(create, ref r, ref raid);
+			Assert.Equal((me, nick, UserMain.instance.playerLv, RaidManager.instance.RaidStageIndex), (sender, name, (int)level, raid));
+
+			server.SendRoom(RoomState.SECRET_ROOM, 0, (me, nick, 0, false), (2101, "Elin", 4, false));
+			Assert.True(WaitReal(() => Slot("Elin") != null && Slot(nick) != null), "the room did not show both players");
+			RealRaidEnterUI room = (RealRaidEnterUI)UIManager.instance.NowUiBase();
+			Assert.True(room.m_InviteBtn.gameObject.activeSelf);
+			Assert.False(room.m_StartBtn.gameObject.activeSelf);
+			Assert.True(Slot("Elin").m_KickoutBtn.gameObject.activeSelf);
+			Assert.True(Slot(nick).m_UserStateText.gameObject.activeSelf);
+
+			Slot(nick).m_UnitChangeBtn.SimulateClick();
+			FrameLoop.Run(3);
+			Assert.Equal(UI_InfoType.RealRaidHeroChangeUI, GameSession.Screen);
+			All<Unit_IconObj>().First(u => u.gameObject.activeInHierarchy && u.tableID == 6).m_UnitIconObj.SimulateClick();
+			GameSession.Tap("m_ChangeBtn");
+			Assert.Equal(UI_InfoType.RealRaidEnterUI, GameSession.Screen);
+			int hero = 0;
+			r = 0;
+			NETPACKET.OutPutVariable(server.Next(NETKIND.RAID_HEROCHANGE, out sender), ref r, ref hero);
+			Assert.Equal((me, 6), (sender, hero));
+			Assert.Equal(6, PlayerPrefs.GetInt(UserMain.instance.SaveRealRaidName));
+
+			server.SendRoom(RoomState.SECRET_ROOM, 0, (me, nick, 6, false), (2101, "Elin", 4, true));
+			Assert.True(WaitReal(() => room.m_StartBtn.gameObject.activeSelf), "the master could not start with everyone ready");
+			Assert.True(Slot("Elin").m_ReadyMark.activeSelf);
+			Assert.Equal(6, RaidManager.instance.RoomUser[0].unit.unitTableID);
+
+			room.m_ChattingWindow.m_InputText.SimulateKeyboardInput("go go");
+			Assert.True(WaitReal(() => All<RealRaidMsgListItem>().Any(m => m.m_TextLabel.text == nick + " : go go")), "the room line did not come back");
+
+			room.m_StartBtn.SimulateClick();
+			bool ready = false;
+			r = 0;
+			NETPACKET.OutPutVariable(server.Next(NETKIND.RAID_READY, out sender), ref r, ref ready);
+			Assert.True(ready);
+			Assert.False(room.m_StartBtn.gameObject.activeSelf);
+
+			room.m_OutBtn.SimulateClick();
+			FrameLoop.Run(3);
+			server.Next(NETKIND.ROOM_OUT, out sender);
+			Assert.Equal(me, sender);
+			Assert.Equal(UI_InfoType.RealRaidMainUI, GameSession.Screen);
+		}
+		NetSockets.instance.RaidInit();
+		GameSession.ToLobby();
+	}
+}
