@@ -120,7 +120,7 @@ public class RealTimeAndEvdafenTests
 		using (RoomServer server = new RoomServer())
 		{
 			GameSession.Tap("m_RoomMakeBtn");
-			Assert.True(GameSession.Screen == UI_InfoType.RealRaidEnterUI, "DBG " + GameSession.Popup + " " + UserMain.instance.get_RealRaidFreeCnt() + " " + NetSockets.instance.state + " " + TableDataManager.instance.get_RealRaidTableDic().Count);
+			Assert.Equal(UI_InfoType.RealRaidEnterUI, GameSession.Screen);
 			int sender, r = 0, raid = 0;
 			string name = null;
 			byte level = 0;
@@ -172,6 +172,52 @@ public class RealTimeAndEvdafenTests
 			Assert.Equal(UI_InfoType.RealRaidMainUI, GameSession.Screen);
 		}
 		NetSockets.instance.RaidInit();
+		GameSession.ToLobby();
+	}
+
+	// The tower screen that asks Send_EvdafenEnter and lists the floors (EvdafenRoomObj) is not in
+	// the source: the test asks and picks the first floor as that screen would.
+	[Fact]
+	public void AnEvdafenFloorShowsTheRivalAndItsBattleEndsWithTheFloorReportedCleared()
+	{
+		GameSession.ToLobby();
+		NetManager.instance.Send_EvdafenEnter(false, EvdafenManager.instance.Receive_Evdafen);
+		Assert.True(FrameLoop.RunUntil(() => EvdafenManager.instance.evdafenDataList.Count == 3, 300), "the floors did not come");
+		Assert.Equal(1, EvdafenManager.instance.currentFloor);
+		Assert.Equal(1, EvdafenManager.instance.evdafenLeftResetCount);
+		EvdafenManager.instance.selectEvdafenData = EvdafenManager.instance.evdafenDataList[0];
+
+		UIManager.instance.addUIMenu(UI_InfoType.EvdafenUI);
+		FrameLoop.Run(2);
+		UI_EvdafenEnterInfo info = (UI_EvdafenEnterInfo)UIManager.instance.NowUiBase();
+		EvdafenMonsterData rival = (EvdafenMonsterData)EvdafenManager.instance.selectEvdafenData;
+		Assert.Equal("Lv.18 Rival C", info.m_NickNameText.text);
+		Assert.EndsWith(" " + rival.battlePoint, info.m_BattlePointText.text);
+		Assert.Equal(rival.monsterDataList.Sum(u => u.power), rival.battlePoint);
+
+		GameSession.Tap("m_StartBtn");
+		Assert.Equal(UI_InfoType.EvdafenEnterSetPartyUI, GameSession.Screen);
+		UI_EvdafenEnterSetParty2 party = (UI_EvdafenEnterSetParty2)UIManager.instance.NowUiBase();
+		Assert.Equal("Rival C", party.m_RivalName.text);
+		foreach (EvdafenUnitIconObj icon in party.m_aUnitList.Where(u => !party.partyUnitTableList.Contains(u.unitIconObj.tableID)).ToList())
+			icon.unitIconObj.m_UnitIconObj.SimulateClick();
+		FrameLoop.Run(2);
+		Assert.Equal(3, party.partyUnitTableList.Count);
+		GameSession.Tap("m_Btn_Start");
+		Assert.True(FrameLoop.RunUntil(() => Main.instance.mainState == MainState.EvdafenBattle, 600), "the battle did not load");
+
+		Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.EvdafenWin || GameSession.Screen == UI_InfoType.EvdafenLose, 20000), "the battle did not end");
+		GameServer.ReceivedRequest end = GameSession.Server.Requests.Last(r => r.Name == "EvdafenEnd");
+		Assert.Equal("1", end.Fields["EvdafenIdx"]);
+		bool won = GameSession.Screen == UI_InfoType.EvdafenWin;
+		Assert.Equal(won.ToString(), end.Fields["EvdafenClr"], true);
+		Assert.True(EvdafenManager.instance.evdafenDataList[0].bCom);
+		PopUpManager.instance.releaseAllPopUp();
+		if (won)
+		{
+			GameSession.Tap("m_Btn_Ok");
+			Assert.True(FrameLoop.RunUntil(() => Main.instance.mainState == MainState.Menu, 600), "the result did not go back");
+		}
 		GameSession.ToLobby();
 	}
 }

@@ -19,9 +19,11 @@ public class TitleAndLobbyTests
 		GameSession.ToLobby();
 		try
 		{
-			ChangeLanguage(SupportLanguage.ja);
-			Assert.Equal(SupportLanguage.ja, Main.instance.supportLanguage);
-			Assert.Equal((int)SupportLanguage.ja, PlayerPrefs.GetInt(JsonKey.LggCd));
+			// Korean asks once for the agreement to the terms, on the title after the restart.
+			ChangeLanguage(SupportLanguage.ko, "m_agree[0]", "m_agree[1]", "m_AgreeBtn");
+			Assert.Equal(SupportLanguage.ko, Main.instance.supportLanguage);
+			Assert.Equal((int)SupportLanguage.ko, PlayerPrefs.GetInt(JsonKey.LggCd));
+			Assert.Equal(1, PlayerPrefs.GetInt("GA"));
 		}
 		finally
 		{
@@ -30,13 +32,15 @@ public class TitleAndLobbyTests
 		Assert.Equal(SupportLanguage.en, Main.instance.supportLanguage);
 	}
 
-	static void ChangeLanguage(SupportLanguage language)
+	static void ChangeLanguage(SupportLanguage language, params string[] titleTaps)
 	{
 		GameSession.Tap("m_OptionBtn");
 		GameSession.Tap("m_languageBtn");
 		GameSession.Tap("m_LanguageBtns[" + (int)language + "]");
 		GameSession.Tap("m_BtnYes");
 		GameSession.Tap("btn_OK");
+		foreach (string name in titleTaps)
+			GameSession.Tap(name);
 		GameSession.Tap("m_GameStartButton", 600);
 		Assert.True(FrameLoop.RunUntil(() => Main.instance.mainState == MainState.Menu, 600), "no lobby after the restart");
 	}
