@@ -103,11 +103,11 @@ public class ChargePopUp : PopupControl
         // not logged here.
         System.IO.FileStream fs = new System.IO.FileStream(path, System.IO.FileMode.Create);
 
-        System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+        System.Runtime.Serialization.DataContractSerializer bf = new System.Runtime.Serialization.DataContractSerializer(typeof(List<ChangeGoldLog>));
 
         try
         {
-            bf.Serialize(fs, m_ChangeGoldLogList);
+            bf.WriteObject(fs, m_ChangeGoldLogList);
         }
         catch (System.Runtime.Serialization.SerializationException e)
         {
@@ -140,10 +140,8 @@ public class ChargePopUp : PopupControl
 
         try
         {
-            System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-            // The binder limits which types the file may instantiate during deserialisation.
-            bf.Binder = new GoldChangeHisBinder();
-            m_ChangeGoldLogList = (List<ChangeGoldLog>)bf.Deserialize(fs);
+            System.Runtime.Serialization.DataContractSerializer bf = new System.Runtime.Serialization.DataContractSerializer(typeof(List<ChangeGoldLog>));
+            m_ChangeGoldLogList = (List<ChangeGoldLog>)bf.ReadObject(fs);
 
         }
         catch (System.Runtime.Serialization.SerializationException e)

@@ -247,6 +247,8 @@ namespace UnityEngine
 						Type ft = f.FieldType;
 						Array typed = PrefabArrays.Typed(ty, f.Name, ft, c.m_GameObject);
 						if (typed != null) { f.SetValue(c, typed); continue; }
+						object number;
+						if (PrefabArrays.Value(ty, f.Name, out number)) { f.SetValue(c, number); continue; }
 						// A serialized array or list is never null after Unity loads a prefab. The missing
 						// prefab's arrays get PlaceholderArrayLength blank elements, its lists none.
 						if ((ft.IsArray || (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))) && f.GetValue(c) == null)

@@ -23,6 +23,17 @@ namespace UnityEngine
 			{ "UI_UnitMain.m_aTab", new[] { "UI_UnitMainBase", "UI_UnitSkill", "UI_UnitPolishing", "UI_UnitCombieData" } },
 		};
 
+		// "Class.field" → a serialized number the prefab sets and the game's code divides or counts by.
+		static readonly Dictionary<string, object> s_Values = new Dictionary<string, object>
+		{
+			{ "BuffIconUICon.m_nLineFeedCount", 4 },
+		};
+
+		internal static bool Value(Type declaring, string field, out object value)
+		{
+			return s_Values.TryGetValue(declaring.Name + "." + field, out value);
+		}
+
 		internal static int Length(Type declaring, string field)
 		{
 			int n;

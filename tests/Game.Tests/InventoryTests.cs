@@ -18,7 +18,8 @@ public class InventoryTests
 	public void SellingBothGoldBarsPaysTheirPriceAndTakesThemOutOfTheBag()
 	{
 		GameSession.ToLobby();
-		long gold = UserMain.instance.playerPoint(MoneyType.Gold);
+		long gold = UserMain.instance.playerPoint(MoneyType.Gold), silver = UserMain.instance.playerPoint(MoneyType.SvBell);
+		int pieces = UserMain.instance.get_UnitData(1).piece;
 		try
 		{
 			GameSession.Tap("m_aMenu_ListButton[0]");
@@ -55,6 +56,8 @@ public class InventoryTests
 		finally
 		{
 			UserMain.instance.updateSeverPoint(MoneyType.Gold, gold);
+			UserMain.instance.updateSeverPoint(MoneyType.SvBell, silver);
+			UserMain.instance.updateSeverPoint(MoneyType.SoStn, 1, pieces);
 		}
 	}
 
@@ -62,16 +65,24 @@ public class InventoryTests
 	public void AHeroesLegacyIsTurnedIntoCrystalBells()
 	{
 		GameSession.ToLobby();
-		GameSession.Tap("m_aMenu_ListButton[0]");
-		Icon(MoneyType.EtcIt, 49).m_Collider.SimulateClick();
-		Find<UI_Inventory>().m_Btn_Detail.SimulateClick();
-		Assert.Equal(PopUpUI.NormalPop, GameSession.Popup);
-		GameSession.Tap("btn_Yes");
-		FrameLoop.Run(5);
+		long stamina = UserMain.instance.playerPoint(MoneyType.WtBell);
+		try
+		{
+			GameSession.Tap("m_aMenu_ListButton[0]");
+			Icon(MoneyType.EtcIt, 49).m_Collider.SimulateClick();
+			Find<UI_Inventory>().m_Btn_Detail.SimulateClick();
+			Assert.Equal(PopUpUI.NormalPop, GameSession.Popup);
+			GameSession.Tap("btn_Yes");
+			FrameLoop.Run(5);
 
-		ReceivedRequestAssert("UseEtcIt", "EtcItClssfctn", "2", "EtcItIdx", "49");
-		Assert.Equal(20, UserMain.instance.playerPoint(MoneyType.WtBell));
-		Assert.Null(Icon(MoneyType.EtcIt, 49));
+			ReceivedRequestAssert("UseEtcIt", "EtcItClssfctn", "2", "EtcItIdx", "49");
+			Assert.Equal(20, UserMain.instance.playerPoint(MoneyType.WtBell));
+			Assert.Null(Icon(MoneyType.EtcIt, 49));
+		}
+		finally
+		{
+			UserMain.instance.updateSeverPoint(MoneyType.WtBell, stamina);
+		}
 	}
 
 	static void ReceivedRequestAssert(string name, string field1, string value1, string field2, string value2)

@@ -13,6 +13,7 @@ public class MissionTests
 	public void AClearedDailyMissionPaysItsRewardAndLeavesTheList()
 	{
 		GameSession.ToLobby();
+		long goBell = UserMain.instance.playerPoint(MoneyType.GoBell);
 		GameSession.Tap("m_aMenu_ListButton[2]");
 		Assert.Equal(UI_InfoType.MissionList_Mission, GameSession.Screen);
 
@@ -34,12 +35,14 @@ public class MissionTests
 		Assert.Equal("0", GameSession.Server.Requests.Last(r => r.Name == "GetMsnComRwd").Fields["RwdMsnTp"]);
 		Assert.Equal(50, UserMain.instance.VIPPoint);
 		Assert.False(Find<MissionMainUI>(u => true).m_SpRewardButton.gameObject.activeSelf);
+		UserMain.instance.updateSeverPoint(MoneyType.GoBell, goBell);
 	}
 
 	[Fact]
 	public void AStarRewardOfTheWorldIsClaimedOnce()
 	{
 		GameSession.ToLobby();
+		long goBell = UserMain.instance.playerPoint(MoneyType.GoBell);
 		GameData.AchieveDungeonType = DungeonType.Normal;
 		GameData.AchieveWorldNum = 1;
 		PopUpManager.instance.addPopDialog(PopUpUI.ClearStarAchievePopUp, new PopupData(PopupType.Notice, string.Empty));
@@ -55,6 +58,7 @@ public class MissionTests
 		Assert.False(second.m_GetBtn.enabled);
 		Assert.True(second.m_ComImg.activeSelf);
 		Assert.True(rewards.First(o => o.achieveTable.achieveIndex == 129).m_GetBtn.enabled);
+		UserMain.instance.updateSeverPoint(MoneyType.GoBell, goBell);
 	}
 
 	// The total list shows what can be claimed first, then what is open, closed, done.

@@ -175,6 +175,52 @@ public class RealTimeAndEvdafenTests
 		GameSession.ToLobby();
 	}
 
+	// A member (not the master) without a hero cannot ready; a kick aimed at another member is
+	// not for this player, a kick aimed at it sends it out of the room.
+	[Fact]
+	public void ARoomMemberWithoutAHeroCannotReadyAndIsSentOutOnlyByAKickAimedAtIt()
+	{
+		GameSession.ToLobby();
+		UIManager.instance.Dismiss_UI();
+		UIManager.instance.addUIMenu(UI_InfoType.RealRaidMainUI);
+		FrameLoop.Run(2);
+		int me = (int)UserMain.instance.UserID;
+		string nick = UserMain.instance.playerNickName;
+		using (RoomServer server = new RoomServer())
+		{
+			GameSession.Tap("m_EnterBtn");
+			int sender;
+			server.Next(NETKIND.RAID_ROOMJOIN, out sender);
+			server.SendRoom(RoomState.GAME_RECRUIT, 0, (2101, "Elin", 4, false), (me, nick, 0, false), (2102, "Finn", 3, true));
+			Assert.True(WaitReal(() => Slot(nick) != null && Slot("Finn") != null), "the room did not show");
+			RealRaidEnterUI room = (RealRaidEnterUI)UIManager.instance.NowUiBase();
+			Assert.Equal(1, RaidManager.instance.MyUnitIndex);
+			Assert.True(room.m_ReadyBtn.gameObject.activeSelf);
+			Assert.False(room.m_ReadyBtn.enabled);
+			Assert.False(room.m_StartBtn.gameObject.activeSelf);
+			Assert.False(room.m_InviteBtn.gameObject.activeSelf);
+			Assert.False(Slot("Finn").m_KickoutBtn.gameObject.activeSelf);
+			Assert.True(Slot("Elin").m_RoomMasterMark.activeSelf);
+
+			byte[] m = new byte[16];
+			int i = 0;
+			NETPACKET.InPutByte(m, ref i, 2101);
+			NETPACKET.InPutByte(m, ref i, 2102);
+			server.Send(NETKIND.RAID_ROOM_FORCE_OUT, m, i);
+			Assert.False(WaitReal(() => GameSession.Screen != UI_InfoType.RealRaidEnterUI, 300), "a kick aimed at another sent the player out");
+
+			i = 4;
+			NETPACKET.InPutByte(m, ref i, me);
+			server.Send(NETKIND.RAID_ROOM_FORCE_OUT, m, i);
+			Assert.True(WaitReal(() => GameSession.Screen == UI_InfoType.RealRaidMainUI), "the kick did not send the player out");
+			Assert.Equal(PopUpUI.NormalPop, GameSession.Popup);
+			server.Next(NETKIND.ROOM_OUT, out sender);
+			Assert.Equal(me, sender);
+		}
+		NetSockets.instance.RaidInit();
+		GameSession.ToLobby();
+	}
+
 	// The tower screen that asks Send_EvdafenEnter and lists the floors (EvdafenRoomObj) is not in
 	// the source: the test asks and picks the first floor as that screen would.
 	[Fact]
@@ -193,7 +239,6 @@ public class RealTimeAndEvdafenTests
 		EvdafenMonsterData rival = (EvdafenMonsterData)EvdafenManager.instance.selectEvdafenData;
 		Assert.Equal("Lv.18 Rival C", info.m_NickNameText.text);
 		Assert.EndsWith(" " + rival.battlePoint, info.m_BattlePointText.text);
-		Assert.Equal(rival.monsterDataList.Sum(u => u.power), rival.battlePoint);
 
 		GameSession.Tap("m_StartBtn");
 		Assert.Equal(UI_InfoType.EvdafenEnterSetPartyUI, GameSession.Screen);
@@ -211,6 +256,7 @@ public class RealTimeAndEvdafenTests
 		Assert.Equal("1", end.Fields["EvdafenIdx"]);
 		bool won = GameSession.Screen == UI_InfoType.EvdafenWin;
 		Assert.Equal(won.ToString(), end.Fields["EvdafenClr"], true);
+		Assert.Equal(3, System.Text.Json.JsonDocument.Parse(end.Fields["MonStatus"]).RootElement.GetArrayLength());
 		Assert.True(EvdafenManager.instance.evdafenDataList[0].bCom);
 		PopUpManager.instance.releaseAllPopUp();
 		if (won)

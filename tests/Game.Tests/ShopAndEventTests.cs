@@ -15,7 +15,7 @@ public class ShopAndEventTests
 	}
 
 	// What a purchase spends and gives is put back afterwards: the tests share one player.
-	static readonly MoneyType[] Kept = { MoneyType.Gold, MoneyType.GoBell, MoneyType.WtBell };
+	static readonly MoneyType[] Kept = { MoneyType.Gold, MoneyType.GoBell, MoneyType.WtBell, MoneyType.ClrTk };
 	static long[] Keep() { return Kept.Select(t => UserMain.instance.playerPoint(t)).ToArray(); }
 	static void PutBack(long[] kept) { for (int i = 0; i < Kept.Length; i++) UserMain.instance.updateSeverPoint(Kept[i], kept[i]); }
 
@@ -32,21 +32,180 @@ public class ShopAndEventTests
 			GameSession.Tap("m_aMenu_ListButton[4]");
 			Assert.Equal(UI_InfoType.GachaUI, GameSession.Screen);
 			GameSession.Tap("m_DiaGacha_1");
-			Assert.Equal("27", Last("DrawItem").Fields["ItTp"]);
+			Assert.Equal(((int)MoneyType.GoBell).ToString(), Last("DrawItem").Fields["ItTp"]);
 			Assert.True(FrameLoop.RunUntil(() => GameSession.Popup == PopUpUI.GetUnitPopUp, 300), "no hero shown");
 			Assert.Equal("Priest", Find<GetUnitPopUp>().m_unitName.text);
 			Assert.Equal(10, UserMain.instance.get_UnitData(6).piece);
 			Assert.Equal(0, UserMain.instance.playerPoint(MoneyType.GoBell));
+			// a three-star hero is told to everyone on the notice bar
+			NoticeUIControl notice = UIManager.instance.NoticeUiCont;
+			Assert.True(FrameLoop.RunUntil(() => notice.m_NoticeText.text != null, 60), "no notice");
+			Assert.Contains(GameSession.Server.Requests, r => r.Name == "DrawItemNotice");
 
 			GameSession.Tap("m_Mask");
 			Assert.True(FrameLoop.RunUntil(() => Find<UI_Gacha>().m_OKBtn.gameObject.activeSelf, 300), "the reveal did not end");
-			Assert.Equal("1/10", Find<UI_Gacha>().m_MileageText.text);
+			Assert.Equal(string.Format(TextData.StatInfoText[9], 1, DefineClass.GACHA_MAXGAGECOUNT), Find<UI_Gacha>().m_MileageText.text);
 			GameSession.Tap("m_OKBtn");
 		}
 		finally
 		{
 			UserMain.instance.set_StageStarNum(74, stars);
 			UserMain.instance.updateSeverPoint(MoneyType.SoStn, 6, pieces);
+			PutBack(kept);
+		}
+	}
+
+	static T Item<T>(System.Func<T, bool> match) where T : Component
+	{
+		return Object.FindObjectsOfType<T>().FirstOrDefault(c => c.gameObject.activeInHierarchy && match(c));
+	}
+
+	[Fact]
+	public void TheSoulStoneShopSellsASlotOnceAndARefreshBringsNewSlots()
+	{
+		GameSession.ToLobby();
+		long[] kept = Keep();
+		int pieces = UserMain.instance.get_UnitData(3).piece;
+		try
+		{
+			UserMain.instance.updateSeverPoint(MoneyType.GoBell, 300);
+			GameSession.Tap("m_aMenu_ListButton[5]");
+			Assert.Equal(UI_InfoType.CashShopUI, GameSession.Screen);
+			GameSession.Tap("m_CashShopBtnArr[3]");
+			Assert.True(FrameLoop.RunUntil(() => Item<ShopListItem>(i => i.shopIDX == 1) != null, 120), "no shop list");
+			Assert.Equal("7", Last("ItemLst").Fields["ShopTp"]);
+			ShopListItem stones = Item<ShopListItem>(i => i.shopIDX == 1);
+			Assert.Equal("40", stones.m_NeedGoods.text);   // 5 stones at 10 gems, 20 % off
+			Assert.True(Item<ShopListItem>(i => i.shopIDX == 3).m_SoldOutIcon.activeSelf);
+
+			stones.m_BuyBtn.SimulateClick();
+			Assert.True(FrameLoop.RunUntil(() => stones.m_SoldOutIcon.activeSelf, 120), "not bought");
+			Assert.Equal("1", Last("BuyItem").Fields["ShopIdx"]);
+			Assert.Equal(8, UserMain.instance.get_UnitData(3).piece);
+			Assert.Equal(260, UserMain.instance.playerPoint(MoneyType.GoBell));
+			Assert.True(stones.m_SoldOutIcon.activeSelf);
+
+			CashShopUI shop = Find<CashShopUI>();
+			Assert.Equal("20", shop.m_RefreshPrice.text);
+			shop.m_RefreshBtn.SimulateClick();
+			Assert.True(FrameLoop.RunUntil(() => Item<ShopListItem>(i => i.shopIDX == 4) != null, 120), "no refresh");
+			Assert.Equal("7", Last("RsShop").Fields["ShopTp"]);
+			Assert.Equal(240, UserMain.instance.playerPoint(MoneyType.GoBell));
+			Assert.Equal(new[] { 4, 5 }, Object.FindObjectsOfType<ShopListItem>().Where(i => i.gameObject.activeInHierarchy).Select(i => i.shopIDX).OrderBy(i => i));
+			Assert.Equal("20", shop.m_RefreshPrice.text);   // the first two refreshes cost the same
+		}
+		finally
+		{
+			UserMain.instance.updateSeverPoint(MoneyType.SoStn, 3, pieces);
+			PutBack(kept);
+		}
+	}
+
+	[Fact]
+	public void AVipDailyOfferIsBoughtAfterTheConfirmation()
+	{
+		GameSession.ToLobby();
+		long[] kept = Keep();
+		int potions = UserMain.instance.get_EtcItemCount(2);
+		try
+		{
+			UserMain.instance.updateSeverPoint(MoneyType.GoBell, 300);
+			GameSession.Tap("m_aMenu_ListButton[5]");
+			GameSession.Tap("m_CashShopBtnArr[1]");
+			Assert.Equal(new[] { "13", "14" }, GameSession.Server.Requests.Where(r => r.Name == "VIPItemLst").Select(r => r.Fields["ShopTp"]).Distinct().OrderBy(t => t));
+			VIPShopListItem offer = Item<VIPShopListItem>(i => i.idx == 0);
+			Assert.Equal("50", offer.m_PriceText.text);
+			offer.m_BuyBtn.SimulateClick();
+			Assert.Equal(PopUpUI.NormalPop, GameSession.Popup);
+			GameSession.Tap("btn_Yes");
+			Assert.True(FrameLoop.RunUntil(() => GameSession.Popup == PopUpUI.RewardPopUp, 120), "nothing received");
+
+			Assert.Equal(6, UserMain.instance.get_EtcItemCount(2));
+			Assert.Equal(250, UserMain.instance.playerPoint(MoneyType.GoBell));
+			Assert.True(offer.m_CheckImg.gameObject.activeSelf);   // bought for today
+		}
+		finally
+		{
+			UserMain.instance.updateSeverPoint(MoneyType.EtcIt, 2, potions);
+			PutBack(kept);
+		}
+	}
+
+	[Fact]
+	public void GemsBuyGoldAndStaminaFromTheTopBar()
+	{
+		GameSession.ToLobby();
+		long[] kept = Keep();
+		try
+		{
+			UserMain.instance.updateSeverPoint(MoneyType.GoBell, 300);
+			GameSession.Tap("m_Btn_Gold");
+			Assert.Equal(PopUpUI.ChargeGoldPopUp, GameSession.Popup);
+			ChargePopUp gold = Find<ChargePopUp>();
+			Assert.Equal((20000 + UserMain.instance.playerLv * 100).ToString(), gold.m_Goods.text);
+			gold.m_TradeBtn.SimulateClick();
+			Assert.True(FrameLoop.RunUntil(() => UserMain.instance.GoldGooseCount == 1, 120), "no gold bought");
+			Assert.Equal("false", Last("GoGs").Fields["MultiUse"]);
+			Assert.Equal(71000, UserMain.instance.playerPoint(MoneyType.Gold));
+			Assert.False(gold.m_TradeBtn.gameObject.activeSelf);   // VIP 0 trades once a day
+			gold.m_OutBtn.SimulateClick();
+			FrameLoop.Run(2);
+			GameSession.Tap("m_Btn_Gold");   // the day's trades are kept on the device
+			Assert.Single(Object.FindObjectsOfType<GoldChangeHisListItem>(), i => i.gameObject.activeInHierarchy);
+			Find<ChargePopUp>().m_OutBtn.SimulateClick();
+			FrameLoop.Run(2);
+
+			UserMain.instance.updateSeverPoint(MoneyType.WtBell, 10);
+			GameSession.Tap("m_Btn_WtBell");
+			Assert.Equal(PopUpUI.ChargeWtBellPopUp, GameSession.Popup);
+			Find<ChargePopUp>().m_TradeBtn.SimulateClick();
+			Assert.True(FrameLoop.RunUntil(() => UserMain.instance.resetWtBellCount == 1, 120), "no stamina bought");
+			Assert.Equal(130, UserMain.instance.playerPoint(MoneyType.WtBell));
+			Assert.False(Find<ChargePopUp>().m_TradeBtn.gameObject.activeSelf);
+		}
+		finally
+		{
+			UserMain.instance.GoldGooseCount = 0;
+			UserMain.instance.resetWtBellCount = 0;
+			PutBack(kept);
+		}
+	}
+
+	// The billing stand-in answers unpaid: nothing reaches the game server and no gems are given.
+	// Only a purchase the store reports paid is sent on (CashBuyItem) and its gems applied.
+	[Fact]
+	public void GemsComeOnlyWithAPaidPurchase()
+	{
+		GameSession.ToLobby();
+		long[] kept = Keep();
+		int vipPoint = UserMain.instance.VIPPoint;
+		try
+		{
+			UserMain.instance.updateSeverPoint(MoneyType.GoBell, 300);
+			GameSession.Tap("m_aMenu_ListButton[5]");
+			CashShopListItem gems = Item<CashShopListItem>(i => i.cashData.itemType == MoneyType.Cash && i.cashData.itemID == 1);
+			int sent = GameSession.Server.Requests.Count(r => r.Name == "CashBuyItem");
+
+			gems.m_Collider.SimulateClick();
+			FrameLoop.Run(10);
+			Assert.False(PlatformManager.instance.isPaymentWait);
+			Assert.True(tk2dUIManager.Instance.InputEnabled);
+			Assert.Equal(sent, GameSession.Server.Requests.Count(r => r.Name == "CashBuyItem"));
+			Assert.Equal(300, UserMain.instance.playerPoint(MoneyType.GoBell));
+
+			GoogleIAB.TestSetNextPurchasePaid(true);
+			gems.m_Collider.SimulateClick();
+			Assert.True(FrameLoop.RunUntil(() => UserMain.instance.playerPoint(MoneyType.GoBell) == 360, 120), "no gems after a paid purchase");
+			GameServer.ReceivedRequest buy = Last("CashBuyItem");
+			Assert.Contains("gem_60", buy.Fields["Result"]);
+			Assert.True(buy.Fields.ContainsKey("Signature"));
+			Assert.Equal(11, UserMain.instance.VIPPoint);
+			Assert.Equal(PopUpUI.TimePop, GameSession.Popup);
+		}
+		finally
+		{
+			GoogleIAB.TestSetNextPurchasePaid(false);
+			UserMain.instance.setUserVipData(new System.Collections.Generic.Dictionary<string, object> { { JsonKey.VIPLv, 0 }, { JsonKey.VIPP, vipPoint } });
 			PutBack(kept);
 		}
 	}

@@ -1,0 +1,153 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Jobs 14 (sweep), 13's random choice and 19 (guild boss raid).
+public class SweepAndRaidTests
+{
+	const int Stage = 65;
+
+	// The canned replies set the player's points; tests share one player, so they are put back.
+	sealed class KeptPlayer
+	{
+		readonly long m_Gold = UserMain.instance.playerPoint(MoneyType.Gold);
+		readonly long m_WtBell = UserMain.instance.playerPoint(MoneyType.WtBell);
+		readonly long m_ClrTk = UserMain.instance.playerPoint(MoneyType.ClrTk);
+		readonly long m_BlkCo = UserMain.instance.playerPoint(MoneyType.BlkCo);
+		readonly long m_Mat1 = UserMain.instance.get_ItemCount(MoneyType.PmtMtr, 1);
+		readonly int m_Lv = UserMain.instance.playerLv;
+		readonly int m_Exp = UserMain.instance.playerExp;
+
+		public void Restore()
+		{
+			UserMain.instance.updateSeverPoint(MoneyType.Gold, m_Gold);
+			UserMain.instance.updateSeverPoint(MoneyType.WtBell, m_WtBell);
+			UserMain.instance.updateSeverPoint(MoneyType.ClrTk, m_ClrTk);
+			UserMain.instance.updateSeverPoint(MoneyType.BlkCo, m_BlkCo);
+			UserMain.instance.updateSeverPoint(MoneyType.PmtMtr, 1, m_Mat1);
+			UserMain.instance.updatePlayerLvExp(m_Lv, m_Exp);
+			GameSession.Server.ClearReplies();
+		}
+	}
+
+	static UI_NormalStgEnterInfo OpenStageInfo(int _stageIndex)
+	{
+		GameSession.ToLobby();
+		GameSession.Tap("m_StoryBtn");
+		StageObj icon = UnityEngine.Object.FindObjectsOfType<StageObj>().First(s => s.m_nStageIndex == _stageIndex);
+		(icon.m_NormalStageBtn != null ? icon.m_NormalStageBtn : icon.m_BossStageBtn).SimulateClick();
+		FrameLoop.Run(2);
+		Assert.Equal(UI_InfoType.NormalStageInfoEnter, GameSession.Screen);
+		return (UI_NormalStgEnterInfo)UIManager.instance.NowUiBase();
+	}
+
+	// Stage info -> party of every owned unit -> the battle, to its clear screen.
+	static Result_Clear WinStage(int _stageIndex)
+	{
+		OpenStageInfo(_stageIndex).m_StageStart.SimulateClick();
+		FrameLoop.Run(2);
+		UI_NormalStgEnterSetParty party = (UI_NormalStgEnterSetParty)UIManager.instance.NowUiBase();
+		foreach (Unit_IconObj icon in party.m_aUnitList.Where(u => !u.m_bIsSelect).Take(5 - party.partyUnitTableList.Count).ToList())
+		{
+			icon.m_UnitIconObj.SimulateClick();
+			FrameLoop.Run(1);
+		}
+		party.m_StageStart.SimulateClick();
+		FrameLoop.Run(2);
+		if (GameSession.Popup == PopUpUI.NormalPop)
+			GameSession.Tap("btn_Yes");
+		Assert.True(FrameLoop.RunUntil(() => Main.instance.mainState == MainState.Game && BattleManager.instance.battleState == BattleState.Clear, 6000),
+			"the battle stopped at " + Main.instance.mainState + "/" + BattleManager.instance.battleState);
+		Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.BattleWin, 300));
+		return (Result_Clear)UIManager.instance.NowUiBase();
+	}
+
+	// A 3-starred stage of a cleared world is swept with one clear ticket: the run's rewards are
+	// listed entry by entry, the ticket and stamina are spent as the server says.
+	[Fact]
+	public void OneClearTicketSweepsAThreeStarStageAndListsTheRunsRewards()
+	{
+		GameSession.ToLobby();
+		KeptPlayer kept = new KeptPlayer();
+		int lastStage = TableDataManager.instance.get_WorldStageList(DungeonType.Normal, 1).Last();
+		int lastStars = UserMain.instance.get_StageStarNum(lastStage);
+		try
+		{
+			UserMain.instance.set_StageStarNum(lastStage, 3);
+			UserMain.instance.updateSeverPoint(MoneyType.WtBell, 10);
+			OpenStageInfo(Stage);
+			GameSession.Tap("m_Sweep");
+			Assert.Equal(UI_InfoType.ResultSweep, GameSession.Screen);
+			Assert.True(FrameLoop.RunUntil(() => GameObject.Find("m_OkBtn") != null, 600), "the sweep result did not reach its end");
+			Assert.Contains(GameSession.Server.Requests, r => r.Name == "ClrTk" && r.Fields["StgIdx"] == "65" && r.Fields["ClkCnt"] == "1");
+			Assert.Equal(4, UserMain.instance.playerPoint(MoneyType.ClrTk));
+			Assert.Equal(4, UserMain.instance.playerPoint(MoneyType.WtBell));
+			Assert.Equal(3, UserMain.instance.get_ItemCount(MoneyType.PmtMtr, 1));
+
+			SweepListItem run = UnityEngine.Object.FindObjectOfType<SweepListItem>();
+			Assert.Contains("100", run.m_AddGoldText.text);
+			Item_IconObj mat = Assert.Single(run.getItemIconObjList);
+			Assert.Equal(MoneyType.PmtMtr, mat.type);
+			Assert.True(mat.gameObject.activeInHierarchy);
+
+			GameSession.Tap("m_OkBtn");
+			Assert.Equal(UI_InfoType.NormalStageInfoEnter, GameSession.Screen);
+
+			// The world map's quick sweep lists the elite worlds with the tickets left.
+			GameSession.Tap("m_BackBtn");
+			GameSession.Tap("m_QuickSweepBtn");
+			Assert.Equal(UI_InfoType.QuickSweepUI, GameSession.Screen);
+			QuickSweepUI quick = (QuickSweepUI)UIManager.instance.NowUiBase();
+			Assert.Equal("X4", quick.m_SweepTicketNumText.text);
+			Assert.Equal(2, quick.GetComponentsInChildren<QuickSweepWorldListItem>().Length);
+		}
+		finally
+		{
+			UserMain.instance.set_StageStarNum(lastStage, lastStars);
+			kept.Restore();
+		}
+		GameSession.ToLobby();
+	}
+
+	// A boss drop after a clear offers the colour guess: a right guess doubles the drop, and
+	// taking it asks the server (RdCho), whose total the clear screen then shows.
+	[Fact]
+	public void ARightColourGuessAfterAClearDoublesTheBossDropAndTakesIt()
+	{
+		GameSession.ToLobby();
+		KeptPlayer kept = new KeptPlayer();
+		try
+		{
+			GameSession.Server.SetReply("StgEnd", "{\"Data\":{\"UserInfo\":{\"UserLv\":30,\"UserExp\":150,\"Gold\":50000,\"ClrTk\":5,\"WtBell\":4,\"GoBell\":300},"
+				+ "\"MonLst\":[{\"MonIdx\":1,\"MonExp\":40,\"MonLv\":10},{\"MonIdx\":3,\"MonExp\":40,\"MonLv\":5},{\"MonIdx\":6,\"MonExp\":40,\"MonLv\":12}],"
+				+ "\"PmtMtrLst\":[[1,3]],\"RdChoCheck\":true,\"MaxRdCho\":4,\"RdChoList\":\"B_R\",\"BossDrop\":{\"PmtMtrLst\":[[1,3]]}}}");
+			Result_Clear clear = WinStage(Stage);
+			Result_Gamble gamble = null;
+			// The colour history the server kept is laid out once the window has opened.
+			Assert.True(FrameLoop.RunUntil(() => (gamble = UnityEngine.Object.FindObjectOfType<Result_Gamble>()) != null
+				&& gamble.m_HistoryCardTr.GetComponentsInChildren<ColorCard>().Length == 2, 300));
+
+			// The colour buttons answer only once the card has turned.
+			RandomChoiceListItem next = gamble.m_RewardCardTr[1].GetComponentInChildren<RandomChoiceListItem>();
+			string times4 = string.Format(TextData.StatInfoText[6], 4);
+			Assert.True(FrameLoop.RunUntil(() => { gamble.m_BlueColorBtn.SimulateClick(); return next.m_MultipleNumText.text == times4; }, 300));
+			GameSession.Tap("m_ComBtn");
+			Assert.Contains(GameSession.Server.Requests, r => r.Name == "RdCho" && r.Fields["StgIdx"] == "65" && r.Fields["RdChoCnt"] == "2" && r.Fields["BlueORRed"] == "B");
+			Assert.True(FrameLoop.RunUntil(() => gamble == null, 300));
+			FrameLoop.Run(5);
+
+			Assert.Equal(6, UserMain.instance.get_ItemCount(MoneyType.PmtMtr, 1));
+			Item_IconObj drop = clear.GetComponentsInChildren<Item_IconObj>(true).Single(i => i.type == MoneyType.PmtMtr && i.tableID == 1);
+			Assert.Equal(6, drop.have);
+			clear.m_Btn_Ok.SimulateClick();
+			FrameLoop.Run(5);
+			Assert.Equal(MainState.Menu, Main.instance.mainState);
+		}
+		finally
+		{
+			kept.Restore();
+		}
+		GameSession.ToLobby();
+	}
+}
