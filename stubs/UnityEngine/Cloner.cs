@@ -220,7 +220,9 @@ namespace UnityEngine
 
 		internal static Component AddFor(GameObject go, Type requested)
 		{
-			Type t = FrameLoop.ConcreteComponentType(requested);
+			// A prefab named after a subclass of the asked script holds that subclass (e.g. LoginEventListItem asked as EventListItem).
+			Type named = FrameLoop.FindTypeByName(go.name.Replace("(Clone)", "").Trim());
+			Type t = FrameLoop.ConcreteComponentType(named != null && named != requested && requested.IsAssignableFrom(named) ? named : requested);
 			if (t == null) return null;
 			return go.AddComponentInternal(t, true, true);
 		}

@@ -11,6 +11,8 @@ namespace UnityEngine
 		public static float StepSeconds = 1f / 30f;
 		public static bool WaitForWww = true;
 		public static float WwwWaitSeconds = 15f;
+		/// <summary>Real milliseconds each frame waits first, so that sockets and clocks outside the loop keep up with it.</summary>
+		public static int FrameSleepMilliseconds = 0;
 		public static Action<string> LevelLoaded;
 		public static readonly List<Exception> Exceptions = new List<Exception>();
 
@@ -69,6 +71,7 @@ namespace UnityEngine
 				s_UnscaledTime += StepSeconds;
 				s_RealTime += StepSeconds;
 
+				if (FrameSleepMilliseconds > 0) System.Threading.Thread.Sleep(FrameSleepMilliseconds);
 				if (WaitForWww) WaitPendingWww();
 				Input.BeginFrame();
 				ProcessLevelLoad();

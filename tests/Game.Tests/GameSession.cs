@@ -1,9 +1,29 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
+using Xunit.Abstractions;
+using Xunit.Sdk;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: TestCollectionOrderer("TestOrder", "Game.Tests")]
+[assembly: TestCaseOrderer("TestOrder", "Game.Tests")]
+
+// The tests share one game, so they run one at a time in one order: classes, then tests, by name.
+public class TestOrder : ITestCollectionOrderer, ITestCaseOrderer
+{
+	public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> collections)
+	{
+		return collections.OrderBy(c => c.DisplayName, StringComparer.Ordinal);
+	}
+
+	public IEnumerable<T> OrderTestCases<T>(IEnumerable<T> cases) where T : ITestCase
+	{
+		return cases.OrderBy(c => c.TestMethod.Method.Name, StringComparer.Ordinal);
+	}
+}
 
 // One game for the whole test run, as a player has one: the game-server stand-in in process, the
 // first scene opened as the start opens it, the title taken to the lobby by taps. Each test starts
@@ -19,6 +39,7 @@ public static class GameSession
 			Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(Application.persistentDataPath);
 			Application.systemLanguage = SystemLanguage.English;
+			FrameLoop.FrameSleepMilliseconds = 1;
 			Server = new GameServer.StandIn();
 			Server.Start(0);
 			FirstScene.Open(Server.Url);
