@@ -46,7 +46,7 @@ public class LoginEventListItem : EventListItem {
     }
 
     public override void Refresh() {
-        set_MissionData(EventManager.instance.get_ShopEventData(m_LoginEventData.nIDX), m_EventBtnAlarmDel);
+        set_MissionData(EventManager.instance.get_LoginEventData(m_LoginEventData.nIDX), m_EventBtnAlarmDel);
     }
     public override void Release() {
         for (int i = 0; i < m_ItemList.Count; i++) {

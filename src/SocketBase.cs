@@ -91,7 +91,8 @@ public class SocketBase : MonoBehaviour
         try
         {
             // Runs on a socket thread, so it must not touch Unity objects.
-            ClientSorket = (Socket)_ar.AsyncState;
+            // A late callback of a socket already closed and replaced by a reconnect must not take the new one's place.
+            if (ClientSorket != _ar.AsyncState) return;
 			if(!ConnectCheck()) {
 				NetClose();
 				return;

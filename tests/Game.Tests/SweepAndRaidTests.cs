@@ -86,10 +86,15 @@ public class SweepAndRaidTests
 			Assert.Equal(3, UserMain.instance.get_ItemCount(MoneyType.PmtMtr, 1));
 
 			SweepListItem run = UnityEngine.Object.FindObjectOfType<SweepListItem>();
-			Assert.Contains("100", run.m_AddGoldText.text);
 			Item_IconObj mat = Assert.Single(run.getItemIconObjList);
 			Assert.Equal(MoneyType.PmtMtr, mat.type);
 			Assert.True(mat.gameObject.activeInHierarchy);
+			// The run's random choice won at x2 and stopped: its 40 gold is shown apart from the run's 60.
+			Assert.Equal(string.Format(TextData.StatInfoText[4], 60), run.m_AddGoldText.text);
+			Assert.Equal(new[] { RandomChoiceState.Success, RandomChoiceState.Stop }, run.sweepData.randomChoiceData.Select(d => d.state));
+			RandomChoiceListItem won = run.randomChoiceItemList.Last().GetComponent<RandomChoiceListItem>();
+			Assert.Equal(string.Format(TextData.StatInfoText[6], 2), won.m_MultipleNumText.text);
+			Assert.True(won.gameObject.activeInHierarchy);
 
 			GameSession.Tap("m_OkBtn");
 			Assert.Equal(UI_InfoType.NormalStageInfoEnter, GameSession.Screen);
@@ -117,6 +122,7 @@ public class SweepAndRaidTests
 	{
 		GameSession.ToLobby();
 		KeptPlayer kept = new KeptPlayer();
+		long matBefore = UserMain.instance.get_ItemCount(MoneyType.PmtMtr, 1);
 		try
 		{
 			GameSession.Server.SetReply("StgEnd", "{\"Data\":{\"UserInfo\":{\"UserLv\":30,\"UserExp\":150,\"Gold\":50000,\"ClrTk\":5,\"WtBell\":4,\"GoBell\":300},"
@@ -139,13 +145,82 @@ public class SweepAndRaidTests
 
 			Assert.Equal(6, UserMain.instance.get_ItemCount(MoneyType.PmtMtr, 1));
 			Item_IconObj drop = clear.GetComponentsInChildren<Item_IconObj>(true).Single(i => i.type == MoneyType.PmtMtr && i.tableID == 1);
-			Assert.Equal(6, drop.have);
+			// The icon shows what the stage gave in all: the clear's drop and the guess on it.
+			Assert.Equal(6 - matBefore, drop.have);
 			clear.m_Btn_Ok.SimulateClick();
 			FrameLoop.Run(5);
 			Assert.Equal(MainState.Menu, Main.instance.mainState);
 		}
 		finally
 		{
+			kept.Restore();
+		}
+		GameSession.ToLobby();
+	}
+
+	// The game's clock follows the server time (GetSerTm), as after a resume.
+	static void SetServerTime(DateTime _time)
+	{
+		GameSession.Server.SetReply("GetSerTm", "{\"Data\":{\"ServerTime\":\"" + _time.ToString("yyyy-MM-dd HH:mm:ss") + "\"}}");
+		TimeManager.instance.GetServerTime();
+		Assert.True(FrameLoop.RunUntil(() => Math.Abs((TimeManager.instance.Now - _time).TotalMinutes) < 1, 300));
+	}
+
+	// In raid hours a guild member enters the guild's open boss with a party, fights it to the
+	// end, and the damage dealt goes to the server, which pays black coins.
+	[Fact]
+	public void AGuildMemberFightsTheOpenRaidBossAndTheDamageIsReported()
+	{
+		GameSession.ToLobby();
+		KeptPlayer kept = new KeptPlayer();
+		try
+		{
+			SetServerTime(DateTime.Now.Date.AddHours(DefineClass.GUILDRAID_STARTTIME + 1));
+			GameSession.Server.SetReply("FindBldAlcLst", "{\"Data\":{\"GudIdx\":7}}");
+			GameSession.Tap("m_aMenu_ListButton[3]");
+			Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.GuildMain, 300));
+			GameSession.Tap("m_aTabBtn[2]");
+			Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.GuildBossRaid && GuildManager.instance.guildRaidData != null, 300));
+			Assert.Contains(GameSession.Server.Requests, r => r.Name == "BldAlcRaid");
+			Assert.Equal(2, GuildManager.instance.guildRaidData.RaidDmgRankList.Count);
+
+			GameSession.Tap("m_StartBtn");
+			Assert.Equal(UI_InfoType.UI_BossRaidEnter, GameSession.Screen);
+			UI_BossRaidEnterRH enter = (UI_BossRaidEnterRH)UIManager.instance.NowUiBase();
+			Assert.Equal("Red Dragon", enter.m_StageTitle.text);
+			Assert.Equal(TextData.FormatText(TextData.StatInfoText[9], 3, DefineClass.MAX_BossRaidNUM), enter.m_EnterCountText.text);
+			foreach (Unit_IconObj icon in enter.m_aUnitList.Where(u => !u.m_bIsSelect).Take(5 - enter.partyUnitTableList.Count).ToList())
+			{
+				icon.m_UnitIconObj.SimulateClick();
+				FrameLoop.Run(1);
+			}
+			enter.m_StageStart.SimulateClick();
+			FrameLoop.Run(2);
+			if (GameSession.Popup == PopUpUI.NormalPop)
+				GameSession.Tap("btn_Yes");
+			Assert.Contains(GameSession.Server.Requests, r => r.Name == "BldAlcRaidStart" && r.Fields["StgIdx"] == "24641");
+			Assert.True(FrameLoop.RunUntil(() => BattleManager.instance.battleState == BattleState.GuildRaid, 600),
+				"the raid stopped at " + Main.instance.mainState + "/" + BattleManager.instance.battleState);
+			Assert.Equal(640, BattleManager.instance.m_pRaidBossCon.get_UnitTable().tableID);
+			Assert.Equal(2, GuildManager.instance.guildRaidData.RaidEnterCnt);
+
+			Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.Result_BossRaid, 8000),
+				"the raid stopped at " + Main.instance.mainState + "/" + BattleManager.instance.battleState);
+			Assert.True(FrameLoop.RunUntil(() => UserMain.instance.playerPoint(MoneyType.BlkCo) == 10, 300));
+			Result_BossRaid result = (Result_BossRaid)UIManager.instance.NowUiBase();
+			// The damage shown is what the server is told (at least 1).
+			int damage = int.Parse(result.totalDmgText.text);
+			Assert.Contains(GameSession.Server.Requests, r => r.Name == "BldAlcRaidResult" && r.Fields["StgIdx"] == "24641" && r.Fields["RaidDmg"] == Math.Max(1, damage).ToString());
+			Assert.Equal(41, GuildManager.instance.guildRaidData.TotalDmg);
+
+			GameSession.Tap("m_btnOk");
+			Assert.True(FrameLoop.RunUntil(() => Main.instance.mainState == MainState.Menu, 600));
+		}
+		finally
+		{
+			GameSession.Server.ClearReplies();
+			SetServerTime(DateTime.Now);
+			UserMain.instance.GuildIdx = 0;
 			kept.Restore();
 		}
 		GameSession.ToLobby();
