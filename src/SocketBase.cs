@@ -104,13 +104,20 @@ public class SocketBase : MonoBehaviour
             // A zero-byte receive means the peer closed the connection.
             if (0 < size)
             {
+				// One read can hold several packets sent back to back (TCP keeps no bounds between them): each is queued.
+				for (int offset = 0; offset + NETPACKET.HeaderSize <= size; ) {
+				int len = Math.Max(BitConverter.ToInt32(this.ReceiveByte, offset), NETPACKET.HeaderSize);
+				byte[] one = new byte[Math.Min(len, size - offset)];
 				NETPACKET receivePack = new NETPACKET();
 				lock (this.ReceiveByte) {
-					receivePack.SetData(this.ReceiveByte);
+					Buffer.BlockCopy(this.ReceiveByte, offset, one, 0, one.Length);
+					receivePack.SetData(one);
 				}
+				offset += len;
 				
 				lock (this.ReceiveDataList) {
 					this.ReceiveDataList.Enqueue(receivePack);
+				}
 				}
 								
 				// Re-arms the receive only after the packet is queued, so the buffer is not
