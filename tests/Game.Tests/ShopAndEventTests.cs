@@ -112,8 +112,9 @@ public class ShopAndEventTests
 			UserMain.instance.updateSeverPoint(MoneyType.GoBell, 300);
 			GameSession.Tap("m_aMenu_ListButton[5]");
 			GameSession.Tap("m_CashShopBtnArr[1]");
+			VIPShopListItem offer = null;
+			Assert.True(FrameLoop.RunUntil(() => (offer = Item<VIPShopListItem>(i => i.idx == 0)) != null, 120), "no offer listed");
 			Assert.Equal(new[] { "13", "14" }, GameSession.Server.Requests.Where(r => r.Name == "VIPItemLst").Select(r => r.Fields["ShopTp"]).Distinct().OrderBy(t => t));
-			VIPShopListItem offer = Item<VIPShopListItem>(i => i.idx == 0);
 			Assert.Equal("50", offer.m_PriceText.text);
 			offer.m_BuyBtn.SimulateClick();
 			Assert.Equal(PopUpUI.NormalPop, GameSession.Popup);
