@@ -87,7 +87,7 @@ public class TradeEventListItem : EventListItem {
     }
 
     public override void Refresh() {
-        set_MissionData(EventManager.instance.get_ShopEventData(m_TradeEventData.nIDX), m_EventBtnAlarmDel);
+        set_MissionData(EventManager.instance.get_TradeEventData(m_TradeEventData.nIDX), m_EventBtnAlarmDel);
     }
 
     public override void Release() {

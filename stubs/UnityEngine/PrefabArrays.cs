@@ -10,6 +10,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, int> s_Lengths = new Dictionary<string, int>
 		{
 			{ "UI_UnitList.m_aBtn_Sort", 3 }, { "UI_UnitList.m_aSp_Sort", 3 }, { "UI_UnitList.m_aSp_SortText", 3 }, { "UI_UnitList.m_aSp_SortArrow", 3 },
+			{ "UseExpItem_Window.m_aBtn_Sort", 3 }, { "UseExpItem_Window.m_aSp_Sort", 3 }, { "UseExpItem_Window.m_aSp_SortText", 3 }, { "UseExpItem_Window.m_aSp_SortArrow", 3 },
 			{ "SoStone_NaviWindow.m_aSkillIcon", 3 }, { "SoStone_NaviWindow.m_aSkillInfoIcon", 3 }, { "SoStone_NaviWindow.m_aSkillTexture", 3 },
 			{ "UnitPopup.m_aSkillIcon", 3 }, { "UnitPopup.m_aSkillInfoIcon", 3 }, { "UnitPopup.m_aSkillTexture", 3 },
 			{ "MissionMainUI.m_AlramIcons", 4 },

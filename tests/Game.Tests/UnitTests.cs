@@ -174,4 +174,68 @@ public class UnitTests
 		Assert.True(FrameLoop.RunUntil(() => UnitBoardMain.instance.ItrNum == 4.0f, 100), "the rating was not taken");
 		Assert.Equal("4", GameSession.Server.Requests.Last(r => r.Name == "ChkMon").Fields["ItrNum"]);
 	}
+
+	[Fact]
+	public void ExpPotionsFromTheBagLevelAHeroUp()
+	{
+		GameSession.ToLobby();
+		UnitData swordsman = UserMain.instance.get_UnitData(3);
+		int level = swordsman.level, exp = swordsman.exp, potions = UserMain.instance.get_EtcItemCount(2);
+		try
+		{
+			GameSession.Tap("m_aMenu_ListButton[0]");
+			UI_Inventory bag = (UI_Inventory)UIManager.instance.NowUiBase();
+			bag.m_ItemList.First(i => i.type == MoneyType.EtcIt && i.tableID == 2).m_Collider.SimulateClick();
+			bag.m_Btn_Detail.SimulateClick();
+			FrameLoop.Run(1);
+			UseExpItemUnit_CardObj card = bag.GetComponentsInChildren<UseExpItemUnit_CardObj>(true).First(c => c.m_Data == swordsman);
+			// Three 500-exp potions: 1500 exp is level 5's whole requirement.
+			card.m_ExpMaxUpBtn.SimulateClick();
+			Assert.True(FrameLoop.RunUntil(() => swordsman.level == 6, 100), "the potions were not applied");
+			GameServer.ReceivedRequest use = GameSession.Server.Requests.Last(r => r.Name == "UseEtcIt");
+			Assert.Equal(new[] { "0", "2", "3", "3" }, new[] { "EtcItClssfctn", "EtcItIdx", "EtcItCnt", "MonIdx" }.Select(f => use.Fields[f]).ToArray());
+			Assert.Equal(string.Format(TextData.StatInfoText[16], 6), card.m_UnitLevel.text);
+			Assert.Equal(1500, swordsman.exp);
+			Assert.Equal(0, UserMain.instance.get_EtcItemCount(2));
+		}
+		finally
+		{
+			swordsman.setUpdateExp(level, exp);
+			UserMain.instance.updateSeverPoint(MoneyType.EtcIt, 2, potions);
+		}
+	}
+
+	[Fact]
+	public void SkillPointsAreBoughtForGoldBellsOnlyFromVipOne()
+	{
+		GameSession.ToLobby();
+		long points = UserMain.instance.playerPoint(MoneyType.SkPo), bells = UserMain.instance.playerPoint(MoneyType.GoBell);
+		int vip = UserMain.instance.VIPLv, vipPoint = UserMain.instance.VIPPoint, bought = UserMain.instance.BuySkPoCnt;
+		try
+		{
+			// The buy button is up only while the player has no skill points left.
+			UserMain.instance.updateSeverPoint(MoneyType.SkPo, 0);
+			OpenHero(1);
+			GameSession.Tap("m_aBtn_Tab[1]");
+			GameSession.Tap("m_SkPoBuyBtn");
+			Assert.Equal(PopUpUI.VIPGuidePop, GameSession.Popup);
+			PopUpManager.instance.releaseAllPopUp();
+
+			UserMain.instance.setUserVipData(new Dictionary<string, object> { { JsonKey.VIPLv, 1 }, { JsonKey.VIPP, 100 } });
+			GameSession.Tap("m_SkPoBuyBtn");
+			Assert.Equal(PopUpUI.NormalPop, GameSession.Popup);
+			GameSession.Tap("btn_Yes");
+			Assert.True(FrameLoop.RunUntil(() => UserMain.instance.playerPoint(MoneyType.SkPo) == 30, 100), "the skill points were not bought");
+			Assert.Contains(GameSession.Server.Requests, r => r.Name == "BuySkP");
+			Assert.Equal(280, UserMain.instance.playerPoint(MoneyType.GoBell));
+			Assert.Equal(bought + 1, UserMain.instance.BuySkPoCnt);
+		}
+		finally
+		{
+			UserMain.instance.setUserVipData(new Dictionary<string, object> { { JsonKey.VIPLv, vip }, { JsonKey.VIPP, vipPoint } });
+			UserMain.instance.updateSeverPoint(MoneyType.SkPo, points);
+			UserMain.instance.updateSeverPoint(MoneyType.GoBell, bells);
+			UserMain.instance.BuySkPoCnt = bought;
+		}
+	}
 }
