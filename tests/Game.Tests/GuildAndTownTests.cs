@@ -138,4 +138,48 @@ public class GuildAndTownTests
 		Assert.False(room.bMake);
 		GameSession.ToLobby();
 	}
+
+	[Fact]
+	public void TheTownListsRivalsToPlunderAndShowsTheAttackAndDefenceLog()
+	{
+		GameSession.ToLobby();
+		long pdCnt = UserMain.instance.playerPoint(MoneyType.PdCnt);
+		try
+		{
+			UserMain.instance.updateSeverPoint(MoneyType.PdCnt, 1);
+			GameSession.Server.SetReply("AlbaEnter", "{\"Data\":{\"AlbaLst\":{\"0\":{\"MonLst\":[1],\"StartTime\":\"2026-01-01 00:00:00\",\"AlbaHour\":1,\"AlbaKind\":1}}}}");
+			GameSession.Server.SetReply("PlunderLst", "{\"Data\":{\"PlunderLst\":[{\"UserID\":2002,\"UserLv\":12,\"NkNm\":\"Raider\",\"TbnTp\":0,\"RepMonIdx\":2,\"RivalPower\":3400,\"AlbaLst\":{\"0\":{\"AlbaKind\":1,\"ItNum\":250}}},{\"UserID\":2003,\"UserLv\":20,\"NkNm\":\"Thief\",\"TbnTp\":0,\"RepMonIdx\":3,\"RivalPower\":5100,\"AlbaLst\":{}}]}}");
+			string now = TimeManager.instance.Now.ToString("yyyy-MM-dd HH:mm:ss");
+			GameSession.Server.SetReply("PlunderLog", "{\"Data\":{\"PlunderLst\":[{\"Type\":1,\"UserID\":2002,\"UserLv\":12,\"NkNm\":\"Raider\",\"WinFlg\":1,\"StartTime\":\"" + now + "\"},{\"Type\":0,\"UserID\":2003,\"UserLv\":20,\"NkNm\":\"Thief\",\"WinFlg\":0,\"StartTime\":\"" + now + "\"}]}}");
+			NetManager.instance.Send_TownEnter(TownManager.instance.Receive_TownUIOpen);
+			Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.TownUI, 300));
+
+			GameSession.Tap("m_AttackBtn");
+			Assert.True(FrameLoop.RunUntil(() => GameSession.Popup == PopUpUI.TownAtkLstPopup, 300));
+			TownAttackListItem[] rivals = UnityEngine.Object.FindObjectsOfType<TownAttackListItem>().Where(r => r.gameObject.activeInHierarchy).ToArray();
+			Assert.Equal(new[] { "Raider", "Thief" }, rivals.Select(r => r.m_UserNameText.text).OrderBy(n => n));
+			TownAttackListItem raider = rivals.Single(r => r.m_UserNameText.text == "Raider");
+			Assert.Equal("3400", raider.m_AverageBattlePointText.text);
+			Assert.Equal("12", raider.m_UserLevelText.text);
+			Assert.Equal("250", raider.m_TownGetItemCountText[0].text);
+			GameSession.Tap("m_OutBtn");
+			Assert.True(FrameLoop.RunUntil(() => GameSession.Popup == PopUpUI.None, 300));
+
+			GameSession.Tap("m_DefenceInfoBtn");
+			Assert.True(FrameLoop.RunUntil(() => GameSession.Popup == PopUpUI.TownLopListPopup, 300));
+			TownDefenceListItem[] log = UnityEngine.Object.FindObjectsOfType<TownDefenceListItem>().Where(r => r.gameObject.activeInHierarchy).ToArray();
+			Assert.Equal(2, log.Length);
+			TownDefenceListItem attack = log.Single(r => r.m_UserNameText.text == "Raider");
+			Assert.Equal(KindAtkDef.Atk, attack.townDefenceData.AtkFlag);
+			Assert.True(attack.townDefenceData.bWin);
+			Assert.False(log.Single(r => r.m_UserNameText.text == "Thief").townDefenceData.bWin);
+			Assert.Contains(GameSession.Server.Requests, r => r.Name == "PlunderLog");
+		}
+		finally
+		{
+			GameSession.Server.ClearReplies();
+			UserMain.instance.updateSeverPoint(MoneyType.PdCnt, pdCnt);
+		}
+		GameSession.ToLobby();
+	}
 }

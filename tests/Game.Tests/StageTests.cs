@@ -152,4 +152,44 @@ public class StageTests
 			RestoreStamina();
 		}
 	}
+
+	// An elite stage with no entries left offers a paid reset (VIP 0 has one, 20 GoBell); the reply restores the entries.
+	[Fact]
+	public void AnExhaustedEliteStageIsResetForGoBell()
+	{
+		const int Elite = 4165;
+		GameSession.ToLobby();
+		int bossStar = UserMain.instance.get_StageStarNum(80);
+		long goBell = UserMain.instance.playerPoint(MoneyType.GoBell);
+		int used = UserMain.instance.get_EliteStageEnterCount(Elite);
+		try
+		{
+			UserMain.instance.set_StageStarNum(80, 3);
+			UserMain.instance.updateSeverPoint(MoneyType.GoBell, 300);
+			UserMain.instance.add_EliteStageEnterCount(Elite, DefineClass.MAX_ELITENUM - used);
+			GameSession.Tap("m_StoryBtn");
+			GameSession.Tap("m_EliteStageBtn");
+			UnityEngine.Object.FindObjectsOfType<StageObj>().First(s => s.m_nStageIndex == Elite).m_BossStageBtn.SimulateClick();
+			FrameLoop.Run(2);
+			Assert.Equal(UI_InfoType.EliteStageInfoEnter, GameSession.Screen);
+			UI_NormalStgEnterInfo info = (UI_NormalStgEnterInfo)UIManager.instance.NowUiBase();
+			Assert.Equal("20", info.m_NeedWtBell.text);
+			info.m_StageStart.SimulateClick();
+			FrameLoop.Run(2);
+			Assert.Equal(PopUpUI.NormalPop, GameSession.Popup);
+			GameSession.Tap("btn_Yes");
+			Assert.True(FrameLoop.RunUntil(() => UserMain.instance.get_EliteStageEnterCount(Elite) == 0, 60));
+			Assert.Equal(Elite.ToString(), GameSession.Server.Requests.Last(r => r.Name == "RsDgnCnt").Fields["StgIdx"]);
+			Assert.Equal(280, UserMain.instance.playerPoint(MoneyType.GoBell));
+			Assert.Equal(1, UserMain.instance.EliteStgResetCnt(Elite));
+			Assert.Equal(TableDataManager.instance.get_StageTableData(Elite).needPoint.ToString(), info.m_NeedWtBell.text);
+		}
+		finally
+		{
+			UserMain.instance.reset_ElitStageEnterCount(Elite, new Dictionary<string, object> { { "ItTp", 2 }, { "ItNum", goBell }, { "RsElCnt", 0 } });
+			UserMain.instance.add_EliteStageEnterCount(Elite, used);
+			UserMain.instance.set_StageStarNum(80, bossStar);
+			GameSession.ToLobby();
+		}
+	}
 }
