@@ -9,6 +9,7 @@ using MiniJSON;
 public class PostTableData
 {
 	private static Dictionary<int, PostTableData> m_DicPostTable = null;
+	private static SupportLanguage m_TableLanguage;
 
 	private int m_nIdx;
 	private string m_sTitle;
@@ -27,7 +28,8 @@ public class PostTableData
 
 	public static PostTableData get_PostTableData(int _idx)
 	{
-		if (m_DicPostTable == null)
+		// A language change (restartGame) reloads the texts in the new language.
+		if (m_DicPostTable == null || m_TableLanguage != Main.instance.supportLanguage)
 			load_Table();
 
 		PostTableData pData = null;
@@ -35,17 +37,10 @@ public class PostTableData
 		return pData;
 	}
 
-	/// <summary>
-	/// Drops the loaded texts so the next lookup reads them in the current language.
-	/// </summary>
-	public static void reset_Table()
-	{
-		m_DicPostTable = null;
-	}
-
 	private static void load_Table()
 	{
 		m_DicPostTable = new Dictionary<int, PostTableData>();
+		m_TableLanguage = Main.instance.supportLanguage;
 
 		string text = ResourceManager.instance.LoadLocalText(Main.instance.supportLanguage, "PostData");
 		if (string.IsNullOrEmpty(text)) return;

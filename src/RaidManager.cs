@@ -69,19 +69,4 @@ public class RaidManager
 		}
 	}
 
-	public void set_Result(bool _bWin)
-	{
-		result = _bWin ? RaidResult.WIN : RaidResult.LOSE;
-		roomState = RoomState.GAME_END;
-	}
-
-	public void release_Room()
-	{
-		roomState = RoomState.NONE;
-		ConnectCount = 0;
-		for (int i = 0; i < RoomUser.Length; i++)
-			RoomUser[i] = null;
-		MyUnitIndex = 0;
-		RoomMasterIdx = 0;
-	}
 }

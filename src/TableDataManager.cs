@@ -630,20 +630,6 @@ public class TableDataManager
 		return null;
 	}
 
-	public UpgradeGrowTableData get_UpgradeGrowTableData(int _upgradeGrowID)
-	{
-		if (m_DicUpgradeGrowTable.ContainsKey(_upgradeGrowID))
-			return m_DicUpgradeGrowTable[_upgradeGrowID];
-		return null;
-	}
-
-	public BattlePointData get_BattlePointData(StatType _statType)
-	{
-		if (m_DicBattlePoint.ContainsKey(_statType))
-			return m_DicBattlePoint[_statType];
-		return null;
-	}
-
 	public UnitEvolutionTableData get_UnitEvolutionTableData(int _evolutionNum)
 	{
 		if (m_DicUnitEvolutionTable.ContainsKey(_evolutionNum))

@@ -146,12 +146,6 @@ public class ThreeBattleManager
 		enemyMainTower = null;
 	}
 
-	public void set_PvpResult(BattleResult _result, Dictionary<string, object> _dic)
-	{
-		pvpResult = _result;
-		pvpResultDic = _dic;
-	}
-
 	/// <summary>
 	/// 친구 대전 대기 중 상대가 나갔는지 2초마다 확인한다(상대 정보가 없으면 대기 취소).
 	/// </summary>
