@@ -252,6 +252,12 @@ public class AssetManager : MonoBehaviour
 			{
 				Debug.LogError("Asset Load Fail : " + _data.path);
 			}
+			else if (_data.path.StartsWith(UnitPath) && _data.asset is GameObject)
+			{
+				int assetID;
+				int.TryParse(_name, out assetID);
+				UnitPoolManager.instance.set_BlankUnitAttack((GameObject)_data.asset, assetID);
+			}
 		}
 		else
 		{

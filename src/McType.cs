@@ -3,6 +3,6 @@
 /// </summary>
 public enum McType
 {
-	Nice = 1,	//좋아요
-	Not = 2,	//싫어요
+	Nice = 0,	//좋아요
+	Not = 1,	//싫어요
 }

@@ -306,6 +306,7 @@ public class UIManager : MonoBehaviour
             case UI_InfoType.PvpRuleUI:                 return typeof(RuleUI);
             case UI_InfoType.TownUI:                    return typeof(TownUI);
             case UI_InfoType.TownMakeUI:                return typeof(UI_TownMakeUI);
+            case UI_InfoType.TownBattleUI:              return typeof(TownBattleUI);
             case UI_InfoType.NormalWorld:
             case UI_InfoType.EliteWorld:                return typeof(WorldMapUI);
             case UI_InfoType.DungeonMainUI:             return typeof(UI_DungeonMain);
@@ -367,6 +368,7 @@ public class UIManager : MonoBehaviour
             case UI_InfoType.GuildDefenseFirstTeamSet:  return typeof(GuildBattleFirstTeamSetUI);
             case UI_InfoType.GuildBattleRankReward:
             case UI_InfoType.GuildBattleUserReward:     return typeof(UI_GuildBattleRankReward);
+            case UI_InfoType.GuildBattleHistory:        return typeof(UI_GuildBattleHistory);
             case UI_InfoType.GuildMyInfoWindow:         return typeof(GuildMyInfoWindow);
             case UI_InfoType.GuildMemberInfoWindow:     return typeof(GuildMemberInfoWindow);
             case UI_InfoType.TapMainUI:                 return typeof(UI_TapMain);

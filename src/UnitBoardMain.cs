@@ -203,9 +203,15 @@ public class UnitBoardMain
 	public void deleteMyWrite()
 	{
 		if (myBoardData == null) return;
+		NetManager.instance.Send_DeleteUserBoard(nTableID, reciveDelete);
+	}
+
+	void reciveDelete(Dictionary<string, object> _pData)
+	{
 		bestList.RemoveAll(b => isSame(b, myBoardData));
 		normalList.RemoveAll(b => isSame(b, myBoardData));
 		myBoardData = null;
+		UIManager.instance.NowUiBase().refreshValue();
 	}
 
 	/// <summary>

@@ -126,7 +126,7 @@ public class UnitPoolManager
 	/// 그림 없는 빈 유닛 에셋은 동작과 공격 정보(UnitAttackData)도 비어 있다 : 기본 동작을 넣고, 유닛 테이블로
 	/// 통상 공격(0번)과 스킬마다 하나씩 채운다. 공격 타이밍은 10 프레임.
 	/// </summary>
-	void set_BlankUnitAttack(GameObject _obj, int _assetID)
+	public void set_BlankUnitAttack(GameObject _obj, int _assetID)
 	{
 		UnitAttackData atkData = _obj.GetComponent<UnitAttackData>();
 		if (atkData == null || atkData.m_pAtkDataList.Count > 0) return;

@@ -19,6 +19,7 @@ public static class FirstScene
 		Add<SkillManager>(root);
 		Add<ThirdPartyManager>(root);
 		Add<AntiCheatMain>(root);
+		Add<Chatting_LobbyText>(root);
 		root.SetActive(true);
 		return main;
 	}

@@ -13,6 +13,11 @@ public class GuildAndTownTests
 		Assert.True(FrameLoop.RunUntil(() => Math.Abs((TimeManager.instance.Now - time).TotalMinutes) < 1, 300));
 	}
 
+	static void AddUnit(int _tableID)
+	{
+		UserMain.instance.set_UnitData(_tableID, new UnitData((System.Collections.Generic.Dictionary<string, object>)MiniJSON.Json.Deserialize("{\"MonIdx\":" + _tableID + ",\"SoStn\":0,\"MonLv\":5,\"MonExp\":0,\"EvIdx\":1,\"PmtRare\":1,\"SkLv\":[1,1,1],\"EquiGrds\":[129,145,161,177,193,209],\"EquiRefs\":[0,0,0,0,0,0],\"PmtMtrGrds\":[0,0,0,0,0,0],\"SknNumLst\":1,\"ApySknNum\":0}")));
+	}
+
 	[Fact]
 	public void AGuildlessPlayerJoinsARecommendedGuildAndLeavesIt()
 	{
@@ -47,8 +52,12 @@ public class GuildAndTownTests
 	{
 		GameSession.ToLobby();
 		long goBell = UserMain.instance.playerPoint(MoneyType.GoBell);
+		long blkCo = UserMain.instance.playerPoint(MoneyType.BlkCo);
 		try
 		{
+			// A guild battle fields five heroes: the Guardian and the Mage join the player's three.
+			AddUnit(2);
+			AddUnit(5);
 			SetServerTime(DateTime.Now.Date.AddHours(DefineClass.GuildBattleStartHour).AddMinutes(30));
 			// The server knows the player's guild: the guild list opens the guild instead.
 			GameSession.Server.SetReply("FindBldAlcLst", "{\"Data\":{\"GudIdx\":7}}");
@@ -69,6 +78,23 @@ public class GuildAndTownTests
 			GameSession.Tap("m_AttackBtn");
 			Assert.Equal(UI_InfoType.GuildBattleEnter, GameSession.Screen);
 			Assert.Equal(2, GuildManager.instance.enemyGuildData.ptnNum);
+
+			// The fight: the automatic lineup puts the five heroes up front against the rival's two.
+			GameSession.Tap("m_AutoSetBtn");
+			GameSession.Tap("m_StartBtn");
+			Assert.True(FrameLoop.RunUntil(() => Main.instance.mainState == MainState.GuildBattle, 600));
+			Assert.Contains(GameSession.Server.Requests, r => r.Name == "BldAlcFightStart" && r.Fields["PtnNum"] == "2");
+			Assert.Equal(new[] { 1, 2, 3, 5, 6 }, GameData.battlePartyList.OrderBy(u => u));
+			Assert.Equal(2, GuildManager.instance.enemyGuildUnitList.Count(u => u.bFirst));
+			Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.Result_GuildBattle, 20000), BattleManager.instance.battleState.ToString());
+			Assert.Contains(GameSession.Server.Requests, r => r.Name == "BldAlcFightEnd" && r.Fields["KillMonCnt"] == "2" && r.Fields["WinGudIdx"] == "11");
+			Result_GuildBattle result = (Result_GuildBattle)UIManager.instance.NowUiBase();
+			Assert.Equal("2", result.m_KillCountTextImg.text);
+			Assert.Equal((120 - blkCo).ToString(), result.m_GetDefaultBlackCoinText.text);
+			Assert.Equal("30", result.m_GetLootBlackCoinText.text);
+			Assert.Equal(120, UserMain.instance.playerPoint(MoneyType.BlkCo));
+			result.m_OkBtn.SimulateClick();
+			Assert.True(FrameLoop.RunUntil(() => Main.instance.mainState == MainState.Menu, 600));
 		}
 		finally
 		{
@@ -76,6 +102,9 @@ public class GuildAndTownTests
 			SetServerTime(DateTime.Now);
 			GameSession.Server.ClearReplies();
 			UserMain.instance.updateSeverPoint(MoneyType.GoBell, goBell);
+			UserMain.instance.updateSeverPoint(MoneyType.BlkCo, blkCo);
+			UserMain.instance.get_UnitDataDic.Remove(2);
+			UserMain.instance.get_UnitDataDic.Remove(5);
 			UserMain.instance.GuildIdx = 0;
 		}
 		GameSession.ToLobby();
@@ -103,6 +132,92 @@ public class GuildAndTownTests
 		FrameLoop.Run(2);
 		Assert.Equal(UI_InfoType.InGameFreeCompanyUI_2, GameSession.Screen);
 
+		GameSession.Tap("m_BackBtn");
+		Assert.True(FrameLoop.RunUntil(() => Main.instance.mainState == MainState.Menu && GameSession.Screen == UI_InfoType.Lobby_Menu, 600));
+		GameSession.ToLobby();
+	}
+
+	// The leader's guild battle screen: the vanguard set for the defence, the rank rewards and the history.
+	[Fact]
+	public void TheGuildLeaderSetsTheVanguardAndLooksUpTheBattleRewardsAndHistory()
+	{
+		GameSession.ToLobby();
+		try
+		{
+			GameSession.Server.SetReply("FindBldAlcLst", "{\"Data\":{\"GudIdx\":7}}");
+			GameSession.Server.SetReply("BldAlcLobby", "{\"Data\":{\"GudNm\":\"Knights\",\"GudDec\":\"We fight together\",\"GudNoti\":\"Welcome\",\"GudRk\":1,\"GudP\":120,\"NowJoinFlg\":1,\"MinUserLv\":1,\"GudUserID\":1001,\"Sub1UserID\":0,\"Sub2UserID\":0,\"VgdLst\":1,\"RefBlkCo\":0,\"GudMemLst\":[[2002,1,0,\"Leader\",1,10,500,1,0,0,30,0,\"2026-01-01 00:00:00\",0,\"2026-01-01 00:00:00\",0,0],[1001,2,0,\"Player\",3,5,400,1,0,0,30,0,\"2026-01-01 00:00:00\",0,\"2026-01-01 00:00:00\",0,0]],\"GudWspP\":3,\"EncgLst\":[]}}");
+			GameSession.Tap("m_aMenu_ListButton[3]");
+			Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.GuildMain, 300));
+			GameSession.Tap("m_aTabBtn[1]");
+			Assert.Equal(UI_InfoType.GuildBattle, GameSession.Screen);
+
+			GameSession.Tap("m_FirstTeamBtn");
+			GuildBattleFirstTeamSetUI vanguard = (GuildBattleFirstTeamSetUI)UIManager.instance.NowUiBase();
+			Assert.Equal(UI_InfoType.GuildDefenseFirstTeamSet, GameSession.Screen);
+			Assert.True(vanguard.m_SetBtn.gameObject.activeSelf);
+			vanguard.m_AutoSetBtn.SimulateClick();
+			vanguard.m_SetBtn.SimulateClick();
+			Assert.True(FrameLoop.RunUntil(() => GuildManager.instance.myGuildData.guildUserList.All(u => u.guildUnitData.bFirst), 300));
+			Assert.Contains(GameSession.Server.Requests, r => r.Name == "BldAlcVanguard" && r.Fields["GudMemLst"].Contains("1") && r.Fields["GudMemLst"].Contains("2"));
+			PopUpManager.instance.releaseAllPopUp();
+			vanguard.m_OutBtn.SimulateClick();
+			FrameLoop.Run(2);
+
+			GameSession.Tap("m_RewardRuleBtn");
+			Assert.Equal(UI_InfoType.GuildBattleUserReward, GameSession.Screen);
+			GuildBattleRewardListItem[] rewards = UnityEngine.Object.FindObjectsOfType<GuildBattleRewardListItem>();
+			Assert.Equal(5, rewards.Length);
+			Assert.Equal("50", rewards.OrderBy(r => r.transform.localPosition.y).First().m_RankText.text);
+			Assert.Equal("100000", rewards.OrderBy(r => r.transform.localPosition.y).Last().m_GoldNumText.text);
+			UIManager.instance.TouchBackUIBtn();
+
+			GameSession.Tap("m_BtnArr[2]");
+			Assert.Equal(UI_InfoType.GuildBattleHistory, GameSession.Screen);
+			Assert.True(FrameLoop.RunUntil(() => UnityEngine.Object.FindObjectsOfType<GuildBattleHistoryListItem>().Length == 3, 300));
+			GuildBattleHistoryListItem[] history = UnityEngine.Object.FindObjectsOfType<GuildBattleHistoryListItem>().OrderByDescending(h => h.transform.localPosition.y).ToArray();
+			Assert.Equal(new[] { GuildBattleHistoryType.Defence, GuildBattleHistoryType.Offence, GuildBattleHistoryType.Defence }, history.Select(h => h.type));
+			UI_GuildBattleHistory historyUI = (UI_GuildBattleHistory)UIManager.instance.NowUiBase();
+			historyUI.m_TypeTabBtn[(int)GuildBattleHistoryType.Offence].SimulateClick();
+			FrameLoop.Run(2);
+			Assert.Equal(new[] { GuildBattleHistoryType.Offence }, UnityEngine.Object.FindObjectsOfType<GuildBattleHistoryListItem>().Where(h => h.gameObject.activeInHierarchy).Select(h => h.type));
+			historyUI.m_OutBtn.SimulateClick();
+			FrameLoop.Run(2);
+			Assert.Equal(UI_InfoType.GuildBattle, GameSession.Screen);
+		}
+		finally
+		{
+			GameSession.Server.ClearReplies();
+			UserMain.instance.GuildIdx = 0;
+		}
+		GameSession.ToLobby();
+	}
+
+	[Fact]
+	public void TheFreeCompanyBossFallsToTheHeroesAndItsRewardIsShown()
+	{
+		GameSession.ToLobby();
+		try
+		{
+			// A boss left with 1 HP of 300 from an earlier fight.
+			GameSession.Server.SetReply("FreCmyEnter", "{\"Data\":{\"FreCmyLst\":[{\"LstIdx\":0,\"BossGrd\":1,\"AssetIdx\":1280,\"MaxHP\":500,\"HP\":500,\"GetFlg\":1,\"DrGold\":0,\"MonRsCnt\":0,\"DrEtcItLst\":[]},{\"LstIdx\":1,\"BossGrd\":1,\"AssetIdx\":2560,\"MaxHP\":300,\"HP\":1,\"GetFlg\":0,\"DrGold\":100,\"MonRsCnt\":0,\"DrEtcItLst\":[[1,2]]}],\"FreCmyRstTime\":\"2026-01-01 00:00:00\",\"MonLst\":[1,3]}}");
+			NetManager.instance.Send_FreCmyEnter(false, d => { FreeCompanyManager_2.instance.Receive_FreeCompanyEnter(d); FreeCompanyManager_2.instance.startFreeCompany(); });
+			Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.FreeCompanyResultUI, 3000), FreeCompanyManager_2.instance.freeCompanyState.ToString());
+			Assert.Contains(GameSession.Server.Requests, r => r.Name == "FreCmyRwd" && r.Fields["LstIdx"] == "1" && r.Fields["Reward"] == "true");
+			UI_FreeCompanyResult result = (UI_FreeCompanyResult)UIManager.instance.NowUiBase();
+			Assert.Equal("100", result.m_GetGoldNumText.text);
+			Assert.Equal(new[] { 1, 2 }, FreeCompanyManager_2.instance.resultItemDic.Keys.OrderBy(k => k));
+			Assert.Equal(2, FreeCompanyManager_2.instance.resultItemDic[1].Single().itemCount);
+
+			result.m_GetItemBtn.SimulateClick();
+			FrameLoop.Run(2);
+			Assert.Equal(FreeCompanyState.AllClear, FreeCompanyManager_2.instance.freeCompanyState);
+			Assert.Equal(UI_InfoType.InGameFreeCompanyUI_2, GameSession.Screen);
+			Assert.Equal("0/1", UnityEngine.Object.FindObjectOfType<FreeCompanyUI_2>().m_ResetCountText.text);
+		}
+		finally
+		{
+			GameSession.Server.ClearReplies();
+		}
 		GameSession.Tap("m_BackBtn");
 		Assert.True(FrameLoop.RunUntil(() => Main.instance.mainState == MainState.Menu && GameSession.Screen == UI_InfoType.Lobby_Menu, 600));
 		GameSession.ToLobby();
@@ -139,6 +254,60 @@ public class GuildAndTownTests
 		GameSession.ToLobby();
 	}
 
+	// One attack left, a gold mine at work in town 0, and two rivals to plunder.
+	static void SetPlunderReplies()
+	{
+		UserMain.instance.updateSeverPoint(MoneyType.PdCnt, 1);
+		GameSession.Server.SetReply("AlbaEnter", "{\"Data\":{\"AlbaLst\":{\"0\":{\"MonLst\":[1],\"StartTime\":\"2026-01-01 00:00:00\",\"AlbaHour\":1,\"AlbaKind\":1}}}}");
+		GameSession.Server.SetReply("PlunderLst", "{\"Data\":{\"PlunderLst\":[{\"UserID\":2002,\"UserLv\":12,\"NkNm\":\"Raider\",\"TbnTp\":0,\"RepMonIdx\":2,\"RivalPower\":3400,\"AlbaLst\":{\"0\":{\"AlbaKind\":1,\"ItNum\":250}}},{\"UserID\":2003,\"UserLv\":20,\"NkNm\":\"Thief\",\"TbnTp\":0,\"RepMonIdx\":3,\"RivalPower\":5100,\"AlbaLst\":{}}]}}");
+	}
+
+	static void OpenPlunderList()
+	{
+		NetManager.instance.Send_TownEnter(TownManager.instance.Receive_TownUIOpen);
+		Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.TownUI, 300));
+		GameSession.Tap("m_AttackBtn");
+		Assert.True(FrameLoop.RunUntil(() => GameSession.Popup == PopUpUI.TownAtkLstPopup, 300));
+	}
+
+	[Fact]
+	public void APlunderFightsTheRivalsTownRoomsAndShowsTheLootThenGoesBackToTheTown()
+	{
+		GameSession.ToLobby();
+		long pdCnt = UserMain.instance.playerPoint(MoneyType.PdCnt);
+		try
+		{
+			SetPlunderReplies();
+			OpenPlunderList();
+			TownAttackListItem raider = UnityEngine.Object.FindObjectsOfType<TownAttackListItem>().First(r => r.gameObject.activeInHierarchy && r.m_UserNameText.text == "Raider");
+			raider.m_AttackBtn.SimulateClick();
+			Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.TownBattleUI, 300));
+			Assert.Contains(GameSession.Server.Requests, r => r.Name == "PlunderStart" && r.Fields["Target"] == "2002");
+			Assert.Equal(0, UserMain.instance.playerPoint(MoneyType.PdCnt));
+			TownBattleUI battle = (TownBattleUI)UIManager.instance.NowUiBase();
+			Assert.Equal("Raider", battle.m_UserNameText.text);
+			Assert.Equal("12", battle.m_UserLevelText.text);
+			TownBattleRoomObj goldMine = battle.m_TownBattleRoomObjArr[0];
+			Assert.Equal("3400", goldMine.m_EnemyBattlePointText.text);
+			Assert.Equal(UserMain.instance.get_UnitData(1).power.ToString(), goldMine.m_MyBattlePointText.text);
+
+			Assert.True(FrameLoop.RunUntil(() => goldMine.get_TownBattleRoomState() == TownBattleRoomState.Win, 600));
+			Assert.True(FrameLoop.RunUntil(() => battle.m_TownBattleRoomObjArr[1].get_TownBattleRoomState() == TownBattleRoomState.Lose, 600));
+			Assert.Equal(TownBattleRoomState.End, battle.m_TownBattleRoomObjArr[2].get_TownBattleRoomState());
+			Assert.True(FrameLoop.RunUntil(() => GameSession.Popup == PopUpUI.TownAttackResultPopUp, 900));
+			Assert.Equal(250, TownManager.instance.getItemDataList.Single(i => i.itemIconType == MoneyType.Gold).itemCount);
+			UnityEngine.Object.FindObjectOfType<TownAttackResultPopControl>().m_OkBtn.SimulateClick();
+			FrameLoop.Run(2);
+			Assert.Equal(UI_InfoType.TownUI, GameSession.Screen);
+		}
+		finally
+		{
+			GameSession.Server.ClearReplies();
+			UserMain.instance.updateSeverPoint(MoneyType.PdCnt, pdCnt);
+		}
+		GameSession.ToLobby();
+	}
+
 	[Fact]
 	public void TheTownListsRivalsToPlunderAndShowsTheAttackAndDefenceLog()
 	{
@@ -146,16 +315,10 @@ public class GuildAndTownTests
 		long pdCnt = UserMain.instance.playerPoint(MoneyType.PdCnt);
 		try
 		{
-			UserMain.instance.updateSeverPoint(MoneyType.PdCnt, 1);
-			GameSession.Server.SetReply("AlbaEnter", "{\"Data\":{\"AlbaLst\":{\"0\":{\"MonLst\":[1],\"StartTime\":\"2026-01-01 00:00:00\",\"AlbaHour\":1,\"AlbaKind\":1}}}}");
-			GameSession.Server.SetReply("PlunderLst", "{\"Data\":{\"PlunderLst\":[{\"UserID\":2002,\"UserLv\":12,\"NkNm\":\"Raider\",\"TbnTp\":0,\"RepMonIdx\":2,\"RivalPower\":3400,\"AlbaLst\":{\"0\":{\"AlbaKind\":1,\"ItNum\":250}}},{\"UserID\":2003,\"UserLv\":20,\"NkNm\":\"Thief\",\"TbnTp\":0,\"RepMonIdx\":3,\"RivalPower\":5100,\"AlbaLst\":{}}]}}");
+			SetPlunderReplies();
 			string now = TimeManager.instance.Now.ToString("yyyy-MM-dd HH:mm:ss");
 			GameSession.Server.SetReply("PlunderLog", "{\"Data\":{\"PlunderLst\":[{\"Type\":1,\"UserID\":2002,\"UserLv\":12,\"NkNm\":\"Raider\",\"WinFlg\":1,\"StartTime\":\"" + now + "\"},{\"Type\":0,\"UserID\":2003,\"UserLv\":20,\"NkNm\":\"Thief\",\"WinFlg\":0,\"StartTime\":\"" + now + "\"}]}}");
-			NetManager.instance.Send_TownEnter(TownManager.instance.Receive_TownUIOpen);
-			Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.TownUI, 300));
-
-			GameSession.Tap("m_AttackBtn");
-			Assert.True(FrameLoop.RunUntil(() => GameSession.Popup == PopUpUI.TownAtkLstPopup, 300));
+			OpenPlunderList();
 			TownAttackListItem[] rivals = UnityEngine.Object.FindObjectsOfType<TownAttackListItem>().Where(r => r.gameObject.activeInHierarchy).ToArray();
 			Assert.Equal(new[] { "Raider", "Thief" }, rivals.Select(r => r.m_UserNameText.text).OrderBy(n => n));
 			TownAttackListItem raider = rivals.Single(r => r.m_UserNameText.text == "Raider");

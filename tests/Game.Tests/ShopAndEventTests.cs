@@ -173,7 +173,8 @@ public class ShopAndEventTests
 	}
 
 	// The billing stand-in answers unpaid: nothing reaches the game server and no gems are given.
-	// Only a purchase the store reports paid is sent on (CashBuyItem) and its gems applied.
+	// Only a purchase the store reports paid is sent on (CashBuyItem) and its gems applied; the first-buy
+	// offer on it (FirstBuyRwdLst of GetAllMsnEvLst) goes with that purchase.
 	[Fact]
 	public void GemsComeOnlyWithAPaidPurchase()
 	{
@@ -186,6 +187,8 @@ public class ShopAndEventTests
 			GameSession.Tap("m_aMenu_ListButton[5]");
 			CashShopListItem gems = Item<CashShopListItem>(i => i.cashData.itemType == MoneyType.Cash && i.cashData.itemID == 1);
 			int sent = GameSession.Server.Requests.Count(r => r.Name == "CashBuyItem");
+			Assert.True(gems.m_LimitedIcon.activeSelf);
+			Assert.Equal(TextData.UI_Yellow(TextData.ShopUIText[5]), gems.m_SubText.text);
 
 			gems.m_Collider.SimulateClick();
 			FrameLoop.Run(10);
@@ -193,6 +196,7 @@ public class ShopAndEventTests
 			Assert.True(tk2dUIManager.Instance.InputEnabled);
 			Assert.Equal(sent, GameSession.Server.Requests.Count(r => r.Name == "CashBuyItem"));
 			Assert.Equal(300, UserMain.instance.playerPoint(MoneyType.GoBell));
+			Assert.True(gems.m_LimitedIcon.activeSelf);
 
 			GoogleIAB.TestSetNextPurchasePaid(true);
 			gems.m_Collider.SimulateClick();
@@ -202,9 +206,12 @@ public class ShopAndEventTests
 			Assert.True(buy.Fields.ContainsKey("Signature"));
 			Assert.Equal(11, UserMain.instance.VIPPoint);
 			Assert.Equal(PopUpUI.TimePop, GameSession.Popup);
+			Assert.Equal(1, EventManager.instance.get_BuyCashEventData(MoneyType.Cash, 1).buyFlag);
+			Assert.False(gems.m_LimitedIcon.activeSelf);
 		}
 		finally
 		{
+			EventManager.instance.update_BuyCashEventBuyFlag(MoneyType.Cash, 1, 0);
 			GoogleIAB.TestSetNextPurchasePaid(false);
 			UserMain.instance.setUserVipData(new System.Collections.Generic.Dictionary<string, object> { { JsonKey.VIPLv, 0 }, { JsonKey.VIPP, vipPoint } });
 			PutBack(kept);

@@ -128,6 +128,42 @@ public class StageTests
 		}
 	}
 
+	// A won stage whose exp takes the team from level 30 to 31 shows the level-up popup with the
+	// old and new level, stamina, max stamina (exp table) and max tap gauge (100 + 2 a level).
+	[Fact]
+	public void AWinWhoseExpCrossesALevelShowsTheTeamLevelUp()
+	{
+		KeepStamina();
+		int level = UserMain.instance.playerLv;
+		int exp = UserMain.instance.playerExp;
+		try
+		{
+			GameSession.Server.SetReply("StgEnd", "{\"Data\":{\"UserInfo\":{\"UserLv\":31,\"UserExp\":51600,\"Gold\":50000,\"ClrTk\":5,\"WtBell\":4,\"GoBell\":300}}}");
+			StartWithAllUnits(OpenParty(Stage));
+			RunBattleTo(BattleState.Clear);
+			Assert.Equal(31, UserMain.instance.playerLv);
+			Assert.Equal(PopUpUI.TeamLevelUpPop, GameSession.Popup);
+			TeamLevelUpPopControl pop = UnityEngine.Object.FindObjectOfType<TeamLevelUpPopControl>();
+			Assert.Equal(new[] { "30", "31", "3", "4", "90", "91", "160", "162" }, new[] { pop.m_PreTeamLevelText, pop.m_NowTeamLevelText, pop.m_PreActionPointText,
+				pop.m_NowActionPointText, pop.m_PreMaxActionPointText, pop.m_NowMaxActionPointText, pop.m_PreMaxTapGaugeText, pop.m_NowMaxTapGaugeText }.Select(t => t.text));
+			GameSession.Tap("m_OkBtn");
+			Assert.Equal(PopUpUI.None, GameSession.Popup);
+			((Result_Clear)UIManager.instance.NowUiBase()).m_Btn_Ok.SimulateClick();
+			FrameLoop.Run(5);
+			Assert.Equal(MainState.Menu, Main.instance.mainState);
+		}
+		finally
+		{
+			GameSession.Server.ClearReplies();
+			// A level never goes down in the game: the shared player is put back by hand.
+			typeof(UserMain).GetField("m_UserLevel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(UserMain.instance, level);
+			UserMain.instance.updatePlayerLvExp(level, exp);
+			typeof(UserMain).GetMethod("updateMaxWtBellPoint", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(UserMain.instance, null);
+			TapManager.instance.updateTapData();
+			RestoreStamina();
+		}
+	}
+
 	[Fact]
 	public void AStageBattleAgainstAStrongerWaveIsLost()
 	{
@@ -150,6 +186,61 @@ public class StageTests
 		{
 			GameSession.Server.ClearReplies();
 			RestoreStamina();
+		}
+	}
+
+	// A player past stage 1-3 who has not chosen the starter heroes is taken from the world map to
+	// their choice: one hero a step (warrior, archer, healer), then the three are sent (SetMemberMon),
+	// the server's unit list becomes the player's and the three become the normal party.
+	[Fact]
+	public void PastStageThreeTheWorldMapAsksForTheStarterHeroesAndSavesThem()
+	{
+		GameSession.ToLobby();
+		int stageIndex = UserMain.instance.normalStageIndex;
+		int flags = UserMain.instance.m_TtlFlg;
+		List<UnitData> units = UserMain.instance.get_UnitDataDic.Values.ToList();
+		List<int> party = UserMain.instance.get_PartyInfo(DungeonType.Normal, Stage);
+		try
+		{
+			UserMain.instance.normalStageIndex = 67;
+			GameSession.Tap("m_StoryBtn");
+			Assert.Equal(UI_InfoType.SetMemberMonUI, GameSession.Screen);
+			SetMemberMonUI ui = (SetMemberMonUI)UIManager.instance.NowUiBase();
+			// The screen shows and hides each button's own group (its parent in the prefab); the
+			// placeholder prefab has none, so the buttons get one here.
+			foreach (tk2dUIItem button in new[] { ui.SelectBackBtn, ui.SelectOkBtn })
+			{
+				GameObject group = new GameObject(button.name + "Group");
+				group.transform.parent = ui.BtnParent;
+				button.transform.parent = group.transform;
+			}
+			string[] steps = { "Knight", "Ranger", "Cleric" };
+			for (int i = 0; i < steps.Length; i++)
+			{
+				Assert.Equal(string.Format(TextData.UserInfoText[13], i + 1), ui.TitleStepText.text);
+				Assert.Equal(steps[i], ui.NameText.text);
+				Assert.Equal(steps[i], ui.ListUnitName[0].text);
+				ui.SelectOkBtn.SimulateClick();
+				FrameLoop.Run(2);
+			}
+			Assert.True(ui.StartBtn.gameObject.activeSelf);
+			Assert.All(ui.JobCheckImgLst.Take(3), c => Assert.True(c.activeSelf));
+			ui.StartBtn.SimulateClick();
+			Assert.True(FrameLoop.RunUntil(() => !TutoManager.instance.Get_TutoFlagCheck(TutoBitFlag.TUTO_CHOICE_MONLST), 300));
+			Assert.Equal("1,26,37", GameSession.Server.Requests.Last(r => r.Name == "SetMemberMon").Fields["ChoMonLst"]);
+			Assert.True(UserMain.instance.haveUnit(26) && UserMain.instance.haveUnit(37));
+			Assert.Equal(new List<int> { 1, 26, 37 }, UserMain.instance.get_PartyInfo(DungeonType.Normal, Stage));
+			FrameLoop.Run(2);
+			Assert.Equal(UI_InfoType.NormalWorld, GameSession.Screen);
+		}
+		finally
+		{
+			UserMain.instance.normalStageIndex = stageIndex;
+			UserMain.instance.m_TtlFlg = flags;
+			UserMain.instance.get_UnitDataDic.Clear();
+			units.ForEach(u => UserMain.instance.set_UnitData(u.unitTableID, u));
+			UserMain.instance.set_PartyInfo(DungeonType.Normal, Stage, party);
+			GameSession.ToLobby();
 		}
 	}
 

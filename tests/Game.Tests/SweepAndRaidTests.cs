@@ -166,6 +166,64 @@ public class SweepAndRaidTests
 		Assert.True(FrameLoop.RunUntil(() => Math.Abs((TimeManager.instance.Now - _time).TotalMinutes) < 1, 300));
 	}
 
+	// Lobby -> guild -> boss raid tab, once the screen has laid out the raid info the server sent.
+	static UI_GuildBossRaidRH OpenGuildBossRaid()
+	{
+		GameSession.Tap("m_aMenu_ListButton[3]");
+		Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.GuildMain, 300));
+		GameSession.Tap("m_aTabBtn[2]");
+		UI_GuildBossRaidRH raid = null;
+		Assert.True(FrameLoop.RunUntil(() => (raid = UIManager.instance.NowUiBase() as UI_GuildBossRaidRH) != null && raid.m_OpenWaitText.text == TextData.GuildUIText[31], 300));
+		return raid;
+	}
+
+	// Before raid hours a guild (sub) leader picks the next boss from the list, then raises it to its
+	// true form: each change goes to the server (BldAlcSetRaidStg) and the rows show the boss now set.
+	[Fact]
+	public void AGuildLeaderChangesTheRaidTargetBeforeRaidHours()
+	{
+		GameSession.ToLobby();
+		KeptPlayer kept = new KeptPlayer();
+		long goBell = UserMain.instance.playerPoint(MoneyType.GoBell);
+		try
+		{
+			SetServerTime(DateTime.Now.Date.AddHours(DefineClass.GUILDRAID_STARTTIME - 2));
+			GameSession.Server.SetReply("FindBldAlcLst", "{\"Data\":{\"GudIdx\":7}}");
+			// The player (1001) is the sub leader of a guild whose leader's unit has 13000 power (the bosses need up to 12000).
+			GameSession.Server.SetReply("BldAlcLobby", "{\"Data\":{\"GudNm\":\"Knights\",\"GudP\":120,\"GudUserID\":2002,\"Sub1UserID\":1001,\"Sub2UserID\":0,\"VgdLst\":1,\"GudMemLst\":["
+				+ "[2002,1,0,\"Leader\",1,10,13000,1,0,0,30,0,\"2026-01-01 00:00:00\",0,\"2026-01-01 00:00:00\",0,0],[1001,2,0,\"Player\",0,0,0,0,0,0,30,0,\"2026-01-01 00:00:00\",0,\"2026-01-01 00:00:00\",0,0]],\"GudWspP\":3,\"EncgLst\":[]}}");
+			OpenGuildBossRaid();
+			Assert.False(GuildManager.instance.guildRaidData.check_GuildRaidTime());
+			BossRaidSelectListItemRH[] rows = UnityEngine.Object.FindObjectsOfType<BossRaidSelectListItemRH>();
+			Assert.Equal(new[] { BossRaidBtnState.Select, BossRaidBtnState.Change }, rows.OrderBy(r => r.raidTableData.StgIDX).Select(r => r.btnState));
+			rows.Single(r => r.raidTableData.StgIDX == 24642).m_cmdBtn.SimulateClick();
+			Assert.True(FrameLoop.RunUntil(() => GuildManager.instance.guildRaidData.SetStgIdx == 24642, 300));
+			Assert.Contains(GameSession.Server.Requests, r => r.Name == "BldAlcSetRaidStg" && r.Fields["SetStgIdx"] == "24642" && r.Fields["NowStgIdx"] == "24641");
+			Assert.Equal(new[] { BossRaidBtnState.Change, BossRaidBtnState.Select }, rows.OrderBy(r => r.raidTableData.StgIDX).Select(r => r.btnState));
+			Assert.Equal(PopUpUI.None, GameSession.Popup);
+
+			// The chosen boss is raised to its true (Jin) form for 30 GoBell, once asked.
+			GameSession.Tap("m_UpgradeBtn");
+			Assert.Equal(PopUpUI.NormalPop, GameSession.Popup);
+			GameSession.Tap("btn_Yes");
+			Assert.True(FrameLoop.RunUntil(() => GuildManager.instance.guildRaidData.SetStgIdx == 28738, 300));
+			Assert.Contains(GameSession.Server.Requests, r => r.Name == "BldAlcSetRaidStg" && r.Fields["SetStgIdx"] == "28738" && r.Fields["NowStgIdx"] == "24642");
+			Assert.Equal(270, UserMain.instance.playerPoint(MoneyType.GoBell));
+			// Every row of the boss's world now offers its true form.
+			Assert.Equal(new[] { (28737, BossRaidBtnState.Change), (28738, BossRaidBtnState.Select) }, rows.Select(r => (r.raidTableData.StgIDX, r.btnState)).OrderBy(r => r.Item1));
+			Assert.Equal("True Red Dragon (Hard)", rows.Single(r => r.raidTableData.StgIDX == 28738).m_bossNameTxt.text);
+		}
+		finally
+		{
+			GameSession.Server.ClearReplies();
+			SetServerTime(DateTime.Now);
+			UserMain.instance.GuildIdx = 0;
+			UserMain.instance.updateSeverPoint(MoneyType.GoBell, goBell);
+			kept.Restore();
+		}
+		GameSession.ToLobby();
+	}
+
 	// In raid hours a guild member enters the guild's open boss with a party, fights it to the
 	// end, and the damage dealt goes to the server, which pays black coins.
 	[Fact]
@@ -177,10 +235,7 @@ public class SweepAndRaidTests
 		{
 			SetServerTime(DateTime.Now.Date.AddHours(DefineClass.GUILDRAID_STARTTIME + 1));
 			GameSession.Server.SetReply("FindBldAlcLst", "{\"Data\":{\"GudIdx\":7}}");
-			GameSession.Tap("m_aMenu_ListButton[3]");
-			Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.GuildMain, 300));
-			GameSession.Tap("m_aTabBtn[2]");
-			Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.GuildBossRaid && GuildManager.instance.guildRaidData != null, 300));
+			OpenGuildBossRaid();
 			Assert.Contains(GameSession.Server.Requests, r => r.Name == "BldAlcRaid");
 			Assert.Equal(2, GuildManager.instance.guildRaidData.RaidDmgRankList.Count);
 

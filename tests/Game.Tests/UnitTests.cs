@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 4-9: the hero list, growth, materials, skills, polishing and skins, and the hero board.
+// Jobs 4-9: the hero list, growth, materials, skills, polishing, skins and team bonuses, and the hero board.
 // The player owns the Knight (1), Swordsman (3) and Priest (6) and 4 Archer (4) pieces.
 public class UnitTests
 {
@@ -129,7 +129,7 @@ public class UnitTests
 	}
 
 	[Fact]
-	public void PolishingRollsAndCommitsAndASkinIsWorn()
+	public void PolishingRollsAndCommitsAndASkinIsBoughtAndWorn()
 	{
 		GameSession.ToLobby();
 		UI_UnitMain main = OpenHero(3);
@@ -144,15 +144,85 @@ public class UnitTests
 		Assert.True(main.unitdata.power > power);
 
 		GameSession.ToLobby();
-		main = OpenHero(1);
-		GameSession.Tap("m_TouchUnitInfo");
-		Assert.Equal(PopUpUI.Unit3DModelPop, GameSession.Popup);
-		GameSession.Tap("m_Btn_Right");
-		GameSession.Tap("m_Btn_Use");
-		GameSession.Tap("m_Btn_Out");
-		Assert.Contains(GameSession.Server.Requests, r => r.Name == "ChgSkn");
-		Assert.Equal(1, main.unitdata.useSkinNo);
-		Assert.Equal("Knight - Black Armor", main.m_UnitName.text);
+		long goBell = UserMain.instance.playerPoint(MoneyType.GoBell);
+		try
+		{
+			main = OpenHero(1);
+			GameSession.Tap("m_TouchUnitInfo");
+			Assert.Equal(PopUpUI.Unit3DModelPop, GameSession.Popup);
+			Unit3DModelPopControl model = (Unit3DModelPopControl)PopUpManager.instance.getLastPopUp();
+			GameSession.Tap("m_Btn_Right");
+			// The Black Armor is not owned yet: it is offered for 200 gold bells.
+			Assert.False(model.m_Btn_Use.gameObject.activeSelf);
+			Assert.Equal("200", model.m_buyPrice.text);
+			GameSession.Tap("m_Btn_Buy");
+			GameSession.Tap("btn_Yes");
+			Assert.True(FrameLoop.RunUntil(() => main.unitdata.haveSkinNum(1), 100), "the skin was not bought");
+			Assert.Equal("17", GameSession.Server.Requests.Last(r => r.Name == "BuySkn").Fields["SknIdx"]);
+			Assert.Equal(100, UserMain.instance.playerPoint(MoneyType.GoBell));
+			Assert.False(model.m_Btn_Buy.gameObject.activeSelf);
+			GameSession.Tap("m_Btn_Use");
+			GameSession.Tap("m_Btn_Out");
+			Assert.Contains(GameSession.Server.Requests, r => r.Name == "ChgSkn");
+			Assert.Equal(1, main.unitdata.useSkinNo);
+			Assert.Equal("Knight - Black Armor", main.m_UnitName.text);
+		}
+		finally { UserMain.instance.updateSeverPoint(MoneyType.GoBell, goBell); }
+	}
+
+	static string[] Bonuses(Component _in)
+	{
+		return _in.GetComponentsInChildren<UnitCombieListItem>().Select(i => i.m_title.text + ": " + i.m_unitText.text).ToArray();
+	}
+
+	[Fact]
+	public void TheCombineBookAndTheHeroTabShowTheTeamBonuses()
+	{
+		GameSession.ToLobby();
+		OpenList();
+		GameSession.Tap("m_unitCombieBtn");
+		Assert.Equal(PopUpUI.UnitCombieBookPopup, GameSession.Popup);
+		UnitCombieBookPopup book = (UnitCombieBookPopup)PopUpManager.instance.getLastPopUp();
+		Assert.Equal(new[] { "Holy Shield: Knight,Priest", "Arcane Bond: Guardian,Mage" }, Bonuses(book.m_2PartyTr));
+		GameSession.Tap("m_3PartyBtn");
+		Assert.Equal(new[] { "Vanguard: Swordsman,Archer,Mage" }, Bonuses(book.m_3PartyTr));
+		GameSession.Tap("m_OutBtn");
+		Assert.Equal(PopUpUI.None, GameSession.Popup);
+
+		GameSession.ToLobby();
+		UI_UnitMain main = OpenHero(1);
+		GameSession.Tap("m_aBtn_Tab[3]");
+		Assert.Equal(new[] { "Holy Shield: Knight,Priest" }, Bonuses(main.m_aTab[3]));
+	}
+
+	[Fact]
+	public void ThePartyScreenListsThePartysTeamBonuses()
+	{
+		GameSession.ToLobby();
+		GameSession.Tap("m_StoryBtn");
+		StageObj icon = UnityEngine.Object.FindObjectsOfType<StageObj>().First(s => s.m_nStageIndex == 65);
+		(icon.m_NormalStageBtn != null ? icon.m_NormalStageBtn : icon.m_BossStageBtn).SimulateClick();
+		FrameLoop.Run(2);
+		GameSession.Tap("m_StageStart");
+		Assert.Equal(UI_InfoType.NormalStageSetPartyEnter, GameSession.Screen);
+		UI_NormalStgEnterSetParty party = (UI_NormalStgEnterSetParty)UIManager.instance.NowUiBase();
+		int[] wanted = { 1, 3, 6 };
+		foreach (Unit_IconObj unit in party.m_aUnitList.Where(u => u.m_bIsSelect != wanted.Contains(u.m_Data.unitTableID)).ToList())
+		{
+			unit.m_UnitIconObj.SimulateClick();
+			FrameLoop.Run(1);
+		}
+		Assert.Equal(new[] { 1, 3, 6 }, party.partyUnitTableList.OrderBy(i => i).ToArray());
+
+		// Knight and Priest make Holy Shield; the Swordsman's Vanguard lacks the Archer and Mage.
+		GameSession.Tap("m_unitCombieBtn");
+		Assert.Equal(PopUpUI.UnitPartyCombieBookPopup, GameSession.Popup);
+		UnitPartyCombieBookPopup book = (UnitPartyCombieBookPopup)PopUpManager.instance.getLastPopUp();
+		Assert.Equal(new[] { "Holy Shield: Knight,Priest", "Vanguard: Swordsman,Archer,Mage" }, Bonuses(book.m_listTr));
+		UnitCombieListItem[] rows = book.m_listTr.GetComponentsInChildren<UnitCombieListItem>();
+		Assert.True(rows[0].m_pCombieOnObjs.activeSelf);
+		Assert.False(rows[1].m_pCombieOnObjs.activeSelf);
+		Assert.Equal(Color.gray, rows[1].m_title.color);
 	}
 
 	[Fact]
@@ -173,6 +243,46 @@ public class UnitTests
 		GameSession.Tap("m_BtnOK");
 		Assert.True(FrameLoop.RunUntil(() => UnitBoardMain.instance.ItrNum == 4.0f, 100), "the rating was not taken");
 		Assert.Equal("4", GameSession.Server.Requests.Last(r => r.Name == "ChkMon").Fields["ItrNum"]);
+
+		// A like on Rowan's post, then the like taken back.
+		UnitBoardListItem best = board.GetComponentsInChildren<UnitBoardListItem>().First(i => i.boardData.BrdIdx == 7);
+		best.m_goodBtn.SimulateClick();
+		Assert.True(FrameLoop.RunUntil(() => best.m_goodCnt.text == "13", 100), "the like was not taken");
+		GameServer.ReceivedRequest like = GameSession.Server.Requests.Last(r => r.Name == "ChkBrd");
+		Assert.Equal(new[] { "7", "0", "0" }, new[] { "BrdIdx", "BrdFlg", "CalcFlg" }.Select(f => like.Fields[f]).ToArray());
+		best.m_goodBtn.SimulateClick();
+		Assert.True(FrameLoop.RunUntil(() => best.m_goodCnt.text == "12", 100), "the like was not taken back");
+		Assert.Equal("1", GameSession.Server.Requests.Last(r => r.Name == "ChkBrd").Fields["CalcFlg"]);
+	}
+
+	[Fact]
+	public void APostIsWrittenOnTheHeroBoardAndDeleted()
+	{
+		GameSession.ToLobby();
+		OpenHero(1);
+		GameSession.Tap("m_TouchBoard");
+		Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.UnitBoard, 100), "the board did not open");
+		UI_UnitBoard board = (UI_UnitBoard)UIManager.instance.NowUiBase();
+		Func<string[]> posts = () => board.GetComponentsInChildren<UnitBoardListItem>().Select(i => i.boardData.BrdTxt).ToArray();
+
+		GameSession.Tap("m_writeBtn");
+		TouchScreenKeyboard.Last.text = "Holds the line well.\n";
+		TouchScreenKeyboard.Last.done = true;
+		Assert.True(FrameLoop.RunUntil(() => UnitBoardMain.instance.myBoardData != null, 100), "the post was not written");
+		FrameLoop.Run(2);
+		Assert.Equal("Holds the line well.", GameSession.Server.Requests.Last(r => r.Name == "SetBrd").Fields["BrdTxt"]);
+		Assert.Equal(new[] { "Holds the line well.", "Best tank early on.", "Upgrade him first." }, posts());
+		Assert.False(board.m_writeBtn.gameObject.activeSelf);
+
+		UnitBoardListItem mine = board.GetComponentsInChildren<UnitBoardListItem>().First();
+		Assert.True(mine.m_deleteBtn.gameObject.activeSelf);
+		mine.m_deleteBtn.SimulateClick();
+		FrameLoop.Run(2);
+		GameSession.Tap("btn_Yes");
+		Assert.True(FrameLoop.RunUntil(() => board.m_writeBtn.gameObject.activeSelf, 100), "the post was not deleted");
+		FrameLoop.Run(2);
+		Assert.Equal("1", GameSession.Server.Requests.Last(r => r.Name == "DelBrd").Fields["MonIdx"]);
+		Assert.Equal(new[] { "Best tank early on.", "Upgrade him first." }, posts());
 	}
 
 	[Fact]
