@@ -79,7 +79,10 @@ public class GuildTopMenu : MonoBehaviour
 				GameData.LinkRankingType = RankingTabType.Guild;
 				uiType = UI_InfoType.Ranking_Main;
 				break;
-			case GuildTabType.GuildShop:		uiType = UI_InfoType.LobbyShopUI;		break;
+			case GuildTabType.GuildShop:
+				GameData.SelectedShopType = ShopType.GuildShop;
+				uiType = UI_InfoType.LobbyShopUI;
+				break;
 		}
 		if (uiType == UI_InfoType.Max) return;
 

@@ -189,6 +189,7 @@ public class PopUpManager : MonoBehaviour
             case PopUpUI.CouponPop:                 return typeof(CouponPopControl);
             case PopUpUI.LanguagePop:               return typeof(LanguagePopControl);
             case PopUpUI.VipLevelUpPopup:           return typeof(VipLevelUpPopup);
+            case PopUpUI.VIPBenefitGuide2:          return typeof(VIPBenefitGuide2);
             case PopUpUI.DailyEvent:                return typeof(DailyEvent);
             case PopUpUI.GetUnitPopUp:              return typeof(GetUnitPopUp);
             case PopUpUI.Post_InfoWindow:           return typeof(Post_InfoWindow);
@@ -206,6 +207,8 @@ public class PopUpManager : MonoBehaviour
             case PopUpUI.ThreeBattleOverTimePop:    return typeof(ThreeBattleOverTimePop);
             case PopUpUI.MoviePlayerPop:            return typeof(MoviePlayer);
             case PopUpUI.StageExtraRewardPopup:     return typeof(StageExtraRewardPopControl);
+            case PopUpUI.GamePausePopup:            return typeof(GamePausePopup);
+            case PopUpUI.GameGuidePopUp:            return typeof(GameGuidePopUp);
             default:                                return typeof(EvdafenTextPopControl);
         }
     }

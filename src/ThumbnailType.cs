@@ -3,5 +3,6 @@
 /// </summary>
 public enum ThumbnailType
 {
+	Monster = 0,
 	Border = 1,
 }

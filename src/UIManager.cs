@@ -317,6 +317,8 @@ public class UIManager : MonoBehaviour
             case UI_InfoType.Lobby_Menu:                return typeof(LobbyUI3);
             case UI_InfoType.UnitUI:                    return typeof(UI_UnitList);
             case UI_InfoType.Unit_Main:                 return typeof(UI_UnitMain);
+            case UI_InfoType.Material_InfoWindow:       return typeof(Material_InfoWindow);
+            case UI_InfoType.Equipment_InfoWindow:      return typeof(Equipment_InfoWindow);
             case UI_InfoType.SoStone_NaviWindow:        return typeof(SoStone_NaviWindow);
             case UI_InfoType.Skill_InfoWindow:          return typeof(UI_UnitSkillView);
             case UI_InfoType.NormalStageInfoEnter:
@@ -351,7 +353,9 @@ public class UIManager : MonoBehaviour
             case UI_InfoType.SelectFreeCompanyHero:     return typeof(UI_FreeCompanySelectHero);
             case UI_InfoType.FreeCompanyResultUI:       return typeof(UI_FreeCompanyResult);
             case UI_InfoType.FreeCompanyBossResetUI:    return typeof(UI_FreeCompanyBossResetInfo);
+            case UI_InfoType.FreeCompanyGetItemUI:      return typeof(FreeCompanyGetItemUI);
             case UI_InfoType.CashShopUI:                return typeof(CashShopUI);
+            case UI_InfoType.LobbyShopUI:               return typeof(LobbyShopUI);
             case UI_InfoType.GachaUI:                   return typeof(UI_Gacha);
             case UI_InfoType.ChattingUI:                return typeof(Chatting_Window);
             case UI_InfoType.EventUI:                   return typeof(UI_Event);
@@ -363,6 +367,7 @@ public class UIManager : MonoBehaviour
             case UI_InfoType.GuildEncourage:            return typeof(UI_GuildEncourage);
             case UI_InfoType.GuildEncourageHis:         return typeof(UI_GuildEncourageHis);
             case UI_InfoType.GuildBossRaid:             return typeof(UI_GuildBossRaidRH);
+            case UI_InfoType.GuildBossRaidYesterday:    return typeof(UI_GuildBossRaidYesterday);
             case UI_InfoType.GuildBossRewardInfo:       return typeof(GuildRaid_RankReward);
             case UI_InfoType.GuildBattle:               return typeof(UI_GuildBattle);
             case UI_InfoType.GuildDefenseFirstTeamSet:  return typeof(GuildBattleFirstTeamSetUI);
@@ -374,6 +379,7 @@ public class UIManager : MonoBehaviour
             case UI_InfoType.TapMainUI:                 return typeof(UI_TapMain);
             case UI_InfoType.NetDungeonMainUI:          return typeof(NetworkDungeonMain);
             case UI_InfoType.BroUI:                     return typeof(UI_Bro);
+            case UI_InfoType.BroDetailInfo:             return typeof(BroDetailInfo);
             case UI_InfoType.RealRaidMainUI:            return typeof(RealRaidMainUI);
             case UI_InfoType.RealRaidEnterUI:           return typeof(RealRaidEnterUI);
             case UI_InfoType.RealRaidHeroChangeUI:      return typeof(RealRaidHeroChangeUI);
@@ -386,6 +392,7 @@ public class UIManager : MonoBehaviour
             case UI_InfoType.OptionSetting_Window:      return typeof(OptionSetting_Window);
             case UI_InfoType.ChangeNickName_Window:     return typeof(ChangeNickName_Window);
             case UI_InfoType.ChangeFrame_Window:        return typeof(ChangeFrame_Window);
+            case UI_InfoType.ChangeCharacter_Window:    return typeof(ChangeCharacter_Window);
             case UI_InfoType.GrowEventUI:               return typeof(GrowEventUI);
             case UI_InfoType.UnitBoard:                 return typeof(UI_UnitBoard);
             case UI_InfoType.QuickSweepUI:              return typeof(QuickSweepUI);

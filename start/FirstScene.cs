@@ -49,12 +49,12 @@ public static class FirstScene
 		s_lastShown = shown;
 	}
 
-	// Taps the tk2dUIItem of the active GameObject with that name, as a touch would.
+	// Taps the tk2dUIItem of the active GameObject with that name, as a touch would, once the game takes touches.
 	public static bool Tap(string name)
 	{
 		GameObject obj = GameObject.Find(name);
 		tk2dUIItem item = obj != null ? obj.GetComponent<tk2dUIItem>() : null;
-		if (item == null || !item.enabled)
+		if (item == null || !item.enabled || !tk2dUIManager.Instance.InputEnabled)
 			return false;
 		item.SimulateClick();
 		return true;

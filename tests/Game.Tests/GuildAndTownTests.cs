@@ -213,6 +213,19 @@ public class GuildAndTownTests
 			Assert.Equal(FreeCompanyState.AllClear, FreeCompanyManager_2.instance.freeCompanyState);
 			Assert.Equal(UI_InfoType.InGameFreeCompanyUI_2, GameSession.Screen);
 			Assert.Equal("0/1", UnityEngine.Object.FindObjectOfType<FreeCompanyUI_2>().m_ResetCountText.text);
+
+			// The got-items list shows the boss killed, its gold and what it dropped.
+			UnityEngine.Object.FindObjectOfType<FreeCompanyUI_2>().m_GetItemBtn.SimulateClick();
+			FrameLoop.Run(2);
+			Assert.Equal(UI_InfoType.FreeCompanyGetItemUI, GameSession.Screen);
+			FreeCompanyGetItemHis his = Assert.Single(UnityEngine.Object.FindObjectsOfType<FreeCompanyGetItemHis>());
+			Assert.Equal("Goblin King", his.m_BossInfoWindow.m_BossNameText.text);
+			Assert.Equal("100", his.m_GetGoldText.text);
+			Item_IconObj drop = Assert.Single(his.GetComponentsInChildren<Item_IconObj>());
+			Assert.Equal((MoneyType.EtcIt, 1, 2L), (drop.type, drop.tableID, drop.have));
+			((FreeCompanyGetItemUI)UIManager.instance.NowUiBase()).m_CloseBtn.SimulateClick();
+			FrameLoop.Run(2);
+			Assert.Equal(UI_InfoType.InGameFreeCompanyUI_2, GameSession.Screen);
 		}
 		finally
 		{

@@ -95,6 +95,44 @@ public class LobbyAndAccountTests
 	}
 
 	[Fact]
+	public void TheProfilePicksAnotherOwnedHeroAsItsIconAndSendsItOnClosing()
+	{
+		GameSession.ToLobby();
+		int before = UserMain.instance.RepMonIdx;
+		int sent = GameSession.Server.Requests.Count(q => q.Name == "SetUserInfo");
+		GameSession.Tap("m_UserInfoBtn");
+		GameSession.Tap("m_ChangeCharacter");
+		Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.ChangeCharacter_Window, 60));
+		FrameLoop.Run(2);
+		// every hero of the table; only those with a thumbnail (GetTbnLst row 0: 1, 3, 4, 6) can be picked
+		ChangeCharacter_Window window = Find<ChangeCharacter_Window>();
+		var heroes = TableDataManager.instance.Dic_UnitTable.Values.Where(u => u.monGroupType == MonGroupType.Normal).Select(u => u.tableID).ToList();
+		User_IconObj[] icons = window.m_ListTr.GetComponentsInChildren<User_IconObj>();
+		Assert.Equal(heroes.Count, icons.Length);
+		icons[heroes.IndexOf(2)].m_UserIconCollider.SimulateClick();
+		Assert.Equal(before, UserMain.instance.RepMonIdx);
+		icons[heroes.IndexOf(3)].m_UserIconCollider.SimulateClick();
+		Assert.Equal(3, UserMain.instance.RepMonIdx);
+
+		window.m_OutBtn.SimulateClick();
+		FrameLoop.Run(2);
+		Assert.Equal(UI_InfoType.User_InfoWindow, GameSession.Screen);
+		string sprite = (TableDataManager.instance.get_UnitTable(3).assetID / 10).ToString();
+		User_InfoWindow profile = Find<User_InfoWindow>();
+		User_IconObj shown = profile.m_UserIconTr.GetComponentInChildren<User_IconObj>();
+		Assert.True(FrameLoop.RunUntil(() => shown.m_UserIcon.CurrentSprite.name == sprite, 30), "the profile icon did not change");
+		Assert.Equal(sprite, UIManager.instance.TopUiCont.m_UserIconTr.GetComponentInChildren<User_IconObj>().m_UserIcon.CurrentSprite.name);
+		Assert.Equal(sent, GameSession.Server.Requests.Count(q => q.Name == "SetUserInfo"));	// sent only when the profile closes
+
+		profile.m_OutBtn.SimulateClick();
+		Assert.True(FrameLoop.RunUntil(() => LastRequest("SetUserInfo") != null && LastRequest("SetUserInfo").Fields["RepMonIdx"] == "3", 60), "the new hero was not sent");
+		Assert.Equal("0", LastRequest("SetUserInfo").Fields["TbnTp"]);
+		UserMain.instance.RepMonIdx = before;
+		UIManager.instance.TopUiCont.userInfoUpdate(TopUIControl.UpdateUserInfo.Icon);
+		GameSession.ToLobby();
+	}
+
+	[Fact]
 	public void LogoutGoesBackToTheTitleAndTheGuestLogsInAgain()
 	{
 		GameSession.ToLobby();

@@ -217,4 +217,108 @@ public class ShopAndEventTests
 			PutBack(kept);
 		}
 	}
+
+	// The lobby prefab's store button sends StoreBtnUI to the lobby; the normal shop opens, as nothing chose another.
+	[Fact]
+	public void TheLobbyStoreSellsAnItemAndARefreshBringsNewOnes()
+	{
+		GameSession.ToLobby();
+		long[] kept = Keep();
+		int potions = UserMain.instance.get_EtcItemCount(1);
+		try
+		{
+			UserMain.instance.updateSeverPoint(MoneyType.Gold, 50000);
+			UserMain.instance.updateSeverPoint(MoneyType.GoBell, 300);
+			UserMain.instance.updateSeverPoint(MoneyType.EtcIt, 1, 5);
+			UIManager.instance.NowUiBase().SendMessage("StoreBtnUI");
+			Assert.Equal(UI_InfoType.LobbyShopUI, GameSession.Screen);
+			ShopListItem potion = null;
+			Assert.True(FrameLoop.RunUntil(() => (potion = Item<ShopListItem>(i => i.shopIDX == 1)) != null, 120), "no shop list");
+			Assert.Equal("1", Last("ItemLst").Fields["ShopTp"]);
+			Assert.Equal("5000", potion.m_NeedGoods.text);   // 5 potions at 1000 gold
+			Assert.Equal("40", Item<ShopListItem>(i => i.shopIDX == 2).m_NeedGoods.text);
+			Assert.True(Item<ShopListItem>(i => i.shopIDX == 3).m_SoldOutIcon.activeSelf);
+
+			potion.m_BuyBtn.SimulateClick();
+			Assert.True(FrameLoop.RunUntil(() => potion.m_SoldOutIcon.activeSelf, 120), "not bought");
+			Assert.Equal("1", Last("BuyItem").Fields["ShopTp"]);
+			Assert.Equal(10, UserMain.instance.get_EtcItemCount(1));
+			Assert.Equal(45000, UserMain.instance.playerPoint(MoneyType.Gold));
+
+			LobbyShopUI shop = Find<LobbyShopUI>();
+			Assert.Equal("10", shop.m_RefreshPrice.text);
+			shop.m_RefreshBtn.SimulateClick();
+			Assert.True(FrameLoop.RunUntil(() => Item<ShopListItem>(i => i.shopIDX == 4) != null, 120), "no refresh");
+			Assert.Equal("1", Last("RsShop").Fields["ShopTp"]);
+			Assert.Equal(290, UserMain.instance.playerPoint(MoneyType.GoBell));
+			Assert.Null(Item<ShopListItem>(i => i.shopIDX == 1));
+
+			GameSession.Tap("m_menuBackBtn");
+			Assert.Equal(UI_InfoType.Lobby_Menu, GameSession.Screen);
+		}
+		finally
+		{
+			UserMain.instance.updateSeverPoint(MoneyType.EtcIt, 1, potions);
+			PutBack(kept);
+		}
+	}
+
+	[Fact]
+	public void TheTopBarVipButtonShowsEachLevelsBenefitsAndOffer()
+	{
+		GameSession.ToLobby();
+		Assert.Equal(0, UserMain.instance.VIPLv);
+		GameSession.Tap("m_vipInfoBtn");
+		Assert.Equal(PopUpUI.VIPBenefitGuide2, GameSession.Popup);
+		VIPBenefitGuide2 guide = Find<VIPBenefitGuide2>();
+		Assert.Equal(TableDataManager.instance.get_VIPTableData(0).vipLvUpText, guide.m_VipInfoText.text);
+		Assert.False(guide.m_PrevBtn.gameObject.activeSelf);
+		Assert.False(guide.m_VIPSpShopObj.gameObject.activeSelf);   // the one special offer is VIP 1's
+
+		GameSession.Tap("m_NextBtn");
+		Assert.True(FrameLoop.RunUntil(() => guide.m_VIPSpShopObj.gameObject.activeSelf, 120), "no VIP 1 offer");
+		Assert.Equal("13", Last("VIPItemLst").Fields["ShopTp"]);
+		Assert.Equal(TableDataManager.instance.get_VIPTableData(1).vipLvUpText, guide.m_VipInfoText.text);
+		Assert.Equal("500", guide.m_VIPSpShopObj.m_PriceText.text);
+		GameSession.Tap("m_ExitBtn");
+		Assert.Equal(PopUpUI.None, GameSession.Popup);
+	}
+
+	// Bought from the guide the cash shop opened, the offer is marked bought in the shop's VIP list too.
+	[Fact]
+	public void AVipOfferBoughtInTheGuideIsMarkedInTheCashShop()
+	{
+		GameSession.ToLobby();
+		long[] kept = Keep();
+		int potions = UserMain.instance.get_EtcItemCount(3), vipPoint = UserMain.instance.VIPPoint;
+		try
+		{
+			UserMain.instance.updateSeverPoint(MoneyType.GoBell, 600);
+			UserMain.instance.updateSeverPoint(MoneyType.EtcIt, 3, 0);
+			UserMain.instance.setUserVipData(new System.Collections.Generic.Dictionary<string, object> { { JsonKey.VIPLv, 1 }, { JsonKey.VIPP, 100 } });
+			GameSession.Tap("m_aMenu_ListButton[5]");
+			Assert.True(FrameLoop.RunUntil(() => EventManager.instance.VIPSpecialShopList.Count > 0, 120), "no VIP lists");
+			GameSession.Tap("m_CashShopBtnArr[2]");
+			VIPShopListItem listed = Item<VIPShopListItem>(i => i.idx == 1);
+			Assert.False(listed.m_CheckImg.activeSelf);
+			GameSession.Tap("m_VIPBenefit");
+			VIPBenefitGuide2 guide = Find<VIPBenefitGuide2>();
+			Assert.True(FrameLoop.RunUntil(() => guide.m_VIPSpShopObj.gameObject.activeSelf, 120), "no offer in the guide");   // opens on VIP 1
+
+			guide.m_VIPSpShopObj.m_BuyBtn.SimulateClick();
+			GameSession.Tap("btn_Yes");
+			Assert.True(FrameLoop.RunUntil(() => GameSession.Popup == PopUpUI.RewardPopUp, 120), "nothing received");
+			Assert.Equal("13", Last("BuyVIPItem").Fields["ShopTp"]);
+			Assert.Equal(5, UserMain.instance.get_EtcItemCount(3));
+			Assert.Equal(100, UserMain.instance.playerPoint(MoneyType.GoBell));
+			Assert.True(guide.m_VIPSpShopObj.m_CheckImg.activeSelf);
+			Assert.True(listed.m_CheckImg.activeSelf);
+		}
+		finally
+		{
+			UserMain.instance.updateSeverPoint(MoneyType.EtcIt, 3, potions);
+			UserMain.instance.setUserVipData(new System.Collections.Generic.Dictionary<string, object> { { JsonKey.VIPLv, 0 }, { JsonKey.VIPP, vipPoint } });
+			PutBack(kept);
+		}
+	}
 }

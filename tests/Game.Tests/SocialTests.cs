@@ -188,6 +188,17 @@ public class SocialTests
 		Assert.Equal("11", LastRequest("BroActPwGift").Fields["ConIdx"]);
 		Assert.False(friend("Elin").m_WtBellPresentBtn.enabled);
 
+		// the friend's details: the card and the party the server sends
+		friend("Elin").m_broInfoBtn.SimulateClick();
+		Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.BroDetailInfo, 100), "the friend's details did not open");
+		Assert.Equal("2101", LastRequest("GetMonParties").Fields["PtnID"]);
+		BroDetailInfo detail = (BroDetailInfo)UIManager.instance.NowUiBase();
+		Assert.Equal("Elin", detail.m_BroInfo.m_UserName.text);
+		Assert.Equal(new[] { 1, 6 }, detail.m_FirstTeamTr.GetComponentsInChildren<Unit_IconObj>().Select(u => u.m_Data.unitTableID).ToArray());
+		detail.m_CloseBtn.SimulateClick();
+		FrameLoop.Run(2);
+		Assert.Equal(UI_InfoType.BroUI, GameSession.Screen);
+
 		GameSession.Tap("m_InviteTabBtn");
 		Assert.True(FrameLoop.RunUntil(() => All<BroInviteListItem>().Length == 2, 100), "no recommended players");
 		UI_Bro screen = (UI_Bro)UIManager.instance.NowUiBase();

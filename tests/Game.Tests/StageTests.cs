@@ -107,6 +107,18 @@ public class StageTests
 		Assert.True(FrameLoop.RunUntil(() => BattleManager.instance.battleState == BattleState.Battle, 600));
 		Assert.Equal(GameData.battlePartyList.Count, UnitManager.instance.heroUnitList.Count);
 		Assert.Equal(2, UnitManager.instance.monUnitList.Count);
+
+		// The pause button stops time under its popup; resuming goes back to the speed before it.
+		GameSession.Tap("m_PauseBtn");
+		Assert.Equal(PopUpUI.GamePausePopup, GameSession.Popup);
+		Assert.Equal(0f, Time.timeScale);
+		float playTime = BattleManager.instance.roundPlayTime;
+		FrameLoop.Run(30);
+		Assert.Equal(playTime, BattleManager.instance.roundPlayTime);
+		GameSession.Tap("m_ResumeBtn");
+		Assert.Equal(PopUpUI.None, GameSession.Popup);
+		Assert.Equal(TimeState.Normal, TimeManager.instance.timeState);
+		Assert.Equal(1f, Time.timeScale);
 		RunBattleTo(BattleState.Clear);
 
 		Assert.Equal(BattleResult.Win, BattleManager.instance.battleResult);
@@ -125,6 +137,59 @@ public class StageTests
 		finally
 		{
 			RestoreStamina();
+		}
+	}
+
+	// Leaving from the pause popup ends the battle without a result: back on the world map, time running again.
+	[Fact]
+	public void AStageBattleLeftFromThePausePopupReturnsToTheWorldMap()
+	{
+		KeepStamina();
+		try
+		{
+			int stgEnds = RequestCount("StgEnd");
+			StartWithAllUnits(OpenParty(Stage));
+			Assert.True(FrameLoop.RunUntil(() => BattleManager.instance.battleState == BattleState.Battle, 600));
+			GameSession.Tap("m_PauseBtn");
+			GameSession.Tap("m_OutBtn");
+			Assert.Equal(MainState.Menu, Main.instance.mainState);
+			Assert.Equal(UI_InfoType.NormalWorld, GameSession.Screen);
+			Assert.Equal(PopUpUI.None, GameSession.Popup);
+			Assert.Equal(1f, Time.timeScale);
+			Assert.Empty(UnitManager.instance.heroUnitList);
+			Assert.Equal(stgEnds, RequestCount("StgEnd"));
+		}
+		finally
+		{
+			RestoreStamina();
+		}
+	}
+
+	// A win under three stars offers the guide; its unit-upgrade link ends the battle and opens the unit screen.
+	[Fact]
+	public void TheGuideOfAWinUnderThreeStarsLeadsToTheUnitScreen()
+	{
+		KeepStamina();
+		try
+		{
+			StartWithAllUnits(OpenParty(Stage));
+			Assert.True(FrameLoop.RunUntil(() => BattleManager.instance.battleState == BattleState.Battle, 600));
+			GameData.TestStarNum = 2;
+			RunBattleTo(BattleState.Clear);
+			GameSession.Tap("m_GameGuideBtn");
+			Assert.Equal(PopUpUI.GameGuidePopUp, GameSession.Popup);
+			ResultGuideObj[] guides = UnityEngine.Object.FindObjectsOfType<ResultGuideObj>();
+			Assert.Equal(5, guides.Length);
+			guides.First(g => g.m_TitleText.text == TextData.StageUIText[33]).m_LinkBtn.SimulateClick();
+			FrameLoop.Run(5);
+			Assert.Equal(MainState.Menu, Main.instance.mainState);
+			Assert.Equal(UI_InfoType.UnitUI, GameSession.Screen);
+			Assert.Equal(PopUpUI.None, GameSession.Popup);
+		}
+		finally
+		{
+			RestoreStamina();
+			GameSession.ToLobby();
 		}
 	}
 

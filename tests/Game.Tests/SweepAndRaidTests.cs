@@ -212,6 +212,23 @@ public class SweepAndRaidTests
 			// Every row of the boss's world now offers its true form.
 			Assert.Equal(new[] { (28737, BossRaidBtnState.Change), (28738, BossRaidBtnState.Select) }, rows.Select(r => (r.raidTableData.StgIDX, r.btnState)).OrderBy(r => r.Item1));
 			Assert.Equal("True Red Dragon (Hard)", rows.Single(r => r.raidTableData.StgIDX == 28738).m_bossNameTxt.text);
+
+			// Yesterday's ranking: each member's damage and the reward of the rank.
+			GameSession.Tap("m_YesterDayRankBtn");
+			Assert.Equal(UI_InfoType.GuildBossRaidYesterday, GameSession.Screen);
+			BossRaidYesterdayRankListItem[] ranks = null;
+			Assert.True(FrameLoop.RunUntil(() => (ranks = UnityEngine.Object.FindObjectsOfType<BossRaidYesterdayRankListItem>()).Length == 3, 300));
+			ranks = ranks.OrderByDescending(r => r.transform.localPosition.y).ToArray();
+			Assert.Contains(GameSession.Server.Requests, r => r.Name == "BldAlcRaidRwdRk");
+			Assert.Equal(new[] { "Leader", "Player", "Idle" }, ranks.Select(r => r.m_NickName.text));
+			Assert.Equal(TextData.FormatText(TextData.GuildUIText[98], 120L), ranks[0].m_DmgInfo.text);
+			Assert.Equal(new[] { ("100", "50000"), ("80", "40000"), ("60", "30000") }, ranks.Select(r => (r.m_RewardBlkNumText.text, r.m_RewardGoldNumText.text)));
+			// The top three wear rank icons; no damage shows a dash.
+			Assert.Equal(new[] { true, true, false }, ranks.Select(r => r.m_RankIcon.gameObject.activeSelf));
+			Assert.Equal(TextData.Minus, ranks[2].m_RankNumText.text);
+			((UI_GuildBossRaidYesterday)UIManager.instance.NowUiBase()).m_OutBtn.SimulateClick();
+			FrameLoop.Run(2);
+			Assert.Equal(UI_InfoType.GuildBossRaid, GameSession.Screen);
 		}
 		finally
 		{

@@ -111,6 +111,83 @@ public class UnitTests
 	}
 
 	[Fact]
+	public void TheMaterialWindowEquipsAndCombinesAndTheEquipmentWindowUpgradesAndReinforces()
+	{
+		GameSession.ToLobby();
+		UnitData swordsman = UserMain.instance.get_UnitData(3), knight = UserMain.instance.get_UnitData(1);
+		EquipmentData sword = knight.equipmentArr[0];
+		int mat1 = UserMain.instance.get_UpgradeUnitMatCount(1), mat11 = UserMain.instance.get_UpgradeUnitMatCount(11);
+		int fragments = UserMain.instance.get_EquipmentMatCount(257), stones = UserMain.instance.get_EtcItemCount(17);
+		try
+		{
+			OpenHero(3);
+			int power = swordsman.power;
+			GameSession.Tap("m_aMaterial[0]");
+			Assert.Equal(UI_InfoType.Material_InfoWindow, GameSession.Screen);
+			Material_InfoWindow mat = (Material_InfoWindow)UIManager.instance.NowUiBase();
+			Assert.Equal("Bronze Blade", mat.m_MatName.text);
+			GameSession.Tap("m_Btn_Equip");
+			Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.Unit_Main, 100), "the material was not put on");
+			Assert.Equal(UpgradeMatState.SET, swordsman.upgradeUnitMat[0].state);
+			Assert.Equal("1", GameSession.Server.Requests.Last(r => r.Name == "PmtMtrWr").Fields["PmtMtrSlotIdx"]);
+			Assert.True(swordsman.power > power);
+
+			// From the slot's Bronze Blade up to the Silver Blade, made from three of them.
+			UserMain.instance.updateSeverPoint(MoneyType.PmtMtr, 1, 3);
+			GameSession.Tap("m_aMaterial[0]");
+			mat = (Material_InfoWindow)UIManager.instance.NowUiBase();
+			Assert.False(mat.m_Btn_Equip.gameObject.activeSelf);
+			mat.m_HighMatTr.GetComponentsInChildren<Material_IconObj>().First(i => i.MatData.tableID == 11).m_Collider.SimulateClick();
+			FrameLoop.Run(2);
+			Assert.Equal("Silver Blade", mat.m_MatName.text);
+			Assert.Equal("3 / 3", mat.m_aRecipeCount[0].text);
+			GameSession.Tap("m_Btn_Combine");
+			Assert.True(FrameLoop.RunUntil(() => UserMain.instance.get_UpgradeUnitMatCount(11) == 2, 100), "the material was not combined");
+			Assert.Equal("11", GameSession.Server.Requests.Last(r => r.Name == "PmtMtrSnts").Fields["PmtMtrIdx"]);
+			Assert.Equal("0 / 3", mat.m_aRecipeCount[0].text);
+			GameSession.Tap("m_Btn_Out");
+
+			GameSession.ToLobby();
+			UI_UnitMain main = OpenHero(1);
+			power = knight.power;
+			GameSession.Tap("m_aEquipment[0]");
+			Assert.Equal(UI_InfoType.Equipment_InfoWindow, GameSession.Screen);
+			Equipment_InfoWindow equip = (Equipment_InfoWindow)UIManager.instance.NowUiBase();
+			Assert.Equal("Fine Sword", equip.m_NextEquipName.text);
+			Assert.Equal("5 / 3", equip.m_aMatCount[0].text);
+			GameSession.Tap("m_Btn_EquipUpgrade");
+			Assert.True(FrameLoop.RunUntil(() => knight.equipmentArr[0].tableID == 130, 100), "the sword was not upgraded");
+			Assert.Equal(PopUpUI.UpgradeSuccessPop, GameSession.Popup);
+			Assert.Equal("Fine Sword", ((UpgradeSuccessPopControl)PopUpManager.instance.getLastPopUp()).m_EquipName.text);
+			Assert.Equal(2, UserMain.instance.get_EquipmentMatCount(257));
+			GameSession.Tap("m_Btn_OK");
+			Assert.Equal("Superior Sword", equip.m_NextEquipName.text);
+
+			// A grade-2 sword takes two reinforcements; one enchant stone each.
+			Assert.Equal("0/2", equip.m_ReinforceCount.text);
+			GameSession.Tap("m_Btn_Reinforce");
+			Assert.True(FrameLoop.RunUntil(() => knight.equipmentArr[0].equipUpgradeNum == 1, 100), "the sword was not reinforced");
+			GameServer.ReceivedRequest reinforce = GameSession.Server.Requests.Last(r => r.Name == "EquiRef");
+			Assert.Equal(new[] { "1", "1", "[[17,1]]" }, new[] { "MonIdx", "TarIdx", "EtcItLst" }.Select(f => reinforce.Fields[f]).ToArray());
+			Assert.Equal("1/2", equip.m_ReinforceCount.text);
+			Assert.Equal(9, UserMain.instance.get_EtcItemCount(17));
+			Assert.True(knight.power > power);
+			Assert.Equal(knight.power.ToString(), main.m_bpText.text);
+		}
+		finally
+		{
+			swordsman.upgradeUnitMat[0].state = UpgradeMatState.HAVE;
+			knight.equipmentArr[0] = sword;
+			swordsman.reset_UnitData();
+			knight.reset_UnitData();
+			UserMain.instance.updateSeverPoint(MoneyType.PmtMtr, 1, mat1);
+			UserMain.instance.updateSeverPoint(MoneyType.PmtMtr, 11, mat11);
+			UserMain.instance.updateSeverPoint(MoneyType.UpMtr, 257, fragments);
+			UserMain.instance.updateSeverPoint(MoneyType.EtcIt, 17, stones);
+		}
+	}
+
+	[Fact]
 	public void ASkillLevelsUpForSkillPoints()
 	{
 		GameSession.ToLobby();
