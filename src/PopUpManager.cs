@@ -209,6 +209,8 @@ public class PopUpManager : MonoBehaviour
             case PopUpUI.StageExtraRewardPopup:     return typeof(StageExtraRewardPopControl);
             case PopUpUI.GamePausePopup:            return typeof(GamePausePopup);
             case PopUpUI.GameGuidePopUp:            return typeof(GameGuidePopUp);
+            case PopUpUI.NewMenuOpenPopup:          return typeof(NewMenuOpenPopup);
+            case PopUpUI.MissionComPopup:           return typeof(MissionComPopup);
             default:                                return typeof(EvdafenTextPopControl);
         }
     }

@@ -38,6 +38,63 @@ public class MissionTests
 		UserMain.instance.updateSeverPoint(MoneyType.GoBell, goBell);
 	}
 
+	// Any reply may carry mission progress (MsnLst): a count that finishes a mission announces it by name.
+	[Fact]
+	public void AMissionFinishedByAReplyIsAnnouncedByName()
+	{
+		GameSession.ToLobby();
+		try
+		{
+			GameSession.Server.SetReply("GetTbnLst", "{\"Data\":{\"thumbnails\":[[90,0],[6,0],[0,0]],\"MsnLst\":[[1005,1]]}}");
+			GameSession.Tap("m_UserInfoBtn");
+			GameSession.Tap("m_ChangeBorder");
+			Assert.True(FrameLoop.RunUntil(() => GameSession.Popup == PopUpUI.MissionComPopup, 60), "no mission popup");
+			MissionComPopup pop = Find<MissionComPopup>(p => true);
+			Assert.Equal("Summon a hero", pop.infoText.text);
+			Assert.Equal(MissionSta.Clear, MissionManager.instance.getDialyMissionData(MissionType.Daily, 1005).sta);
+			pop.m_Mask.SimulateClick();
+			FrameLoop.Run(2);
+			Assert.Equal(PopUpUI.None, GameSession.Popup);
+		}
+		finally
+		{
+			GameSession.Server.ClearReplies();
+			MissionData summon = MissionManager.instance.getDialyMissionData(MissionType.Daily, 1005);
+			summon.sta = MissionSta.Open;
+			summon.upDateMissionCount(0);
+		}
+	}
+
+	// Level 28 opens the network mode: after the level-up popup, the new menu is shown by its icon and title.
+	[Fact]
+	public void ALevelThatOpensAMenuAnnouncesIt()
+	{
+		GameSession.ToLobby();
+		int level = UserMain.instance.playerLv;
+		int exp = UserMain.instance.playerExp;
+		System.Reflection.FieldInfo userLevel = typeof(UserMain).GetField("m_UserLevel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		try
+		{
+			userLevel.SetValue(UserMain.instance, 27);
+			UserMain.instance.updatePlayerLvExp(28, exp);
+			Assert.Equal(PopUpUI.TeamLevelUpPop, GameSession.Popup);
+			GameSession.Tap("m_OkBtn");
+			Assert.Equal(PopUpUI.NewMenuOpenPopup, GameSession.Popup);
+			NewMenuOpenPopup pop = Find<NewMenuOpenPopup>(p => p.gameObject.activeInHierarchy);
+			Assert.Equal("UIInfoText 89", pop.m_MenuNameText.text);   // UI_InfoType.NetDungeonMainUI
+			Assert.Equal("OpenIcon_10", pop.m_OpenIconSp.CurrentSprite.name);
+			GameSession.Tap("m_OkBtn");
+			Assert.Equal(PopUpUI.None, GameSession.Popup);
+		}
+		finally
+		{
+			userLevel.SetValue(UserMain.instance, level);
+			UserMain.instance.updatePlayerLvExp(level, exp);
+			typeof(UserMain).GetMethod("updateMaxWtBellPoint", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(UserMain.instance, null);
+			TapManager.instance.updateTapData();
+		}
+	}
+
 	[Fact]
 	public void AStarRewardOfTheWorldIsClaimedOnce()
 	{
