@@ -206,6 +206,7 @@ public enum UI_InfoType
     LevelPackageUI2,
     LevelPackageUI3,
     HistoryUI,
+    EvdafenEnterInfoUI,
     Init,
     /// <summary>
     /// Members run from 0 without gaps, so Max equals the count of entries above it; new screens go

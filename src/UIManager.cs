@@ -296,7 +296,8 @@ public class UIManager : MonoBehaviour
             case UI_InfoType.InGameGuildUI:             return typeof(InGameGuildBattleUI);
             case UI_InfoType.InGameRealRaidUI:          return typeof(InGameRealRaidUI);
             case UI_InfoType.InGameFreeCompanyUI_2:     return typeof(FreeCompanyUI_2);
-            case UI_InfoType.EvdafenUI:                 return typeof(UI_EvdafenEnterInfo);
+            case UI_InfoType.EvdafenUI:                 return typeof(EvdafenUI);
+            case UI_InfoType.EvdafenEnterInfoUI:        return typeof(UI_EvdafenEnterInfo);
             case UI_InfoType.EvdafenEnterSetPartyUI:    return typeof(UI_EvdafenEnterSetParty2);
             case UI_InfoType.EvdafenRuleUI:
             case UI_InfoType.TownRuleUI:

@@ -221,20 +221,33 @@ public class RealTimeAndEvdafenTests
 		GameSession.ToLobby();
 	}
 
-	// The tower screen that asks Send_EvdafenEnter and lists the floors (EvdafenRoomObj) is not in
-	// the source: the test asks and picks the first floor as that screen would.
+	static EvdafenRoomObj Room(int floor)
+	{
+		return All<EvdafenRoomObj>().Single(r => r.evdafenData != null && r.evdafenData.floorNum == floor);
+	}
+
+	// The tower, opened as the dungeon map's flight opens it, lets only its next floor be entered:
+	// the rival's battle, then back in the tower the reward and the holy place.
 	[Fact]
-	public void AnEvdafenFloorShowsTheRivalAndItsBattleEndsWithTheFloorReportedCleared()
+	public void TheEvdafenTowerFightsItsNextFloorThenGivesItsRewardAndHolyPlace()
 	{
 		GameSession.ToLobby();
-		NetManager.instance.Send_EvdafenEnter(false, EvdafenManager.instance.Receive_Evdafen);
-		Assert.True(FrameLoop.RunUntil(() => EvdafenManager.instance.evdafenDataList.Count == 3, 300), "the floors did not come");
-		Assert.Equal(1, EvdafenManager.instance.currentFloor);
-		Assert.Equal(1, EvdafenManager.instance.evdafenLeftResetCount);
-		EvdafenManager.instance.selectEvdafenData = EvdafenManager.instance.evdafenDataList[0];
-
+		long gold = UserMain.instance.playerPoint(MoneyType.Gold);
+		GameSession.Tap("m_DungeonBtn");
+		UIManager.instance.Dismiss_UI();
 		UIManager.instance.addUIMenu(UI_InfoType.EvdafenUI);
+		Assert.True(FrameLoop.RunUntil(() => All<EvdafenRoomObj>().Length == 3, 300), "the floors did not come");
+		EvdafenUI tower = (EvdafenUI)UIManager.instance.NowUiBase();
+		Assert.Equal("False", GameSession.Server.Requests.Last(r => r.Name == "EvdafenEnter").Fields["Reset"], true);
+		Assert.Equal("1", tower.m_ResetCountText.text);
+		Assert.True(Room(2).m_RewardObj.activeSelf);
+		Room(2).m_RoomBtn.SimulateClick();
+		FrameLoop.Run(3);
+		Assert.DoesNotContain(GameSession.Server.Requests, r => r.Name == "EvdafenReward");
+
+		Room(1).m_RoomBtn.SimulateClick();
 		FrameLoop.Run(2);
+		Assert.Equal(UI_InfoType.EvdafenEnterInfoUI, GameSession.Screen);
 		UI_EvdafenEnterInfo info = (UI_EvdafenEnterInfo)UIManager.instance.NowUiBase();
 		EvdafenMonsterData rival = (EvdafenMonsterData)EvdafenManager.instance.selectEvdafenData;
 		Assert.Equal("Lv.18 Rival C", info.m_NickNameText.text);
@@ -257,12 +270,34 @@ public class RealTimeAndEvdafenTests
 		bool won = GameSession.Screen == UI_InfoType.EvdafenWin;
 		Assert.Equal(won.ToString(), end.Fields["EvdafenClr"], true);
 		Assert.Equal(3, System.Text.Json.JsonDocument.Parse(end.Fields["MonStatus"]).RootElement.GetArrayLength());
-		Assert.True(EvdafenManager.instance.evdafenDataList[0].bCom);
 		PopUpManager.instance.releaseAllPopUp();
 		if (won)
-		{
 			GameSession.Tap("m_Btn_Ok");
-			Assert.True(FrameLoop.RunUntil(() => Main.instance.mainState == MainState.Menu, 600), "the result did not go back");
+		else
+			((Result_Fail)UIManager.instance.NowUiBase()).m_CloseBtn.SimulateClick();
+		Assert.True(FrameLoop.RunUntil(() => Main.instance.mainState == MainState.Menu && All<EvdafenRoomObj>().Length == 3, 600), "the result did not go back");
+		Assert.Equal(UI_InfoType.EvdafenUI, GameSession.Screen);
+		Assert.Equal(2, EvdafenManager.instance.currentFloor);	// the reply reports floor 1 cleared
+		Assert.True(Room(1).m_ComObj.activeSelf);
+
+		try
+		{
+			Room(2).m_RoomBtn.SimulateClick();
+			Assert.True(FrameLoop.RunUntil(() => GameSession.Popup == PopUpUI.RewardPopUp, 300), "the reward did not show");
+			Assert.Equal("1", GameSession.Server.Requests.Last(r => r.Name == "EvdafenReward").Fields["EvdafenIdx"]);
+			Assert.Equal(500, PopUpManager.instance.rewardItemList.Single().itemCount);
+			Assert.Equal(50500, UserMain.instance.playerPoint(MoneyType.Gold));
+			Assert.True(Room(2).m_ComObj.activeSelf);
+			Assert.Equal(3, EvdafenManager.instance.currentFloor);
+			PopUpManager.instance.releaseAllPopUp();
+
+			Room(3).m_RoomBtn.SimulateClick();
+			Assert.True(FrameLoop.RunUntil(() => Room(3).m_ComObj.activeSelf, 300), "the holy place was not taken");
+			Assert.Equal("1", GameSession.Server.Requests.Last(r => r.Name == "EvdafenSntmBuf").Fields["EvdafenIdx"]);
+		}
+		finally
+		{
+			UserMain.instance.updateSeverPoint(MoneyType.Gold, gold);
 		}
 		GameSession.ToLobby();
 	}
