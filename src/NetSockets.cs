@@ -450,6 +450,23 @@ public class NetSockets : SocketBase
 			case NETKIND.GAME_START:
 				BattleManager.instance.reciveSocketGameStart();
 				break;
+
+			case NETKIND.PVP_MATCH_RESULT:
+				if (senderID != m_nUserID) return;
+				ReceivePvpMatchResult(data, ref index);
+				break;
+
+			// 서버가 정한 대전 결과 : result (1 win, 0 lose, 2 draw), then the reward data as JSON text.
+			case NETKIND.PVP_GAME_RESULT:
+				if (senderID != m_nUserID) return;
+				{
+					int result = 0;
+					string rewardJson = string.Empty;
+					NETPACKET.OutPutVariable(data, ref index, ref result);
+					NETPACKET.OutPutVariable(data, ref index, ref rewardJson);
+					ThreeBattleManager.instance.setPvpResult(result, (Dictionary<string, object>)MiniJSON.Json.Deserialize(rewardJson));
+				}
+				break;
 		}
 
 		if (m_EventCall.ContainsKey(_packet.Kind) && m_EventCall[_packet.Kind] != null)
@@ -509,6 +526,49 @@ public class NetSockets : SocketBase
 		if (list.Count > MaxChatCount) list.RemoveAt(0);
 
 		if (delServerMessage != null) delServerMessage(chat);
+	}
+
+	/// <summary>
+	/// Match found (addressed to this player): home flag, rival-is-AI flag, the rival's user ID,
+	/// level (byte) and nickname, then three unit lists - the rival's party, this player's towers,
+	/// the rival's towers - each a count followed by the units in UnitData's packet layout.
+	/// Opens the game-enter screen, which counts down once it sees the rival's units.
+	/// </summary>
+	private void ReceivePvpMatchResult(byte[] _data, ref int _index)
+	{
+		ThreeBattleManager manager = ThreeBattleManager.instance;
+		NETPACKET.OutPutVariable(_data, ref _index, ref manager.isHome);
+		NETPACKET.OutPutVariable(_data, ref _index, ref manager.aiEnemy);
+
+		RankUserData rival = new RankUserData();
+		int rivalID = 0;
+		byte level = 0;
+		NETPACKET.OutPutVariable(_data, ref _index, ref rivalID);
+		NETPACKET.OutPutVariable(_data, ref _index, ref level);
+		NETPACKET.OutPutVariable(_data, ref _index, ref rival.NkNm);
+		rival.UserID = rivalID;
+		rival.UserLv = level;
+		rival.unitList.AddRange(ReadUnitList(_data, ref _index));
+
+		manager.myTowerList = ReadUnitList(_data, ref _index);
+		manager.enemyTowerList = ReadUnitList(_data, ref _index);
+		manager.battleEnemyUser = rival;
+
+		if (UIManager.instance.NowUiBase().uiInfoType != UI_InfoType.ThreeBattle_GameEnter)
+		{
+			UIManager.instance.release_UI();
+			UIManager.instance.addUIMenu(UI_InfoType.ThreeBattle_GameEnter);
+		}
+	}
+
+	private List<UnitData> ReadUnitList(byte[] _data, ref int _index)
+	{
+		int count = 0;
+		NETPACKET.OutPutVariable(_data, ref _index, ref count);
+		List<UnitData> list = new List<UnitData>();
+		for (int i = 0; i < count; i++)
+			list.Add(new UnitData(_data, ref _index));
+		return list;
 	}
 
 	/// <summary>

@@ -120,13 +120,39 @@ public class ThreeBattleManager
 			NetSockets.instance.SendLoadingEnd(NETKIND.PVP_MATCH_LOADEND);
 	}
 
+	/// <summary>
+	/// 입장 화면 카운트다운이 끝나면 맵과 유닛을 읽기 시작하고, 로딩이 끝난 뒤 다시 불리면 전투를 시작한다.
+	/// </summary>
 	public void startBattle()
 	{
-		pvpResult = BattleResult.None;
-		pvpResultDic = null;
 		BattleStartTime = TimeManager.instance.Now;
 		if (BattleManager.instance.battleState == BattleState.WaitThreeBattleLoadCom || BattleManager.instance.battleState == BattleState.InitThreeBattle)
+		{
 			BattleManager.instance.set_BattleState(BattleState.ThreeBattle);
+			return;
+		}
+
+		pvpResult = BattleResult.None;
+		pvpResultDic = null;
+		UIManager.instance.save_UI();
+		UIManager.instance.showLoading(true);
+		UIManager.instance.hide_BotBtn(true);
+		UIManager.instance.release_AllUI();
+		Main.instance.set_State(MainState.LoadThreeUserBattle);
+	}
+
+	/// <summary>
+	/// 서버가 정한 결과(1 승, 0 패, 2 무)와 보상 데이터로 결과 화면을 연다. 전투 중에 한 번만 받는다.
+	/// </summary>
+	public void setPvpResult(int _result, Dictionary<string, object> _data)
+	{
+		if (BattleManager.instance.battleState != BattleState.ThreeBattle)
+			return;
+
+		pvpResult = (_result == 1) ? BattleResult.Win : ((_result == 2) ? BattleResult.Draw : BattleResult.Lose);
+		pvpResultDic = _data;
+		BattleManager.instance.set_BattleResult(pvpResult);
+		BattleManager.instance.set_BattleState(BattleState.ThreeBattleResult);
 	}
 
 	/// <summary>
@@ -135,6 +161,7 @@ public class ThreeBattleManager
 	public void endBattle()
 	{
 		JoinPvp = false;
+		battleEnemyUser = null;
 		for (int i = 0; i < m_nNetUnitKey.Length; i++)
 		{
 			m_nNetUnitKey[i] = 0;

@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Net.Sockets;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -50,21 +53,130 @@ public class PvpAndRaidTests
 		GameSession.ToLobby();
 	}
 
-	// Three battle: a party of three is chosen and the player joins the match over the socket.
+	// The socket server's part, played by a second client of the echo stand-in.
+	sealed class Peer : System.IDisposable
+	{
+		readonly TcpClient m_Client;
+		readonly List<byte> m_Buffer = new List<byte>();
+		readonly List<NETPACKET> m_Got = new List<NETPACKET>();
+		public readonly byte[] Msg = new byte[NETPACKET.MaxPacketSize];
+		public int Len;
+
+		public Peer()
+		{
+			int clients = GameSession.Server.SocketClientCount;
+			m_Client = new TcpClient("127.0.0.1", GameSession.Server.SocketPort);
+			Assert.True(WaitReal(() => GameSession.Server.SocketClientCount > clients));
+		}
+
+		static bool WaitReal(System.Func<bool> cond, int frames = 600)
+		{
+			return FrameLoop.RunUntil(() => { if (cond()) return true; Thread.Sleep(1); return false; }, frames);
+		}
+
+		// The first packet of that kind the game sent, its message read from just after the sender's ID.
+		public byte[] Next(NETKIND kind, int frames = 600)
+		{
+			NETPACKET found = null;
+			Assert.True(WaitReal(() =>
+			{
+				while (m_Client.Available > 0)
+				{
+					byte[] b = new byte[m_Client.Available];
+					m_Buffer.AddRange(b.Take(m_Client.GetStream().Read(b, 0, b.Length)));
+				}
+				while (m_Buffer.Count >= NETPACKET.HeaderSize && m_Buffer.Count >= System.BitConverter.ToInt32(m_Buffer.ToArray(), 0))
+				{
+					int len = System.BitConverter.ToInt32(m_Buffer.ToArray(), 0);
+					NETPACKET p = new NETPACKET();
+					p.SetData(m_Buffer.GetRange(0, len).ToArray());
+					m_Got.Add(p);
+					m_Buffer.RemoveRange(0, len);
+				}
+				found = m_Got.FirstOrDefault(p => p.Kind == kind);
+				return found != null;
+			}, frames), "no " + kind + " came");
+			m_Got.Remove(found);
+			return found.Message.Skip(4).ToArray();
+		}
+
+		public void Put(params object[] values)
+		{
+			foreach (object v in values)
+			{
+				if (v is int i) NETPACKET.InPutByte(Msg, ref Len, i);
+				else if (v is bool b) NETPACKET.InPutByte(Msg, ref Len, b);
+				else if (v is byte y) NETPACKET.InPutByte(Msg, ref Len, y);
+				else NETPACKET.InPutByte(Msg, ref Len, (string)v);
+			}
+		}
+
+		public void Send(NETKIND kind)
+		{
+			byte[] wire = new NETPACKET { Kind = kind, Message = NETPACKET.ArrayCopy(Msg, Len) }.SendData();
+			m_Client.GetStream().Write(wire, 0, wire.Length);
+			Len = 0;
+		}
+
+		public void Dispose() { m_Client.Dispose(); }
+	}
+
+	// A unit in UnitData's packet layout: table ID, level, evolution, upgrade, seven skill levels.
+	static object[] Unit(int tableID, int level)
+	{
+		return new object[] { tableID, level, 1, 0, 1, 1, 1, 0, 0, 0, 0 };
+	}
+
+	// Three battle: a party of three joins the match, the server pairs it with an AI rival, the
+	// towers fall, the result the server answers shows and the player goes back to the lobby.
 	[Fact]
-	public void TheThreeBattlePartyOfThreeJoinsTheMatchOverTheSocket()
+	public void TheThreeBattlePartyOfThreeBeatsAnAiRivalOverTheSocket()
 	{
 		GameSession.ToLobby();
+		int me = (int)UserMain.instance.UserID;
 		ThreeBattleManager.instance.FriendlyMatch = false;
 		UIManager.instance.addUIMenu(UI_InfoType.ThreeBattle_SetParty);
 		FrameLoop.Run(2);
 		ThreeBattle_SetParty setParty = Object.FindObjectOfType<ThreeBattle_SetParty>();
 		PickAllUnits(setParty.m_aUnitList);
 		Assert.Equal(3, setParty.partyUnitTableList.Count);
-		GameSession.Tap("m_Btn_Start");
-		Assert.True(FrameLoop.RunUntil(() => ThreeBattleManager.instance.JoinPvp, 300));
-		Assert.Equal(setParty.partyUnitTableList, UserMain.instance.get_PartyInfo(DungeonType.Three, 0));
-		ThreeBattleManager.instance.JoinPvp = false;
+		using (Peer server = new Peer())
+		{
+			GameSession.Tap("m_Btn_Start");
+			byte[] join = server.Next(NETKIND.PVP_MATCH_JOIN);
+			int r = 0;
+			string nick = null;
+			NETPACKET.OutPutVariable(join, ref r, ref nick);
+			Assert.Equal(UserMain.instance.playerNickName, nick);
+			Assert.Equal(UserMain.instance.playerLv, join[r]);
+			Assert.True(ThreeBattleManager.instance.JoinPvp);
+			Assert.Equal(setParty.partyUnitTableList, UserMain.instance.get_PartyInfo(DungeonType.Three, 0));
+
+			server.Put(me, true, true, 9001, (byte)10, "AI Rival", 3);
+			foreach (int id in new[] { 128, 129, 130 })
+				server.Put(Unit(id, 1));
+			server.Put(1);
+			server.Put(Unit(768, 30));
+			server.Put(1);
+			server.Put(Unit(768, 1));
+			server.Send(NETKIND.PVP_MATCH_RESULT);
+			Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.ThreeBattle_GameEnter, 300));
+			Assert.True(FrameLoop.RunUntil(() => Object.FindObjectOfType<ThreeBattle_GameEnter>().m_RivalName.text == "AI Rival", 300));
+
+			Assert.True(FrameLoop.RunUntil(() => BattleManager.instance.battleState == BattleState.ThreeBattle, 3000));
+			Assert.Equal(MainState.ThreeUserBattle, Main.instance.mainState);
+			byte[] ai = server.Next(NETKIND.PVP_AIGAME_RESULT, 30000);
+			Assert.Equal(1, System.BitConverter.ToInt32(ai, 0));
+			Assert.Equal(AIState.TombStone, ThreeBattleManager.instance.enemyMainTower.get_AIState());
+
+			server.Put(me, 1, "{\"PvpTk\":4}");
+			server.Send(NETKIND.PVP_GAME_RESULT);
+			Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.RealPvPResult, 300));
+			Assert.Equal(BattleResult.Win, ThreeBattleManager.instance.pvpResult);
+			Assert.Equal(4, UserMain.instance.get_RealPVPFreeCnt());
+		}
+		GameSession.Tap("m_BtnOk");
+		Assert.True(FrameLoop.RunUntil(() => Main.instance.mainState == MainState.Menu && GameSession.Screen == UI_InfoType.Lobby_Menu, 600));
 		GameSession.ToLobby();
 	}
 
