@@ -451,6 +451,10 @@ public class NetSockets : SocketBase
 				BattleManager.instance.reciveSocketGameStart();
 				break;
 
+			case NETKIND.RAID_RESULT:
+				ReceiveRaidResult(data, ref index);
+				break;
+
 			case NETKIND.PVP_MATCH_RESULT:
 				if (senderID != m_nUserID) return;
 				ReceivePvpMatchResult(data, ref index);
@@ -569,6 +573,38 @@ public class NetSockets : SocketBase
 		for (int i = 0; i < count; i++)
 			list.Add(new UnitData(_data, ref _index));
 		return list;
+	}
+
+	/// <summary>
+	/// 서버가 정한 레이드 결과 : result (RaidResult, 1 win, 2 lose), member count, then per member
+	/// the user ID and the damage dealt, highest first (the order is the rank). Taken once a raid.
+	/// </summary>
+	private void ReceiveRaidResult(byte[] _data, ref int _index)
+	{
+		if (ResultUIOpen) return;
+		ResultUIOpen = true;
+
+		int result = 0, count = 0;
+		NETPACKET.OutPutVariable(_data, ref _index, ref result);
+		NETPACKET.OutPutVariable(_data, ref _index, ref count);
+		RaidUserData[] roomUser = RaidManager.instance.RoomUser;
+		for (int rank = 0; rank < count; rank++)
+		{
+			int userID = 0, damage = 0;
+			NETPACKET.OutPutVariable(_data, ref _index, ref userID);
+			NETPACKET.OutPutVariable(_data, ref _index, ref damage);
+			for (int i = 0; i < roomUser.Length; i++)
+			{
+				if (roomUser[i] != null && roomUser[i].UserID == userID)
+				{
+					roomUser[i].ResultDmg = damage;
+					roomUser[i].RankNum = rank;
+				}
+			}
+		}
+
+		RaidManager.instance.result = (RaidResult)result;
+		BattleManager.instance.set_RaidBattleEnd();
 	}
 
 	/// <summary>

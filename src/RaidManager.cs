@@ -32,9 +32,21 @@ public class RaidManager
 
 	public int RaidStageIndex = 0;
 	public int RaidUnitTableID = 0;
-	public int MapTableID = 0;
-	public int BossTableID = 0;
 	public int BossMaxHp = 0;
+
+	/// <summary>
+	/// 레이드 스테이지 행 : 실시간 레이드 던전에서 그 레이드 월드의 첫 스테이지가 맵과 보스를 가진다.
+	/// </summary>
+	private StageTableData raidStageTable
+	{
+		get
+		{
+			RealRaidTableData raid = TableDataManager.instance.get_RealRaidTableData(RaidStageIndex);
+			return TableDataManager.instance.get_StageTableData(new StageData(DungeonType.RealRaid, raid.worldNum, 1).stageIndex);
+		}
+	}
+	public int MapTableID { get { return raidStageTable.mapID; } }
+	public int BossTableID { get { return raidStageTable.bossMonIndex; } }
 
 	public int myDamage = 0;
 	public RaidResult result = RaidResult.NONE;

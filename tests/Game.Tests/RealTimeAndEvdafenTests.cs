@@ -6,7 +6,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// Jobs 18 (real-time raid rooms over the socket) and 22 (Evdafen).
+// Jobs 18 (real-time raid rooms and the raid over the socket) and 22 (Evdafen).
 public class RealTimeAndEvdafenTests
 {
 	static T[] All<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectsOfType<T>(); }
@@ -216,6 +216,77 @@ public class RealTimeAndEvdafenTests
 			Assert.Equal(PopUpUI.NormalPop, GameSession.Popup);
 			server.Next(NETKIND.ROOM_OUT, out sender);
 			Assert.Equal(me, sender);
+		}
+		NetSockets.instance.RaidInit();
+		GameSession.ToLobby();
+	}
+
+	// The host's raid: the room goes to loading, the stage's map and boss load, the loading end is
+	// answered by the game start, the heroes fight the boss until the server sends the result.
+	[Fact]
+	public void ARealTimeRaidHostLoadsTheBossFightsItAndTakesTheServersResult()
+	{
+		GameSession.ToLobby();
+		UIManager.instance.Dismiss_UI();
+		UIManager.instance.addUIMenu(UI_InfoType.RealRaidMainUI);
+		FrameLoop.Run(2);
+		int me = (int)UserMain.instance.UserID;
+		string nick = UserMain.instance.playerNickName;
+		(int lv, int exp, int tickets) = (UserMain.instance.playerLv, UserMain.instance.playerExp, UserMain.instance.get_RealRaidFreeCnt());
+		GameSession.Server.SetReply("CbrEnd", "{\"Data\":{\"UserLv\":" + lv + ",\"UserExp\":" + (exp + 120) + "}}");
+		try
+		{
+			using (RoomServer server = new RoomServer())
+			{
+				GameSession.Tap("m_RoomMakeBtn");
+				int sender;
+				server.Next(NETKIND.RAID_SCERET_ROOMCREATE, out sender);
+				server.SendRoom(RoomState.SECRET_ROOM, 0, (me, nick, 4, false));
+				Assert.True(WaitReal(() => Slot(nick) != null), "the room did not show");
+				RealRaidEnterUI room = (RealRaidEnterUI)UIManager.instance.NowUiBase();
+				Assert.True(room.m_StartBtn.gameObject.activeSelf, "the host could not start alone");
+				room.m_StartBtn.SimulateClick();
+				server.Next(NETKIND.RAID_READY, out sender);
+
+				server.SendRoom(RoomState.LOAD_WAIT, 0, (me, nick, 4, true));
+				server.Next(NETKIND.RAID_LOADEND, out sender);
+				Assert.Equal(me, sender);
+				Assert.Equal(MainState.RealRaid, Main.instance.mainState);
+				Assert.Equal(BattleState.WaitRealRaidLoadCom, BattleManager.instance.battleState);
+				Assert.Equal(6, CastleManager.instance.nowMapID);
+				Assert.Equal(4, UserMain.instance.get_RealRaidFreeCnt());
+				server.Send(NETKIND.GAME_START, new byte[4], 4);
+				Assert.True(WaitReal(() => BattleManager.instance.battleState == BattleState.RealRaidBattle, 10000), "the raid did not start");
+
+				ComponentController boss = UnitManager.instance.monUnitList.Single();
+				Assert.Equal(896, boss.get_UnitTable().tableID);
+				ComponentController hero = UnitManager.instance.heroUnitList.Single();
+				Assert.Equal((4, RaidAIType.My), (hero.get_UnitTable().tableID, hero.get_RaidAIType()));
+				Assert.Equal(RaidManager.instance.BossMaxHp, boss.get_UnitData(StatType.MaxHp));
+				// The boss's HP is the server's: the hero's blows count as this player's damage.
+				Assert.True(WaitReal(() => RaidManager.instance.myDamage > 0, 20000), "the hero did not hit the boss");
+				Assert.Equal(RaidManager.instance.BossMaxHp, boss.get_UnitData(StatType.Hp));
+
+				byte[] m = new byte[32];
+				int i = 4;
+				foreach (int v in new[] { (int)RaidResult.WIN, 1, me, 9000 })
+					NETPACKET.InPutByte(m, ref i, v);
+				server.Send(NETKIND.RAID_RESULT, m, i);
+				Assert.True(WaitReal(() => GameSession.Screen == UI_InfoType.RealRaidWinUI, 10000), "the result screen did not open");
+				server.Next(NETKIND.ROOM_OUT, out sender);
+				Assert.Equal(9000, RaidManager.instance.RoomUser[0].ResultDmg);
+				Assert.True(WaitReal(() => UserMain.instance.playerExp == exp + 120));
+				Assert.Equal(9000.ToString(), All<RealRaidWinUserIcon>().Single().m_TotalDmgText.text);
+			}
+			GameSession.Tap("m_BtnOk");
+			Assert.True(FrameLoop.RunUntil(() => Main.instance.mainState == MainState.Menu, 600), "the result did not go back");
+			Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.RealRaidMainUI, 60), "the raid screen did not come back");
+		}
+		finally
+		{
+			GameSession.Server.ClearReplies();
+			UserMain.instance.updatePlayerLvExp(lv, exp);
+			UserMain.instance.set_RealraidFreeCnt(tickets);
 		}
 		NetSockets.instance.RaidInit();
 		GameSession.ToLobby();
