@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Sockets;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -53,74 +51,6 @@ public class PvpAndRaidTests
 		GameSession.ToLobby();
 	}
 
-	// The socket server's part, played by a second client of the echo stand-in.
-	sealed class Peer : System.IDisposable
-	{
-		readonly TcpClient m_Client;
-		readonly List<byte> m_Buffer = new List<byte>();
-		readonly List<NETPACKET> m_Got = new List<NETPACKET>();
-		public readonly byte[] Msg = new byte[NETPACKET.MaxPacketSize];
-		public int Len;
-
-		public Peer()
-		{
-			int clients = GameSession.Server.SocketClientCount;
-			m_Client = new TcpClient("127.0.0.1", GameSession.Server.SocketPort);
-			Assert.True(WaitReal(() => GameSession.Server.SocketClientCount > clients));
-		}
-
-		static bool WaitReal(System.Func<bool> cond, int frames = 600)
-		{
-			return FrameLoop.RunUntil(() => { if (cond()) return true; Thread.Sleep(1); return false; }, frames);
-		}
-
-		// The first packet of that kind the game sent, its message read from just after the sender's ID.
-		public byte[] Next(NETKIND kind, int frames = 600)
-		{
-			NETPACKET found = null;
-			Assert.True(WaitReal(() =>
-			{
-				while (m_Client.Available > 0)
-				{
-					byte[] b = new byte[m_Client.Available];
-					m_Buffer.AddRange(b.Take(m_Client.GetStream().Read(b, 0, b.Length)));
-				}
-				while (m_Buffer.Count >= NETPACKET.HeaderSize && m_Buffer.Count >= System.BitConverter.ToInt32(m_Buffer.ToArray(), 0))
-				{
-					int len = System.BitConverter.ToInt32(m_Buffer.ToArray(), 0);
-					NETPACKET p = new NETPACKET();
-					p.SetData(m_Buffer.GetRange(0, len).ToArray());
-					m_Got.Add(p);
-					m_Buffer.RemoveRange(0, len);
-				}
-				found = m_Got.FirstOrDefault(p => p.Kind == kind);
-				return found != null;
-			}, frames), "no " + kind + " came");
-			m_Got.Remove(found);
-			return found.Message.Skip(4).ToArray();
-		}
-
-		public void Put(params object[] values)
-		{
-			foreach (object v in values)
-			{
-				if (v is int i) NETPACKET.InPutByte(Msg, ref Len, i);
-				else if (v is bool b) NETPACKET.InPutByte(Msg, ref Len, b);
-				else if (v is byte y) NETPACKET.InPutByte(Msg, ref Len, y);
-				else NETPACKET.InPutByte(Msg, ref Len, (string)v);
-			}
-		}
-
-		public void Send(NETKIND kind)
-		{
-			byte[] wire = new NETPACKET { Kind = kind, Message = NETPACKET.ArrayCopy(Msg, Len) }.SendData();
-			m_Client.GetStream().Write(wire, 0, wire.Length);
-			Len = 0;
-		}
-
-		public void Dispose() { m_Client.Dispose(); }
-	}
-
 	// A unit in UnitData's packet layout: table ID, level, evolution, upgrade, seven skill levels.
 	static object[] Unit(int tableID, int level)
 	{
@@ -140,7 +70,7 @@ public class PvpAndRaidTests
 		ThreeBattle_SetParty setParty = Object.FindObjectOfType<ThreeBattle_SetParty>();
 		PickAllUnits(setParty.m_aUnitList);
 		Assert.Equal(3, setParty.partyUnitTableList.Count);
-		using (Peer server = new Peer())
+		using (SocketPeer server = new SocketPeer())
 		{
 			GameSession.Tap("m_Btn_Start");
 			byte[] join = server.Next(NETKIND.PVP_MATCH_JOIN);

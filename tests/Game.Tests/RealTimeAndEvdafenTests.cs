@@ -1,100 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Sockets;
-using System.Threading;
 using UnityEngine;
 using Xunit;
+using static SocketPeer;
 
 // Jobs 18 (real-time raid rooms and the raid over the socket) and 22 (Evdafen).
 public class RealTimeAndEvdafenTests
 {
 	static T[] All<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectsOfType<T>(); }
-
-	// The socket runs on the wall clock: frames run while waiting.
-	static bool WaitReal(Func<bool> cond, int ms = 3000)
-	{
-		return FrameLoop.RunUntil(() => { if (cond()) return true; Thread.Sleep(5); return false; }, ms / 5);
-	}
-
-	// The room server's part, played by a second client of the echo stand-in: it reads what the
-	// game sends and writes the room in the layout the game reads.
-	sealed class RoomServer : IDisposable
-	{
-		readonly TcpClient m_Client;
-		readonly List<byte> m_Buffer = new List<byte>();
-		readonly List<NETPACKET> m_Got = new List<NETPACKET>();
-
-		public RoomServer()
-		{
-			int clients = GameSession.Server.SocketClientCount;
-			m_Client = new TcpClient("127.0.0.1", GameSession.Server.SocketPort);
-			Assert.True(WaitReal(() => GameSession.Server.SocketClientCount > clients), "the room server did not connect");
-		}
-
-		void Pump()
-		{
-			while (m_Client.Available > 0)
-			{
-				byte[] b = new byte[m_Client.Available];
-				int n = m_Client.GetStream().Read(b, 0, b.Length);
-				m_Buffer.AddRange(b.Take(n));
-			}
-			while (m_Buffer.Count >= NETPACKET.HeaderSize && m_Buffer.Count >= BitConverter.ToInt32(m_Buffer.ToArray(), 0))
-			{
-				int len = BitConverter.ToInt32(m_Buffer.ToArray(), 0);
-				NETPACKET p = new NETPACKET();
-				p.SetData(m_Buffer.GetRange(0, len).ToArray());
-				m_Got.Add(p);
-				m_Buffer.RemoveRange(0, len);
-			}
-		}
-
-		// The next packet of that kind the game sent, its message read from just after the sender's ID.
-		public byte[] Next(NETKIND kind, out int sender)
-		{
-			NETPACKET found = null;
-			Assert.True(WaitReal(() => { Pump(); found = m_Got.FirstOrDefault(p => p.Kind == kind); return found != null; }), "no " + kind + " came");
-			m_Got.Remove(found);
-			sender = BitConverter.ToInt32(found.Message, 0);
-			return found.Message.Skip(4).ToArray();
-		}
-
-		public void Send(NETKIND kind, byte[] msg, int len)
-		{
-			byte[] wire = new NETPACKET { Kind = kind, Message = NETPACKET.ArrayCopy(msg, len) }.SendData();
-			m_Client.GetStream().Write(wire, 0, wire.Length);
-		}
-
-		// MATCH_SET_USER: room state, master slot, count, then per slot user ID, RaidUserData, ready.
-		public void SendRoom(RoomState state, int master, params (int id, string nick, int unit, bool ready)[] users)
-		{
-			byte[] m = new byte[NETPACKET.MaxPacketSize];
-			int i = 0;
-			NETPACKET.InPutByte(m, ref i, 0);
-			NETPACKET.InPutByte(m, ref i, (int)state);
-			NETPACKET.InPutByte(m, ref i, master);
-			NETPACKET.InPutByte(m, ref i, users.Length);
-			foreach (var u in users)
-			{
-				NETPACKET.InPutByte(m, ref i, u.id);
-				NETPACKET.InPutByte(m, ref i, false);
-				NETPACKET.InPutByte(m, ref i, (byte)20);
-				NETPACKET.InPutByte(m, ref i, u.nick);
-				NETPACKET.InPutByte(m, ref i, false);
-				NETPACKET.InPutByte(m, ref i, u.unit);
-				if (u.unit != 0)
-				{
-					foreach (int v in new[] { u.unit, 10, 1, 1, 1, 1, 1, 0, 0, 0, 0 })
-						NETPACKET.InPutByte(m, ref i, v);
-				}
-				NETPACKET.InPutByte(m, ref i, u.ready);
-			}
-			Send(NETKIND.MATCH_SET_USER, m, i);
-		}
-
-		public void Dispose() { m_Client.Dispose(); }
-	}
 
 	static RealRaidEnterListItem Slot(string nick)
 	{
@@ -117,7 +31,7 @@ public class RealTimeAndEvdafenTests
 
 		int me = (int)UserMain.instance.UserID;
 		string nick = UserMain.instance.playerNickName;
-		using (RoomServer server = new RoomServer())
+		using (SocketPeer server = new SocketPeer())
 		{
 			GameSession.Tap("m_RoomMakeBtn");
 			Assert.Equal(UI_InfoType.RealRaidEnterUI, GameSession.Screen);
@@ -186,7 +100,7 @@ public class RealTimeAndEvdafenTests
 		FrameLoop.Run(2);
 		int me = (int)UserMain.instance.UserID;
 		string nick = UserMain.instance.playerNickName;
-		using (RoomServer server = new RoomServer())
+		using (SocketPeer server = new SocketPeer())
 		{
 			GameSession.Tap("m_EnterBtn");
 			int sender;
@@ -236,7 +150,7 @@ public class RealTimeAndEvdafenTests
 		GameSession.Server.SetReply("CbrEnd", "{\"Data\":{\"UserLv\":" + lv + ",\"UserExp\":" + (exp + 120) + "}}");
 		try
 		{
-			using (RoomServer server = new RoomServer())
+			using (SocketPeer server = new SocketPeer())
 			{
 				GameSession.Tap("m_RoomMakeBtn");
 				int sender;

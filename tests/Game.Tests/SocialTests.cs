@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using UnityEngine;
 using Xunit;
+using static SocketPeer;
 
 // Jobs 25 (tap), 26 (network dungeon), 32 (mail), 33 (ranking), 34 (friends), 35 (chat).
 public class SocialTests
@@ -13,12 +14,6 @@ public class SocialTests
 	static GameServer.ReceivedRequest LastRequest(string name)
 	{
 		return GameSession.Server.Requests.LastOrDefault(r => r.Name == name);
-	}
-
-	// The socket and the client's send pacing (0.1 s) run on the wall clock: frames run while waiting.
-	static bool WaitReal(Func<bool> cond, int ms = 3000)
-	{
-		return FrameLoop.RunUntil(() => { if (cond()) return true; Thread.Sleep(5); return false; }, ms / 5);
 	}
 
 	static int TapLevels()
@@ -108,24 +103,11 @@ public class SocialTests
 	}
 
 	// Another player on the same socket server: writes packets in the game's wire format.
-	static void SendAs(System.Net.Sockets.TcpClient other, NETKIND kind, int userID, string nick, params string[] texts)
+	static void SendAs(SocketPeer other, NETKIND kind, int userID, string nick, params string[] texts)
 	{
-		byte[] msg = new byte[NETPACKET.MaxPacketSize];
-		int i = 0;
-		NETPACKET.InPutByte(msg, ref i, userID);
-		NETPACKET.InPutByte(msg, ref i, nick);
-		foreach (string t in texts)
-			NETPACKET.InPutByte(msg, ref i, t);
-		byte[] wire = new NETPACKET { Kind = kind, Message = NETPACKET.ArrayCopy(msg, i) }.SendData();
-		other.GetStream().Write(wire, 0, wire.Length);
-	}
-
-	static System.Net.Sockets.TcpClient OtherPlayer()
-	{
-		int clients = GameSession.Server.SocketClientCount;
-		var other = new System.Net.Sockets.TcpClient("127.0.0.1", GameSession.Server.SocketPort);
-		Assert.True(WaitReal(() => GameSession.Server.SocketClientCount > clients), "the other player did not connect");
-		return other;
+		other.Put(userID, nick);
+		other.Put(texts);
+		other.Send(kind);
 	}
 
 	static bool ChatShows(string line)
@@ -155,7 +137,7 @@ public class SocialTests
 		shout.m_ShoutBtn.SimulateClick();
 		Assert.True(ChatShows("[!] " + me + " : big news"), "the shout did not come back");
 
-		using (var other = OtherPlayer())
+		using (var other = new SocketPeer())
 		{
 			SendAs(other, NETKIND.CHANEL_MESSAGE, 2101, "Elin", "hi all");
 			Assert.True(ChatShows("Elin : hi all"), "the other player's line did not show");
@@ -272,7 +254,7 @@ public class SocialTests
 		GameSession.ToLobby();
 		string me = UserMain.instance.playerNickName;
 		Func<ChattingKind, string, bool> listed = (kind, view) => NetSockets.instance.GetListData(kind).Any(c => c.ViewText == view);
-		using (var other = OtherPlayer())
+		using (var other = new SocketPeer())
 		{
 			SendAs(other, NETKIND.USER_SECRET_TALK, 2102, "Finn", "Gale", "not for you");
 			Thread.Sleep(50);
