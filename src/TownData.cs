@@ -8,15 +8,19 @@ using System.Collections.Generic;
 public class TownData
 {
 	private int m_nTownIndex;
-	private TownType m_TownType = TownType.Empty;
+	private TownType m_TownType;
 	private int m_nMakeHour;
 	private List<int> m_HeroList = new List<int>();
 	private DateTime m_StartTime;
 	private bool m_bMake = false;
 
+	/// <summary>
+	/// The slot's building kind is its index, as the town battle reads it ((TownType)townIndex).
+	/// </summary>
 	public TownData(int _townIndex)
 	{
 		m_nTownIndex = _townIndex;
+		m_TownType = (TownType)_townIndex;
 	}
 
 	public int townIndex { get { return m_nTownIndex; } }
@@ -57,12 +61,12 @@ public class TownData
 	}
 
 	/// <summary>
-	/// Empties the slot after its reward was taken.
+	/// Empties the slot after its reward was taken; its building kind stays.
 	/// </summary>
 	public void reset_TownData()
 	{
 		m_HeroList = new List<int>();
-		m_TownType = TownType.Empty;
+		m_TownType = (TownType)m_nTownIndex;
 		m_bMake = false;
 	}
 }

@@ -15,6 +15,7 @@ namespace UnityEngine
 			{ "UnitPopup.m_aSkillIcon", 3 }, { "UnitPopup.m_aSkillInfoIcon", 3 }, { "UnitPopup.m_aSkillTexture", 3 },
 			{ "MissionMainUI.m_AlramIcons", 4 },
 			{ "LanguagePopControl.m_LanguageBtns", 10 },
+			{ "TownUI.m_TownRoomObjArr", 4 },
 		};
 
 		// "Class.field" → the component class of each element, for arrays of a base class whose elements are

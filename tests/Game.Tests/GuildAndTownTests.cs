@@ -240,9 +240,21 @@ public class GuildAndTownTests
 	public void ATownRoomPutToWorkWithAHeroGivesItsRewardWhenTheWorkIsDone()
 	{
 		GameSession.ToLobby();
+		long gold = UserMain.instance.playerPoint(MoneyType.Gold), pdCnt = UserMain.instance.playerPoint(MoneyType.PdCnt);
+		int potions = UserMain.instance.get_EtcItemCount(3);
+		UserMain.instance.updateSeverPoint(MoneyType.PdCnt, 1);
 		NetManager.instance.Send_TownEnter(TownManager.instance.Receive_TownUIOpen);
 		Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.TownUI, 300));
-		GameSession.Tap("m_aMakeBtn[0]");
+		// With no room at work there is nothing to plunder with: the town's notice shows.
+		GameSession.Tap("m_AttackBtn");
+		TimePopControl notice = UnityEngine.Object.FindObjectOfType<TimePopControl>();
+		Assert.Equal(TextData.TownText[2], notice.infoText.text);
+		notice.m_Mask.SimulateClick();
+		Assert.True(FrameLoop.RunUntil(() => GameSession.Popup == PopUpUI.None, 300));
+		// Room 1 is the gold mine.
+		TownRoomObj goldMine = ((TownUI)UIManager.instance.NowUiBase()).m_TownRoomObjArr[1];
+		goldMine.m_aMakeBtn[0].SimulateClick();
+		FrameLoop.Run(2);
 		Assert.Equal(UI_InfoType.TownMakeUI, GameSession.Screen);
 		UI_TownMakeUI make = (UI_TownMakeUI)UIManager.instance.NowUiBase();
 		Unit_IconObj knight = make.GetComponentsInChildren<Unit_IconObj>().First(u => u.m_Data.unitTableID == 1);
@@ -255,15 +267,20 @@ public class GuildAndTownTests
 		if (GameSession.Popup == PopUpUI.NormalPop)
 			GameSession.Tap("btn_Yes");
 		Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.TownUI, 300));
-		Assert.Contains(GameSession.Server.Requests, r => r.Name == "AlbaStart" && r.Fields["AlbaIdx"] == "0" && r.Fields["AlbaHour"] == "1" && r.Fields["MonLst"] == "[1]");
-		TownData room = TownManager.instance.townDataList[0];
+		Assert.Contains(GameSession.Server.Requests, r => r.Name == "AlbaStart" && r.Fields["AlbaIdx"] == "1" && r.Fields["AlbaKind"] == "1" && r.Fields["AlbaHour"] == "1" && r.Fields["MonLst"] == "[1]");
+		TownData room = TownManager.instance.townDataList[1];
 		Assert.True(room.bMake && room.bComplete);
 		Assert.Equal(TownType.GoldMine, room.townType);
 
-		GameSession.Tap("m_RewardBtn");
+		goldMine.m_RewardBtn.SimulateClick();
 		Assert.True(FrameLoop.RunUntil(() => GameSession.Popup == PopUpUI.RewardPopUp, 300));
 		Assert.Equal(500, PopUpManager.instance.rewardItemList.Single(i => i.itemIconType == MoneyType.Gold).itemCount);
+		Assert.Equal(50500, UserMain.instance.playerPoint(MoneyType.Gold));
+		Assert.Equal(potions + 4, UserMain.instance.get_EtcItemCount(3));
 		Assert.False(room.bMake);
+		UserMain.instance.updateSeverPoint(MoneyType.Gold, gold);
+		UserMain.instance.updateSeverPoint(MoneyType.PdCnt, pdCnt);
+		UserMain.instance.updateSeverPoint(MoneyType.EtcIt, 3, potions);
 		GameSession.ToLobby();
 	}
 
@@ -287,7 +304,7 @@ public class GuildAndTownTests
 	public void APlunderFightsTheRivalsTownRoomsAndShowsTheLootThenGoesBackToTheTown()
 	{
 		GameSession.ToLobby();
-		long pdCnt = UserMain.instance.playerPoint(MoneyType.PdCnt);
+		long pdCnt = UserMain.instance.playerPoint(MoneyType.PdCnt), gold = UserMain.instance.playerPoint(MoneyType.Gold);
 		try
 		{
 			SetPlunderReplies();
@@ -309,6 +326,7 @@ public class GuildAndTownTests
 			Assert.Equal(TownBattleRoomState.End, battle.m_TownBattleRoomObjArr[2].get_TownBattleRoomState());
 			Assert.True(FrameLoop.RunUntil(() => GameSession.Popup == PopUpUI.TownAttackResultPopUp, 900));
 			Assert.Equal(250, TownManager.instance.getItemDataList.Single(i => i.itemIconType == MoneyType.Gold).itemCount);
+			Assert.Equal(50250, UserMain.instance.playerPoint(MoneyType.Gold));
 			UnityEngine.Object.FindObjectOfType<TownAttackResultPopControl>().m_OkBtn.SimulateClick();
 			FrameLoop.Run(2);
 			Assert.Equal(UI_InfoType.TownUI, GameSession.Screen);
@@ -317,6 +335,7 @@ public class GuildAndTownTests
 		{
 			GameSession.Server.ClearReplies();
 			UserMain.instance.updateSeverPoint(MoneyType.PdCnt, pdCnt);
+			UserMain.instance.updateSeverPoint(MoneyType.Gold, gold);
 		}
 		GameSession.ToLobby();
 	}
