@@ -493,17 +493,11 @@ public class UnitData
 	}
 
 	/// <summary>
-	/// 진화 단계에서 장비 슬롯이 열렸는지. 첫 슬롯부터 차례로, 진화 테이블이 푸는 장비까지 열린다.
+	/// 강화 단계에서 장비 슬롯이 열렸는지 (DefineClass.UnLock_EquipUPGRADE).
 	/// </summary>
 	public bool check_UnLockEquipment(EquipmentType _type, int _nUpgrade)
 	{
-		for (int evo = 1; evo <= m_nEvolutionNum; evo++)
-		{
-			UnitEvolutionTableData evData = TableDataManager.instance.get_UnitEvolutionTableData(evo);
-			if (evData != null && evData.unlockEquipment >= _type)
-				return true;
-		}
-		return _type == EquipmentType.Weapon;
+		return _nUpgrade >= DefineClass.UnLock_EquipUPGRADE[(int)_type];
 	}
 
 	/// <summary>
@@ -659,7 +653,7 @@ public class UnitData
 	/// <summary>
 	/// 테이블로부터 능력치를 다시 계산한다.
 	/// 기본(CON/STR/DEX/INT) = 유닛 테이블 + 성장 테이블 * (레벨-1 + 강화 단계), 진화 한 단계마다 10% 상승,
-	/// 장착한 강화 재료, 장비 옵션, 연마 수치가 더해진다.
+	/// 강화 단계마다 흡수한 재료와 장착한 강화 재료, 장비 옵션, 연마 수치가 더해진다.
 	/// _bPartyCombie 면 켜진 파티 조합마다 5%, _bBattle 이고 월드 종족이 정해져 있으면 같은 종족은 20% 상승, 다른 종족은 20% 하락.
 	/// </summary>
 	public void reset_UnitData(bool _bBase, bool _bPartyCombie, bool _bBattle, TribeType _tribe)
@@ -689,6 +683,15 @@ public class UnitData
 
 		for (int i = 0; i < m_UpgradeUnitMat.Length; i++)
 		{
+			//강화 단계마다 흡수한 재료
+			UpgradeUnitMatTableData mat = TableDataManager.instance.get_UpgradeUnitMatTableData(get_UpgradeMatID(i));
+			if (mat != null)
+			{
+				nCon += mat.CON * m_nUpgradeNum;
+				nStr += mat.STR * m_nUpgradeNum;
+				nDex += mat.DEX * m_nUpgradeNum;
+				nInt += mat.INT * m_nUpgradeNum;
+			}
 			if (m_UpgradeUnitMat[i] == null || m_UpgradeUnitMat[i].table == null || m_UpgradeUnitMat[i].state != UpgradeMatState.SET) continue;
 			nCon += m_UpgradeUnitMat[i].table.CON;
 			nStr += m_UpgradeUnitMat[i].table.STR;

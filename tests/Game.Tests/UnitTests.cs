@@ -74,17 +74,23 @@ public class UnitTests
 			Assert.Equal(45000, UserMain.instance.playerPoint(MoneyType.Gold));
 			Assert.Equal("5 / 50", main.m_HaveSoStone.text);
 
-			// The Priest has all six promotion materials in place: the upgrade button is up.
+			// The Priest has all six promotion materials in place: the upgrade button is up. The upgrade
+			// absorbs them, so the power stays, and opens the boots slot.
 			GameSession.ToLobby();
 			main = OpenHero(6);
 			UnitData priest = main.unitdata;
+			int power = priest.power, errors = FrameLoop.Exceptions.Count;
 			Assert.True(main.m_Btn_Upgrade.gameObject.activeSelf);
 			GameSession.Tap("m_Btn_Upgrade");
 			GameSession.Tap("btn_Yes");
 			Assert.True(FrameLoop.RunUntil(() => priest.upgradeNum == 3, 100), "the upgrade was not applied");
+			Assert.Empty(FrameLoop.Exceptions.Skip(errors));
 			Assert.All(priest.upgradeUnitMat, m => Assert.NotEqual(UpgradeMatState.SET, m.state));
+			Assert.True(priest.power > power);
 			Assert.False(main.m_Btn_Upgrade.gameObject.activeSelf);
 			Assert.Equal(48000, UserMain.instance.playerPoint(MoneyType.Gold));
+			GameSession.Tap("m_aEquipment[4]");
+			Assert.Equal(UI_InfoType.Equipment_InfoWindow, GameSession.Screen);
 		}
 		finally { GiveBack(gold); }
 	}
