@@ -17,7 +17,9 @@ public class UnitPolHis
 	/// </summary>
 	public void updateHis(Dictionary<string, object> _data)
 	{
-		m_UnitPolHisDic.Clear();
+		//목록에 없는 성급은 굴린 수치가 없다
+		for (int i = 1; i <= DefineClass.MAX_UNIT_EVOLUTION_NUM; i++)
+			m_UnitPolHisDic[i] = new int[DefineClass.UnitPolishingStatNum];
 		m_nMonIdx = JsonDecode.toInt(JsonKey.MonIdx, _data);
 		if (!_data.ContainsKey(JsonKey.MonPol)) return;
 		List<object> polList = JsonDecode.toList(JsonKey.MonPol, _data);

@@ -218,9 +218,11 @@ public class UnitTests
 		UI_UnitMain main = OpenHero(3);
 		GameSession.Tap("m_aBtn_Tab[2]");
 		UnitPolishingListItem star3 = main.GetComponentsInChildren<UnitPolishingListItem>().First();
-		int power = main.unitdata.power;
+		int power = main.unitdata.power, errors = FrameLoop.Exceptions.Count;
+		// The roll's reply lists the stars up to the third: the other rows have no roll to show.
 		star3.m_polishingBtn.SimulateClick();
 		Assert.True(FrameLoop.RunUntil(() => star3.m_applyBtn.gameObject.activeSelf, 100), "no polishing result");
+		Assert.Empty(FrameLoop.Exceptions.Skip(errors));
 		Assert.Equal(2, UserMain.instance.get_PolishingTk(1));
 		star3.m_applyBtn.SimulateClick();
 		Assert.True(FrameLoop.RunUntil(() => main.unitdata.getUnitPolishingData(3, 2) == 10, 100), "the polishing was not applied");
