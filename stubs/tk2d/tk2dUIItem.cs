@@ -84,9 +84,4 @@ public class tk2dUIItem : MonoBehaviour
 		if (sendMessageTarget != null && !string.IsNullOrEmpty(methodName))
 			sendMessageTarget.SendMessage(methodName, this, SendMessageOptions.DontRequireReceiver);
 	}
-
-	void OnDisable()
-	{
-		isPressed = false;
-	}
 }
