@@ -11,8 +11,8 @@ namespace UnityEngine
 		{
 			{ "UI_UnitList.m_aBtn_Sort", 3 }, { "UI_UnitList.m_aSp_Sort", 3 }, { "UI_UnitList.m_aSp_SortText", 3 }, { "UI_UnitList.m_aSp_SortArrow", 3 },
 			{ "UseExpItem_Window.m_aBtn_Sort", 3 }, { "UseExpItem_Window.m_aSp_Sort", 3 }, { "UseExpItem_Window.m_aSp_SortText", 3 }, { "UseExpItem_Window.m_aSp_SortArrow", 3 },
-			{ "SoStone_NaviWindow.m_aSkillIcon", 3 }, { "SoStone_NaviWindow.m_aSkillInfoIcon", 3 }, { "SoStone_NaviWindow.m_aSkillTexture", 3 },
-			{ "UnitPopup.m_aSkillIcon", 3 }, { "UnitPopup.m_aSkillInfoIcon", 3 }, { "UnitPopup.m_aSkillTexture", 3 },
+			{ "SoStone_NaviWindow.m_aSkillIcon", 4 }, { "SoStone_NaviWindow.m_aSkillInfoIcon", 4 }, { "SoStone_NaviWindow.m_aSkillTexture", 4 },
+			{ "UnitPopup.m_aSkillIcon", 4 }, { "UnitPopup.m_aSkillInfoIcon", 4 }, { "UnitPopup.m_aSkillTexture", 4 },
 			{ "UI_UnitMain.m_aEquipment", 6 },
 			{ "MissionMainUI.m_AlramIcons", 4 },
 			{ "LanguagePopControl.m_LanguageBtns", 10 },
