@@ -74,17 +74,23 @@ public class UnitTests
 			Assert.Equal(45000, UserMain.instance.playerPoint(MoneyType.Gold));
 			Assert.Equal("5 / 50", main.m_HaveSoStone.text);
 
-			// The Priest has all six promotion materials in place: the upgrade button is up.
+			// The Priest has all six promotion materials in place: the upgrade button is up. The upgrade
+			// absorbs them, so the power stays, and opens the boots slot.
 			GameSession.ToLobby();
 			main = OpenHero(6);
 			UnitData priest = main.unitdata;
+			int power = priest.power, errors = FrameLoop.Exceptions.Count;
 			Assert.True(main.m_Btn_Upgrade.gameObject.activeSelf);
 			GameSession.Tap("m_Btn_Upgrade");
 			GameSession.Tap("btn_Yes");
 			Assert.True(FrameLoop.RunUntil(() => priest.upgradeNum == 3, 100), "the upgrade was not applied");
+			Assert.Empty(FrameLoop.Exceptions.Skip(errors));
 			Assert.All(priest.upgradeUnitMat, m => Assert.NotEqual(UpgradeMatState.SET, m.state));
+			Assert.True(priest.power > power);
 			Assert.False(main.m_Btn_Upgrade.gameObject.activeSelf);
 			Assert.Equal(48000, UserMain.instance.playerPoint(MoneyType.Gold));
+			GameSession.Tap("m_aEquipment[4]");
+			Assert.Equal(UI_InfoType.Equipment_InfoWindow, GameSession.Screen);
 		}
 		finally { GiveBack(gold); }
 	}
@@ -212,9 +218,11 @@ public class UnitTests
 		UI_UnitMain main = OpenHero(3);
 		GameSession.Tap("m_aBtn_Tab[2]");
 		UnitPolishingListItem star3 = main.GetComponentsInChildren<UnitPolishingListItem>().First();
-		int power = main.unitdata.power;
+		int power = main.unitdata.power, errors = FrameLoop.Exceptions.Count;
+		// The roll's reply lists the stars up to the third: the other rows have no roll to show.
 		star3.m_polishingBtn.SimulateClick();
 		Assert.True(FrameLoop.RunUntil(() => star3.m_applyBtn.gameObject.activeSelf, 100), "no polishing result");
+		Assert.Empty(FrameLoop.Exceptions.Skip(errors));
 		Assert.Equal(2, UserMain.instance.get_PolishingTk(1));
 		star3.m_applyBtn.SimulateClick();
 		Assert.True(FrameLoop.RunUntil(() => main.unitdata.getUnitPolishingData(3, 2) == 10, 100), "the polishing was not applied");
