@@ -56,9 +56,14 @@ public static class GameSession
 			UIManager.instance.release_AllUI();
 			Main.instance.set_State(MainState.Menu);
 		}
-		while (UIManager.instance.GetBaseLitCount() > 1)
-			UIManager.instance.TouchBackUIBtn();
-		FrameLoop.Run(2);
+		// The lobby may open its first popups (attendance, level packages) each time it comes back.
+		do
+		{
+			while (UIManager.instance.GetBaseLitCount() > 1)
+				UIManager.instance.TouchBackUIBtn();
+			FrameLoop.Run(2);
+			PopUpManager.instance.releaseAllPopUp();
+		} while (UIManager.instance.GetBaseLitCount() > 1);
 		Assert.Equal(UI_InfoType.Lobby_Menu, UIManager.instance.NowUiBase().uiInfoType);
 	}
 

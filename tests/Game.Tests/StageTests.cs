@@ -268,6 +268,7 @@ public class StageTests
 		try
 		{
 			UserMain.instance.normalStageIndex = 67;
+			UserMain.instance.m_TtlFlg &= ~(int)TutoBitFlag.TUTO_CHOICE_MONLST;
 			GameSession.Tap("m_StoryBtn");
 			Assert.Equal(UI_InfoType.SetMemberMonUI, GameSession.Screen);
 			SetMemberMonUI ui = (SetMemberMonUI)UIManager.instance.NowUiBase();
