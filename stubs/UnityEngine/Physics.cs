@@ -299,6 +299,7 @@ namespace UnityEngine
 		{
 			hit = new RaycastHit();
 			float dist;
+			// As in Unity, a ray that starts inside a collider does not hit it.
 			if (c.IsSphere)
 			{
 				Vector3 center = c.bounds.center;
@@ -312,9 +313,9 @@ namespace UnityEngine
 				dist = -b - sq;
 				if (dist < 0f) dist = -b + sq;
 				if (dist < 0f) return false;
-				if (cc < 0f) dist = 0f;
+				if (cc < 0f) return false;
 			}
-			else if (!c.bounds.IntersectRay(ray, out dist)) return false;
+			else if (c.bounds.Contains(ray.origin) || !c.bounds.IntersectRay(ray, out dist)) return false;
 			if (dist > maxDistance) return false;
 			Vector3 p = ray.GetPoint(dist);
 			Vector3 n = (p - c.bounds.center);

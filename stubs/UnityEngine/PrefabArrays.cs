@@ -15,6 +15,7 @@ namespace UnityEngine
 			{ "UnitPopup.m_aSkillIcon", 3 }, { "UnitPopup.m_aSkillInfoIcon", 3 }, { "UnitPopup.m_aSkillTexture", 3 },
 			{ "MissionMainUI.m_AlramIcons", 4 },
 			{ "LanguagePopControl.m_LanguageBtns", 10 },
+			{ "DungeonMapPosData.DungeonObjPos", 9 }, { "DungeonMapPosData.DungeonEffectObjs", 9 },
 		};
 
 		// "Class.field" → the component class of each element, for arrays of a base class whose elements are
@@ -41,8 +42,25 @@ namespace UnityEngine
 			return s_Lengths.TryGetValue(declaring.Name + "." + field, out n) ? n : Placeholders.PlaceholderArrayLength;
 		}
 
+		// "Class.field" → the missing art's 3D objects that the game's ray picks and whose first child it reads: each
+		// element has a collider and a child, side by side one unit apart, ten units ahead of its owner (where the map's camera looks).
+		static readonly HashSet<string> s_Objects = new HashSet<string> { "DungeonMapPosData.DungeonObjPos" };
+
 		internal static Array Typed(Type declaring, string field, Type arrayType, GameObject owner)
 		{
+			if (arrayType == typeof(Transform[]) && s_Objects.Contains(declaring.Name + "." + field))
+			{
+				Transform[] objs = new Transform[Length(declaring, field)];
+				for (int i = 0; i < objs.Length; i++)
+				{
+					GameObject obj = Placeholders.NewChild(owner, field + "[" + i + "]");
+					obj.AddComponent<BoxCollider>();
+					Placeholders.NewChild(obj, "child");
+					objs[i] = obj.transform;
+					objs[i].localPosition = new Vector3(i - objs.Length / 2, 0f, 10f);
+				}
+				return objs;
+			}
 			string[] names;
 			if (!arrayType.IsArray || !s_Types.TryGetValue(declaring.Name + "." + field, out names)) return null;
 			Array a = Array.CreateInstance(arrayType.GetElementType(), names.Length);
