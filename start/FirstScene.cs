@@ -1,4 +1,5 @@
 // The host's part: the objects that the game's first scene holds, created on the Unity stand-in.
+using System.Linq;
 using UnityEngine;
 
 public static class FirstScene
@@ -15,7 +16,8 @@ public static class FirstScene
 		Main main = Add<Main>(root);
 		main.m_pDontDestroy = root;
 		Add<ResourceManager>(root);
-		Add<CameraManager>(root);
+		// The scene's GUI camera looks at the UI, apart from the 3D world that the main camera sees.
+		Add<CameraManager>(root).GUICamera.transform.position = new Vector3(0f, 1000f, 0f);
 		Add<SkillManager>(root);
 		Add<ThirdPartyManager>(root);
 		Add<AntiCheatMain>(root);
@@ -47,6 +49,64 @@ public static class FirstScene
 		if (shown != s_lastShown)
 			Debug.Log("[start] " + shown);
 		s_lastShown = shown;
+	}
+
+	// Gives what a line of input says, once the game takes it: "touch name" touches a 3D object, "type name text"
+	// types into a text field, "send Class.Method" sends a prefab button's message, a plain name taps.
+	public static bool Give(string line)
+	{
+		string[] w = line.Split(new[] { ' ' }, 3);
+		if (w.Length > 1 && !tk2dUIManager.Instance.InputEnabled)
+			return false;
+		switch (w[0])
+		{
+			case "touch": return Touch(w[1]);
+			case "type": return Type(w[1], w.Length > 2 ? w[2] : "");
+			case "send": return Send(w[1]);
+		}
+		return Tap(line);
+	}
+
+	// A finger presses the active GameObject with that name where the main camera shows it, once no loading
+	// screen covers it, and lifts a frame later: the game's own ray (Camera.main through Input's touch) picks what is there.
+	public static bool Touch(string name)
+	{
+		GameObject obj = GameObject.Find(name);
+		if (obj == null || UIManager.instance.m_LoadingView.gameObject.activeSelf)
+			return false;
+		Vector3 pos = Camera.main.WorldToScreenPoint(obj.transform.position);
+		Input.SetTouches(new Touch(0, pos, TouchPhase.Began));
+		FrameLoop.RunFrame();
+		Input.SetTouches(new Touch(0, pos, TouchPhase.Ended));
+		return true;
+	}
+
+	// The keyboard types the text into the active text field with that name and presses done.
+	public static bool Type(string name, string text)
+	{
+		GameObject obj = GameObject.Find(name);
+		if (obj == null)
+			return false;
+		TextMesh mesh = obj.GetComponents<TextMesh>().FirstOrDefault();
+		TextLabel label = obj.GetComponents<TextLabel>().FirstOrDefault();
+		if (mesh != null)
+			mesh.text = text;
+		else if (label != null)
+			label.text = text;
+		else
+			obj.GetComponent<tk2dUITextInput>().SimulateKeyboardInput(text);
+		return true;
+	}
+
+	// A prefab button sends its message ("Class.Method") to the active screen of that class.
+	public static bool Send(string message)
+	{
+		string[] w = message.Split('.');
+		Component screen = (Component)Object.FindObjectOfType(typeof(Main).Assembly.GetType(w[0]));
+		if (screen == null || !screen.gameObject.activeInHierarchy)
+			return false;
+		screen.SendMessage(w[1]);
+		return true;
 	}
 
 	// Taps the tk2dUIItem of the active GameObject with that name, as a touch would, once the game takes touches.

@@ -1,4 +1,4 @@
-// The host's part: opens the first scene, runs frames until the game quits, taps what stdin names.
+// The host's part: opens the first scene, runs frames until the game quits, gives the input that stdin's lines name.
 using System;
 using System.Collections.Concurrent;
 using System.Threading;
@@ -41,14 +41,14 @@ public static class Program
 				waited = 0;
 			if (pending != null)
 			{
-				if (FirstScene.Tap(pending))
+				if (FirstScene.Give(pending))
 				{
-					Debug.Log("[start] tap " + pending);
+					Debug.Log("[start] " + (pending.Contains(" ") ? pending : "tap " + pending));
 					pending = null;
 				}
 				else if (++waited > TapWaitFrames)
 				{
-					Debug.Log("[start] no active tk2dUIItem named " + pending);
+					Debug.Log("[start] nothing on screen for " + pending);
 					pending = null;
 				}
 			}

@@ -5,23 +5,19 @@ using Xunit;
 
 public class DungeonTests
 {
-	// The dungeon map's buildings are 3D objects of the missing map art, picked by a ray from the
-	// camera; the screen they open is opened here the way UI_DungeonMain.openUI opens it.
-	static void OpenFromDungeonMap(UI_InfoType screen)
+	// The dungeon map's building is touched; the camera flies to it and its screen opens.
+	static void OpenFromDungeonMap(DungeonMapType building, UI_InfoType screen)
 	{
 		GameSession.ToLobby();
-		GameSession.Tap("m_DungeonBtn");
-		Assert.Equal(UI_InfoType.DungeonMainUI, GameSession.Screen);
-		UIManager.instance.Dismiss_UI();
-		UIManager.instance.addUIMenu(screen);
+		GameSession.TouchDungeonBuilding(building);
+		Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == screen, 300));
 		FrameLoop.Run(5);
-		Assert.Equal(screen, GameSession.Screen);
 	}
 
 	[Fact]
 	public void TheDailyDungeonListsItsWorldsAndATicketResetsTheEntries()
 	{
-		OpenFromDungeonMap(UI_InfoType.DailyDungeon);
+		OpenFromDungeonMap(DungeonMapType.DayDungeon, UI_InfoType.DailyDungeon);
 		Assert.Equal("2", GameSession.Server.Requests.Last(r => r.Name == "GetDgnLst").Fields["DgnTp"]);
 		Dungeon_Daily daily = UnityEngine.Object.FindObjectOfType<Dungeon_Daily>();
 		Assert.True(daily.m_DungeonList[0].isOpen);
@@ -64,7 +60,7 @@ public class DungeonTests
 	[Fact]
 	public void TheTimeTowerShowsSixTowersWithTheirEntriesAndOpensTheLevels()
 	{
-		OpenFromDungeonMap(UI_InfoType.TimeTowerUI);
+		OpenFromDungeonMap(DungeonMapType.TimeTower, UI_InfoType.TimeTowerUI);
 		Assert.Equal("5", GameSession.Server.Requests.Last(r => r.Name == "GetDgnLst").Fields["DgnTp"]);
 		TowerListItem[] towers = UnityEngine.Object.FindObjectsOfType<TowerListItem>();
 		Assert.Equal(6, towers.Length);
@@ -79,7 +75,7 @@ public class DungeonTests
 	[Fact]
 	public void TheEquipmentDungeonHidesTheSlotsWithoutAWorld()
 	{
-		OpenFromDungeonMap(UI_InfoType.EquipDungeon);
+		OpenFromDungeonMap(DungeonMapType.EquipDungeon, UI_InfoType.EquipDungeon);
 		Dungeon_Equipment equip = UnityEngine.Object.FindObjectOfType<Dungeon_Equipment>();
 		Assert.Equal(new[] { true, true, false }, equip.m_DungeonList.Take(3).Select(d => d.gameObject.activeSelf).ToArray());
 		GameSession.ToLobby();

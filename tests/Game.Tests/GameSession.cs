@@ -69,6 +69,14 @@ public static class GameSession
 		FrameLoop.Run(2);
 	}
 
+	// Opens the dungeon map and touches one of its buildings as a finger would: the game's own ray picks it.
+	public static void TouchDungeonBuilding(DungeonMapType building)
+	{
+		Tap("m_DungeonBtn");
+		Assert.True(FrameLoop.RunUntil(() => FirstScene.Touch("DungeonObjPos[" + (int)building + "]"), 300), "no building " + building);
+		FrameLoop.Run(2);
+	}
+
 	public static UI_InfoType Screen { get { return UIManager.instance.NowUiBase().uiInfoType; } }
 
 	public static PopUpUI Popup

@@ -114,7 +114,7 @@ public class GuildAndTownTests
 	public void TheFreeCompanyShowsItsBossAndOffersAnotherOneThenGoesBackToTheLobby()
 	{
 		GameSession.ToLobby();
-		NetManager.instance.Send_FreCmyEnter(false, d => { FreeCompanyManager_2.instance.Receive_FreeCompanyEnter(d); FreeCompanyManager_2.instance.startFreeCompany(); });
+		GameSession.TouchDungeonBuilding(DungeonMapType.Guardian);
 		Assert.True(FrameLoop.RunUntil(() => FreeCompanyManager_2.instance.freeCompanyState == FreeCompanyState.FreeCompanyBattle, 600), Main.instance.mainState + " " + FreeCompanyManager_2.instance.freeCompanyState + " " + string.Join(",", GameSession.Server.Requests.Select(r => r.Name).TakeLast(3)));
 		Assert.Equal(UI_InfoType.InGameFreeCompanyUI_2, GameSession.Screen);
 		FreeCompanyUI_2 ui = UnityEngine.Object.FindObjectOfType<FreeCompanyUI_2>();
@@ -133,7 +133,7 @@ public class GuildAndTownTests
 		Assert.Equal(UI_InfoType.InGameFreeCompanyUI_2, GameSession.Screen);
 
 		GameSession.Tap("m_BackBtn");
-		Assert.True(FrameLoop.RunUntil(() => Main.instance.mainState == MainState.Menu && GameSession.Screen == UI_InfoType.Lobby_Menu, 600));
+		Assert.True(FrameLoop.RunUntil(() => Main.instance.mainState == MainState.Menu && GameSession.Screen == UI_InfoType.DungeonMainUI, 600));
 		GameSession.ToLobby();
 	}
 
@@ -200,7 +200,7 @@ public class GuildAndTownTests
 		{
 			// A boss left with 1 HP of 300 from an earlier fight.
 			GameSession.Server.SetReply("FreCmyEnter", "{\"Data\":{\"FreCmyLst\":[{\"LstIdx\":0,\"BossGrd\":1,\"AssetIdx\":1280,\"MaxHP\":500,\"HP\":500,\"GetFlg\":1,\"DrGold\":0,\"MonRsCnt\":0,\"DrEtcItLst\":[]},{\"LstIdx\":1,\"BossGrd\":1,\"AssetIdx\":2560,\"MaxHP\":300,\"HP\":1,\"GetFlg\":0,\"DrGold\":100,\"MonRsCnt\":0,\"DrEtcItLst\":[[1,2]]}],\"FreCmyRstTime\":\"2026-01-01 00:00:00\",\"MonLst\":[1,3]}}");
-			NetManager.instance.Send_FreCmyEnter(false, d => { FreeCompanyManager_2.instance.Receive_FreeCompanyEnter(d); FreeCompanyManager_2.instance.startFreeCompany(); });
+			GameSession.TouchDungeonBuilding(DungeonMapType.Guardian);
 			Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.FreeCompanyResultUI, 3000), FreeCompanyManager_2.instance.freeCompanyState.ToString());
 			Assert.Contains(GameSession.Server.Requests, r => r.Name == "FreCmyRwd" && r.Fields["LstIdx"] == "1" && r.Fields["Reward"] == "true");
 			UI_FreeCompanyResult result = (UI_FreeCompanyResult)UIManager.instance.NowUiBase();
@@ -232,7 +232,7 @@ public class GuildAndTownTests
 			GameSession.Server.ClearReplies();
 		}
 		GameSession.Tap("m_BackBtn");
-		Assert.True(FrameLoop.RunUntil(() => Main.instance.mainState == MainState.Menu && GameSession.Screen == UI_InfoType.Lobby_Menu, 600));
+		Assert.True(FrameLoop.RunUntil(() => Main.instance.mainState == MainState.Menu && GameSession.Screen == UI_InfoType.DungeonMainUI, 600));
 		GameSession.ToLobby();
 	}
 
@@ -240,7 +240,7 @@ public class GuildAndTownTests
 	public void ATownRoomPutToWorkWithAHeroGivesItsRewardWhenTheWorkIsDone()
 	{
 		GameSession.ToLobby();
-		NetManager.instance.Send_TownEnter(TownManager.instance.Receive_TownUIOpen);
+		GameSession.TouchDungeonBuilding(DungeonMapType.Alchemy);
 		Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.TownUI, 300));
 		GameSession.Tap("m_aMakeBtn[0]");
 		Assert.Equal(UI_InfoType.TownMakeUI, GameSession.Screen);
@@ -277,7 +277,7 @@ public class GuildAndTownTests
 
 	static void OpenPlunderList()
 	{
-		NetManager.instance.Send_TownEnter(TownManager.instance.Receive_TownUIOpen);
+		GameSession.TouchDungeonBuilding(DungeonMapType.Alchemy);
 		Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.TownUI, 300));
 		GameSession.Tap("m_AttackBtn");
 		Assert.True(FrameLoop.RunUntil(() => GameSession.Popup == PopUpUI.TownAtkLstPopup, 300));

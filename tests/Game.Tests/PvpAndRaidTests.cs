@@ -17,7 +17,7 @@ public class PvpAndRaidTests
 	public void ARankFightAgainstARivalRaisesTheRankAndShowsInTheHistory()
 	{
 		GameSession.ToLobby();
-		NetManager.instance.Send_PvpEnter(RankBattleManager.instance.setRankUserBattleDataOpenUI);
+		GameSession.TouchDungeonBuilding(DungeonMapType.RankBattle);
 		Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.RankBattle_Main, 300));
 		Assert.Equal("120", Object.FindObjectOfType<RankBattle_Main>().m_RankingPoint.text);
 		Assert.Equal(3, RankBattleManager.instance.rankUserList.Count);

@@ -20,9 +20,8 @@ public class RealTimeAndEvdafenTests
 	{
 		GameSession.ToLobby();
 		Assert.Equal(NETSTATE.CONNECT, NetSockets.instance.state);
-		UIManager.instance.Dismiss_UI();
-		UIManager.instance.addUIMenu(UI_InfoType.NetDungeonMainUI);
-		FrameLoop.Run(2);
+		GameSession.TouchDungeonBuilding(DungeonMapType.NetMode);
+		Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.NetDungeonMainUI, 300));
 		NetworkDungeonMain menu = (NetworkDungeonMain)UIManager.instance.NowUiBase();
 		Assert.True(menu.m_RealRaid.m_Btn.enabled, "the raid row is closed");
 		menu.m_RealRaid.m_Btn.SimulateClick();
@@ -218,9 +217,7 @@ public class RealTimeAndEvdafenTests
 	{
 		GameSession.ToLobby();
 		long gold = UserMain.instance.playerPoint(MoneyType.Gold);
-		GameSession.Tap("m_DungeonBtn");
-		UIManager.instance.Dismiss_UI();
-		UIManager.instance.addUIMenu(UI_InfoType.EvdafenUI);
+		GameSession.TouchDungeonBuilding(DungeonMapType.Evdafen);
 		Assert.True(FrameLoop.RunUntil(() => All<EvdafenRoomObj>().Length == 3, 300), "the floors did not come");
 		EvdafenUI tower = (EvdafenUI)UIManager.instance.NowUiBase();
 		Assert.Equal("False", GameSession.Server.Requests.Last(r => r.Name == "EvdafenEnter").Fields["Reset"], true);

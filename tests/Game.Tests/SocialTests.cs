@@ -46,9 +46,8 @@ public class SocialTests
 	public void NetworkDungeonMenuOpensTheRealRaidAndPvpScreens()
 	{
 		GameSession.ToLobby();
-		UIManager.instance.Dismiss_UI();
-		UIManager.instance.addUIMenu(UI_InfoType.NetDungeonMainUI);
-		FrameLoop.Run(2);
+		GameSession.TouchDungeonBuilding(DungeonMapType.NetMode);
+		Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.NetDungeonMainUI, 300));
 		NetworkDungeonMain menu = (NetworkDungeonMain)UIManager.instance.NowUiBase();
 		Assert.True(menu.m_Pvp.m_Btn.enabled, "the PvP row is closed");
 		menu.m_Pvp.m_Btn.SimulateClick();
