@@ -247,6 +247,7 @@ namespace UnityEngine
 					foreach (FieldInfo f in Cloner.SerializedFields(ty))
 					{
 						Type ft = f.FieldType;
+						if (PrefabArrays.Empty(type, f.Name)) continue;
 						Array typed = PrefabArrays.Typed(ty, f.Name, ft, c.m_GameObject);
 						if (typed != null) { f.SetValue(c, typed); continue; }
 						object number;
@@ -260,7 +261,7 @@ namespace UnityEngine
 						}
 						if (!typeof(Object).IsAssignableFrom(ft)) continue;
 						if (!Object.IsNull((Object)f.GetValue(c))) continue;
-						Object value = MakeFor(c.m_GameObject, f.Name, ft);
+						Object value = MakeFor(PrefabArrays.Grouped(ty, f.Name) ? NewChild(c.m_GameObject, f.Name + "Group") : c.m_GameObject, f.Name, ft);
 						if (!ReferenceEquals(value, null)) f.SetValue(c, value);
 					}
 				}

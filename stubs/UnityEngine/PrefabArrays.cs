@@ -15,6 +15,8 @@ namespace UnityEngine
 			{ "UnitPopup.m_aSkillIcon", 3 }, { "UnitPopup.m_aSkillInfoIcon", 3 }, { "UnitPopup.m_aSkillTexture", 3 },
 			{ "MissionMainUI.m_AlramIcons", 4 },
 			{ "LanguagePopControl.m_LanguageBtns", 10 },
+			{ "PartyCombieInfo.m_info", 4 },
+			{ "WorldObj.m_aStageTr", 16 },
 		};
 
 		// "Class.field" → the component class of each element, for arrays of a base class whose elements are
@@ -29,6 +31,28 @@ namespace UnityEngine
 		{
 			{ "BuffIconUICon.m_nLineFeedCount", 4 },
 		};
+
+		// "Class.field" the prefab leaves empty, Class being the prefab's script.
+		static readonly HashSet<string> s_Empty = new HashSet<string> { "InGameGuildBattleUI.m_LeftTimeTextMesh" };
+
+		// "Class.field" whose object sits in a group of its own in the prefab (its parent).
+		static readonly HashSet<string> s_Grouped = new HashSet<string> { "SetMemberMonUI.SelectBackBtn", "SetMemberMonUI.SelectOkBtn" };
+
+		// Prefab name → the script on it.
+		static readonly Dictionary<string, string> s_Scripts = new Dictionary<string, string>
+		{
+			{ "Chatting_shout", "Chatting_Shout" }, { "Chatting_BlockList", "Chatting_BlockList" },
+		};
+
+		internal static bool Empty(Type script, string field) { return s_Empty.Contains(script.Name + "." + field); }
+
+		internal static bool Grouped(Type declaring, string field) { return s_Grouped.Contains(declaring.Name + "." + field); }
+
+		internal static Type Script(string prefab)
+		{
+			string name;
+			return s_Scripts.TryGetValue(prefab, out name) ? FrameLoop.FindTypeByName(name) : null;
+		}
 
 		internal static bool Value(Type declaring, string field, out object value)
 		{

@@ -119,6 +119,8 @@ namespace UnityEngine
 		{
 			GameObject go = new GameObject(LastPart(path), true);
 			go.m_Placeholder = true;
+			Type script = PrefabArrays.Script(go.name);
+			if (script != null) go.AddComponentInternal(script, true, true);
 			return go;
 		}
 

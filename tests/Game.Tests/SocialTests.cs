@@ -128,13 +128,9 @@ public class SocialTests
 		Assert.True(ChatShows(me + " : hello channel"), "the line did not come back");
 		Assert.Equal("", Chatting_Window.instance.m_InputText.Text);
 
-		// The shout popup is a prefab the window only instantiates; on the stand-in its script is
-		// found on the placeholder copy.
 		GameSession.Tap("m_ShotBtn");
-		Chatting_Shout shout = GameObject.Find("Chatting_shout(Clone)").GetComponent<Chatting_Shout>();
-		FrameLoop.Run(1);
-		shout.m_InputText.Text = "big news";
-		shout.m_ShoutBtn.SimulateClick();
+		All<Chatting_Shout>().Single().m_InputText.Text = "big news";
+		GameSession.Tap("m_ShoutBtn");
 		Assert.True(ChatShows("[!] " + me + " : big news"), "the shout did not come back");
 
 		using (var other = new SocketPeer())
@@ -149,6 +145,9 @@ public class SocialTests
 			info.m_BlockBtn.SimulateClick();
 			Assert.True(FrameLoop.RunUntil(() => NetSockets.instance.Check_BlockUser(2101), 100), "the player was not blocked");
 			Assert.Equal("0", LastRequest("SetChatBlc").Fields["BlcClrTp"]);
+			GameSession.Tap("m_BlkListBtn");
+			Assert.Equal("Elin", All<BlockListItem>().Single().m_NickName.text);
+			All<Chatting_BlockList>().Single().m_OutBtn.SimulateClick();
 		}
 		NetSockets.instance.BlockList.Remove(2101);
 		GameSession.ToLobby();

@@ -271,14 +271,6 @@ public class StageTests
 			GameSession.Tap("m_StoryBtn");
 			Assert.Equal(UI_InfoType.SetMemberMonUI, GameSession.Screen);
 			SetMemberMonUI ui = (SetMemberMonUI)UIManager.instance.NowUiBase();
-			// The screen shows and hides each button's own group (its parent in the prefab); the
-			// placeholder prefab has none, so the buttons get one here.
-			foreach (tk2dUIItem button in new[] { ui.SelectBackBtn, ui.SelectOkBtn })
-			{
-				GameObject group = new GameObject(button.name + "Group");
-				group.transform.parent = ui.BtnParent;
-				button.transform.parent = group.transform;
-			}
 			string[] steps = { "Knight", "Ranger", "Cleric" };
 			for (int i = 0; i < steps.Length; i++)
 			{
