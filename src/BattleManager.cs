@@ -535,7 +535,7 @@ public class BattleManager
                     if (GameData.SelectStage.dungeonType != DungeonType.Daily)
                     {
                         List<WaveMonData> m_WaveList = null;
-                        // Rounds 1 to 3 are preloaded (Round4 is excluded). Any wave unit of the
+                        // Rounds 1 to 3 are preloaded (Finish is excluded). Any wave unit of the
                         // RaidBoss group marks the whole stage as a raid-boss stage.
                         for (BattleRound round = BattleRound.Round1; round < BattleRound.Finish; round++)
                         {
@@ -1676,7 +1676,7 @@ public class BattleManager
                         return;
                     }
                     // Normal stages continue until the round counter, already incremented by
-                    // set_Win, reaches Round4. Raid-boss stages clear after their single round.
+                    // set_Win, reaches Finish. Raid-boss stages clear after their single round.
                     if (!m_bRaidBossStg && m_BattleRound < BattleRound.Finish)
                     {
                         set_BattleState(BattleState.NextMoveWait);

@@ -13,11 +13,6 @@ public class GuildTopMenu : MonoBehaviour
 	private GuildTabType m_CurrentTab = GuildTabType.GuildMain;
 	private bool m_bInit = false;
 
-	public GuildTabType currentTab
-	{
-		get { return m_CurrentTab; }
-	}
-
 	public void init(GuildTabType _tab)
 	{
 		m_CurrentTab = _tab;

@@ -52,8 +52,6 @@ public class RaidManager
 	public RaidResult result = RaidResult.NONE;
 	public System.Random raidRandom = new System.Random(0);
 
-	public bool isRoomMaster { get { return MyUnitIndex == RoomMasterIdx; } }
-
 	/// <summary>
 	/// 전투 시작 : 데미지, 결과를 비우고 모든 유저가 같은 순서의 난수를 쓰도록 레이드 번호로 난수를 시작한다.
 	/// 보스 체력은 보스 유닛 체력에 참가 인원을 곱한 값.

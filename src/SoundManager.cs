@@ -42,7 +42,6 @@ public class SoundManager : MonoBehaviour
 	private Dictionary<SoundIndex, AudioSource> m_LoopFxDic = new Dictionary<SoundIndex, AudioSource>();
 
 	private SoundIndex m_NowBgm = SoundIndex.NONE;
-	private string m_sLastFx = string.Empty;
 
 	void init()
 	{
@@ -63,18 +62,6 @@ public class SoundManager : MonoBehaviour
 	public bool EffSoundOn
 	{
 		get { return m_bEffSoundOn; }
-	}
-
-	// 지금 배경음
-	public SoundIndex nowBgm
-	{
-		get { return m_NowBgm; }
-	}
-
-	// 마지막으로 낸 효과음 이름
-	public string lastFxSound
-	{
-		get { return m_sLastFx; }
 	}
 
 	public void BgmOn(bool _bOn)
@@ -125,8 +112,7 @@ public class SoundManager : MonoBehaviour
 	{
 		if (!m_bEffSoundOn) return;
 
-		m_sLastFx = _index.ToString();
-		AudioClip clip = Resources.Load(FXPath + m_sLastFx) as AudioClip;
+		AudioClip clip = Resources.Load(FXPath + _index.ToString()) as AudioClip;
 		if (_bLoop)
 		{
 			AudioSource source;
@@ -172,7 +158,6 @@ public class SoundManager : MonoBehaviour
 	{
 		if (!m_bEffSoundOn || string.IsNullOrEmpty(_name)) return;
 
-		m_sLastFx = _name;
 		AudioClip clip = AssetManager.instance.LoadFxSound(_name);
 		if (clip != null)
 		{

@@ -129,7 +129,7 @@ public class ThirdPartyManager : MonoBehaviour
     public void setDungeonBattleEnd(DungeonResult _result)
     {
         if(m_pStageTableData != null){
-            //종료시 정상적으로 끝난것은 DungeonResult.RESULT_SUCCESE
+            //종료시 정상적으로 끝난것은 DungeonResult.Sucess
             if(_result == DungeonResult.Sucess)
             {
                 m_pGA.LogEvent(StageCom, m_pStageTableData.stageName, m_pStageTableData.dungeonType.ToString(), 0);

@@ -58,7 +58,7 @@ public class TitleUIControl : UIBase
         TextData.commonStringBuilder.Append("a");
         m_gameVersion.text = TextData.commonStringBuilder.ToString();
 
-        // Index 15 is the same base used by UpdateTitleState, so this is the text for the Wait
+        // Index 15 is the same base used by UpdateTitleState, so this is the text for the GameLoginWait
         // state offset.
         statusText.text = TextData.TitleText[15];
     }
@@ -122,8 +122,8 @@ public class TitleUIControl : UIBase
             if (titleMain.state <= TITLESTATE.None || titleMain.state >= TITLESTATE.Invalid)
                 return;
 
-            // Maps state to text as 15 + (state - Wait); Wait gives TitleText[15], the state after
-            // Wait gives [16], and so on.
+            // Maps state to text as 15 + (state - GameLoginWait); GameLoginWait gives TitleText[15], the state after
+            // GameLoginWait gives [16], and so on.
             statusText.text = TextData.TitleText[15 - (int)TITLESTATE.GameLoginWait + (int)titleMain.state];
             m_uiTitleState = titleMain.state;
         }

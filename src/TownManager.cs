@@ -20,7 +20,6 @@ public class TownManager
 	private List<TownDefenceData> m_TownDefenceDataList = new List<TownDefenceData>();
 	private TownBattleUserData m_TownBattleUserData = new TownBattleUserData();
 	private List<GetItemData> m_GetItemDataList = new List<GetItemData>();
-	private bool m_bTownAlarm = false;
 
 	/// <summary>
 	/// When the first town work ends (FreFstComTime of the user data).
@@ -55,7 +54,6 @@ public class TownManager
 	public List<TownDefenceData> townDefenceDataList { get { return m_TownDefenceDataList; } }
 	public TownBattleUserData townBattleUserData { get { return m_TownBattleUserData; } }
 	public List<GetItemData> getItemDataList { get { return m_GetItemDataList; } }
-	public bool townAlarm { get { return m_bTownAlarm; } }
 	#endregion
 
 	public void init_Town()
@@ -70,7 +68,6 @@ public class TownManager
 		m_TownDefenceDataList.Clear();
 		m_TownBattleUserData.init();
 		m_GetItemDataList.Clear();
-		m_bTownAlarm = false;
 	}
 
 	#region Receive
@@ -263,19 +260,15 @@ public class TownManager
 	}
 
 	/// <summary>
-	/// The alarm is on while a town's work has ended and its reward waits; townCheckTime becomes
-	/// the earliest end of the towns still at work.
+	/// townCheckTime becomes the earliest end of the towns still at work.
 	/// </summary>
 	public void set_TownAlarm()
 	{
-		m_bTownAlarm = false;
 		DateTime checkTime = DateTime.MaxValue;
 		for (int i = 0; i < m_TownDataList.Count; i++)
 		{
 			if (m_TownDataList[i].bMake == false) continue;
-			if (m_TownDataList[i].bComplete)
-				m_bTownAlarm = true;
-			else if (m_TownDataList[i].endTime < checkTime)
+			if (!m_TownDataList[i].bComplete && m_TownDataList[i].endTime < checkTime)
 				checkTime = m_TownDataList[i].endTime;
 		}
 		if (checkTime != DateTime.MaxValue)

@@ -172,7 +172,7 @@ public class TownUI : UIBase {
             for(int i = 0; i < m_TownRoomObjArr.Length; i++) {
                 if(m_TownRoomObjArr[i] != null) {
                     // An attack is allowed only if at least one of the user's own rooms holds a
-                    // real town (neither Empty nor None) that has been built.
+                    // real town (neither Empty nor Mercenary) that has been built.
                     if((m_TownRoomObjArr[i].townData.townType != TownType.Empty && m_TownRoomObjArr[i].townData.townType != TownType.Mercenary)
                         && m_TownRoomObjArr[i].bMake == true) {
 

@@ -10,7 +10,6 @@ using CodeStage.AntiCheat.ObscuredTypes;
 public class UnitData
 {
 	public const int SKILL_SLOT_NUM = 7;
-	public const int POLISHING_STAR_NUM = 6;
 
 	#region 생성자
 	public UnitData(Dictionary<string, object> _data)
@@ -80,7 +79,6 @@ public class UnitData
 		set_TableData(_tableID);
 		m_nLevel = _nLevel;
 		m_nEvolutionNum = _nEvolution;
-		m_bNewUnit = _bGetUnit;
 		reset_UnitData();
 	}
 
@@ -171,7 +169,6 @@ public class UnitData
 	private int m_nPiece;
 	private int m_nPower;
 	private long m_lTimeStamp;
-	private bool m_bNewUnit;
 
 	private ObscuredInt[] m_SkillLevelArr;
 	private EquipmentData[] m_EquipmentArr;
@@ -225,7 +222,6 @@ public class UnitData
 	public int piece { get { return m_nPiece; } }
 	public int power { get { return m_nPower; } }
 	public long f_ts { get { return m_lTimeStamp; } }
-	public bool bNewUnit { get { return m_bNewUnit; } }
 
 	public ObscuredInt[] skillLevelArr { get { return m_SkillLevelArr; } }
 	public EquipmentData[] equipmentArr { get { return m_EquipmentArr; } }
@@ -359,7 +355,6 @@ public class UnitData
 		{
 			if (m_SkillLevelArr[i] <= 0) m_SkillLevelArr[i] = 1;
 		}
-		m_bNewUnit = true;
 		m_lTimeStamp = DateTime.Now.Ticks;
 		reset_UnitData();
 	}

@@ -395,7 +395,7 @@ public class Unit_IconObj : MonoBehaviour
 
     public void setAtkType(bool bShow, TimeDungeonType _type)
     {
-        // The attack type icon shows only for the All and Wizard dungeon types, and never without
+        // The attack type icon shows only for the Arena and Wizard dungeon types, and never without
         // unit data.
         if ((bShow == true) && (_type != TimeDungeonType.Arena && _type != TimeDungeonType.Wizard))
             bShow = false;

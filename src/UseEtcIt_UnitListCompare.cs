@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Compares unit cards by level then exp, by upgrade number, or by table grade. The last two break
+/// Compares unit cards by level then exp, by upgrade number, or by evolutionNum. The last two break
 /// ties on f_ts. m_Flag picks descending order.
 /// </summary>
 public class UseEtcIt_UnitListCompare : IComparer<UseExpItemUnit_CardObj>

@@ -121,7 +121,6 @@ public class PvpAndRaidTests
 		GameObject unit = null;
 		AssetManager.instance.LoadUnit(asset, name => unit = UnitManager.instance.make_GUIUnit(name, Vector3.zero, Vector3.zero, scene.transform, TextData.GUILayer, true));
 		Assert.True(FrameLoop.RunUntil(() => unit != null, 300));
-		unit.GetComponent<UnitAttackData>();
 		Animation ani = unit.GetComponent<Animation>();
 		UnitTestControlView view = scene.AddComponent<UnitTestControlView>();
 		FrameLoop.Run(2);

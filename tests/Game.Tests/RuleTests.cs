@@ -302,7 +302,7 @@ public class TableTimeAndMissionRuleTests
 		}
 	}
 
-	// Jc's MissionTests check the order by status; within one status the kind decides.
+	// MissionTests check the order by status; within one status the kind decides.
 	[Fact]
 	public void MissionsOfOneStatusPutSoulStoneRewardsOrSpecialIndicesFirst()
 	{

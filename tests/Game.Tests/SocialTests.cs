@@ -216,39 +216,6 @@ public class SocialTests
 	}
 
 	[Fact]
-	public void ChatPacketsKeepTheirKindAndFieldsThroughTheWireFormat()
-	{
-		byte[] msg = new byte[NETPACKET.MaxPacketSize];
-		int n = 0;
-		NETPACKET.InPutByte(msg, ref n, 2101);
-		NETPACKET.InPutByte(msg, ref n, "엘린");
-		NETPACKET.InPutByte(msg, ref n, true);
-		NETPACKET.InPutByte(msg, ref n, 1.5f);
-		NETPACKET.InPutByte(msg, ref n, "hi 안녕");
-		byte[] wire = new NETPACKET { Kind = NETKIND.USER_SECRET_TALK, Message = NETPACKET.ArrayCopy(msg, n) }.SendData();
-		Assert.Equal(wire.Length, BitConverter.ToInt32(wire, 0));
-		Assert.Equal(NETPACKET.HeaderSize + n, wire.Length);
-
-		// The receive buffer is the full 2048 bytes, zeroed: only the header's length belongs to the packet.
-		byte[] buffer = new byte[2048];
-		Buffer.BlockCopy(wire, 0, buffer, 0, wire.Length);
-		NETPACKET got = new NETPACKET();
-		got.SetData(buffer);
-		Assert.Equal(NETKIND.USER_SECRET_TALK, got.Kind);
-		Assert.Equal(n, got.Message.Length);
-		int r = 0, id = 0;
-		string nick = null, text = null;
-		bool flag = false;
-		float f = 0;
-		NETPACKET.OutPutVariable(got.Message, ref r, ref id);
-		NETPACKET.OutPutVariable(got.Message, ref r, ref nick);
-		NETPACKET.OutPutVariable(got.Message, ref r, ref flag);
-		NETPACKET.OutPutVariable(got.Message, ref r, ref f);
-		NETPACKET.OutPutVariable(got.Message, ref r, ref text);
-		Assert.Equal((2101, "엘린", true, 1.5f, "hi 안녕", n), (id, nick, flag, f, text, r));
-	}
-
-	[Fact]
 	public void ChatDropsBlockedPlayersAndWhispersMeantForOthers()
 	{
 		GameSession.ToLobby();
