@@ -21,8 +21,6 @@ namespace Android
 	{
 		static readonly object s_Lock = new object();
 		static readonly List<LocalNotification> s_Notifications = new List<LocalNotification>();
-		static readonly List<string> s_OpenedUrls = new List<string>();
-		static readonly Dictionary<string, List<object>> s_Prices = new Dictionary<string, List<object>>();
 
 		/// <summary>Messages to the Unity side (object name, method, argument), as UnityPlayer.UnitySendMessage sends them.</summary>
 		public static event Action<string, string, string> SendToUnity;
@@ -31,7 +29,6 @@ namespace Android
 		public static bool QuitDialogAnswer = true;
 		public static bool Authorized = false;
 		public static string DeveloperPageUrl = "market://search?q=pub:Developer";
-		public static string LastQuitDialogMessage;
 
 		public static string GetCountry()
 		{
@@ -62,7 +59,6 @@ namespace Android
 
 		public static void ShowQuitDialog(string message, string listenerObject)
 		{
-			LastQuitDialogMessage = message;
 			Action<string, string, string> handler = SendToUnity;
 			if (handler != null)
 				handler(listenerObject, "onAppQuitDialogResult", QuitDialogAnswer ? "1" : "0");
@@ -93,40 +89,12 @@ namespace Android
 
 		public static void OpenUrl(string url)
 		{
-			lock (s_Lock) { s_OpenedUrls.Add(url); }
 		}
 
-		public static List<string> OpenedUrls
-		{
-			get { lock (s_Lock) { return new List<string>(s_OpenedUrls); } }
-		}
-
-		/// <summary>Store price of a product: [price text, currency code, price in micros]; none is known unless set.</summary>
+		/// <summary>Store price of a product: [price text, currency code, price in micros]; none is known.</summary>
 		public static List<object> GetProductPrice(string productId)
 		{
-			lock (s_Lock)
-			{
-				List<object> price;
-				return s_Prices.TryGetValue(productId, out price) ? new List<object>(price) : null;
-			}
-		}
-
-		public static void SetProductPrice(string productId, string priceText, string currency, long micros)
-		{
-			lock (s_Lock) { s_Prices[productId] = new List<object> { priceText, currency, micros }; }
-		}
-
-		public static void Reset()
-		{
-			lock (s_Lock)
-			{
-				s_Notifications.Clear();
-				s_OpenedUrls.Clear();
-				s_Prices.Clear();
-			}
-			QuitDialogAnswer = true;
-			Authorized = false;
-			LastQuitDialogMessage = null;
+			return null;
 		}
 	}
 }

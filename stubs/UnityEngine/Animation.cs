@@ -11,29 +11,11 @@ namespace UnityEngine
 	public enum AnimationBlendMode { Blend = 0, Additive = 1 }
 	public enum AnimationCullingType { AlwaysAnimate = 0, BasedOnRenderers = 1, BasedOnClipBounds = 2, BasedOnUserBounds = 3 }
 
-	public sealed class AnimationEvent
-	{
-		public string functionName { get; set; }
-		public float time { get; set; }
-		public string stringParameter { get; set; }
-		public float floatParameter { get; set; }
-		public int intParameter { get; set; }
-		public Object objectReferenceParameter { get; set; }
-	}
-
 	public sealed class AnimationClip : Object
 	{
 		public float length { get; set; } = 1f;
-		public float frameRate { get; set; } = 30f;
 		public WrapMode wrapMode { get; set; }
-		public bool legacy { get; set; } = true;
-		public Bounds localBounds { get; set; }
-		public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
 		public AnimationClip() { }
-		public void AddEvent(AnimationEvent evt) { List<AnimationEvent> l = new List<AnimationEvent>(events); l.Add(evt); events = l.ToArray(); }
-		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) { }
-		public void ClearCurves() { }
-		public void EnsureQuaternionContinuity() { }
 	}
 
 	public class AnimationState
@@ -44,23 +26,13 @@ namespace UnityEngine
 		internal QueueMode m_QueueMode;
 		public AnimationClip clip { get; internal set; }
 		public string name { get; set; }
-		public bool enabled
-		{
-			get { return m_Enabled; }
-			set { m_Enabled = value; if (value) m_Queued = false; }
-		}
 		public float weight { get; set; } = 1f;
 		public WrapMode wrapMode { get; set; }
 		public float time { get; set; }
 		public float speed { get; set; } = 1f;
 		public float length { get { return clip != null ? clip.length : 0f; } }
-		public float normalizedTime { get { float l = length; return l > 0f ? time / l : 0f; } set { time = value * length; } }
-		public float normalizedSpeed { get { float l = length; return l > 0f ? speed / l : 0f; } set { speed = value * length; } }
 		public int layer { get; set; }
 		public AnimationBlendMode blendMode { get; set; }
-		public void AddMixingTransform(Transform mix) { }
-		public void AddMixingTransform(Transform mix, bool recursive) { }
-		public void RemoveMixingTransform(Transform mix) { }
 
 		internal WrapMode EffectiveWrap
 		{
@@ -87,7 +59,6 @@ namespace UnityEngine
 		public bool playAutomatically { get; set; } = true;
 		public WrapMode wrapMode { get; set; } = WrapMode.Default;
 		public bool animatePhysics { get; set; }
-		public bool animateOnlyIfVisible { get; set; } = true;
 		public AnimationCullingType cullingType { get; set; } = AnimationCullingType.AlwaysAnimate;
 		public Bounds localBounds { get; set; }
 
@@ -121,10 +92,6 @@ namespace UnityEngine
 			if (s == null) { s = new AnimationState { m_Owner = this, name = newName }; m_States.Add(s); }
 			s.clip = clip;
 		}
-		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame) { AddClip(clip, newName); }
-		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame, bool addLoopFrame) { AddClip(clip, newName); }
-		public void RemoveClip(string clipName) { AnimationState s = Find(clipName); if (s != null) m_States.Remove(s); }
-		public void RemoveClip(AnimationClip clip) { m_States.RemoveAll(s => s.clip == clip); }
 
 		string DefaultName
 		{
@@ -153,14 +120,8 @@ namespace UnityEngine
 			return true;
 		}
 		public void CrossFade(string animation) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
-		public void Blend(string animation) { AnimationState s = GetOrCreate(animation); if (!s.m_Enabled) s.time = 0f; s.m_Enabled = true; }
-		public void Blend(string animation, float targetWeight) { Blend(animation); GetOrCreate(animation).weight = targetWeight; }
-		public void Blend(string animation, float targetWeight, float fadeLength) { Blend(animation, targetWeight); }
 
 		public AnimationState PlayQueued(string animation) { return PlayQueued(animation, QueueMode.CompleteOthers, PlayMode.StopSameLayer); }
-		public AnimationState PlayQueued(string animation, QueueMode queue) { return PlayQueued(animation, queue, PlayMode.StopSameLayer); }
 		public AnimationState PlayQueued(string animation, QueueMode queue, PlayMode mode)
 		{
 			if (queue == QueueMode.PlayNow || !isPlaying)
@@ -183,16 +144,9 @@ namespace UnityEngine
 			return q;
 		}
 		public AnimationState CrossFadeQueued(string animation) { return PlayQueued(animation); }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength) { return PlayQueued(animation); }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) { return PlayQueued(animation, queue); }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue, PlayMode mode) { return PlayQueued(animation, queue, mode); }
 
 		public void Stop() { foreach (AnimationState s in m_States) { s.m_Enabled = false; s.time = 0f; s.m_Queued = false; } }
-		public void Stop(string name) { AnimationState s = Find(name); if (s != null) { s.m_Enabled = false; s.time = 0f; } }
-		public void Rewind() { foreach (AnimationState s in m_States) s.time = 0f; }
-		public void Rewind(string name) { AnimationState s = Find(name); if (s != null) s.time = 0f; }
 		public void Sample() { }
-		public void SyncLayer(int layer) { }
 
 		public IEnumerator GetEnumerator() { return new List<AnimationState>(m_States).GetEnumerator(); }
 
@@ -246,68 +200,6 @@ namespace UnityEngine
 		}
 	}
 
-	public struct Keyframe
-	{
-		public float time { get; set; }
-		public float value { get; set; }
-		public float inTangent { get; set; }
-		public float outTangent { get; set; }
-		public Keyframe(float time, float value) : this() { this.time = time; this.value = value; }
-		public Keyframe(float time, float value, float inTangent, float outTangent) : this() { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
-	}
-
-	[Serializable]
-	public sealed class AnimationCurve
-	{
-		public Keyframe[] keys = new Keyframe[0];
-		public WrapMode preWrapMode { get; set; }
-		public WrapMode postWrapMode { get; set; }
-		public AnimationCurve() { }
-		public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
-		public int length { get { return keys.Length; } }
-		public Keyframe this[int index] { get { return keys[index]; } }
-		public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
-		public int AddKey(Keyframe key)
-		{
-			List<Keyframe> l = new List<Keyframe>(keys);
-			l.Add(key);
-			l.Sort((a, b) => a.time.CompareTo(b.time));
-			keys = l.ToArray();
-			return l.IndexOf(key);
-		}
-		public float Evaluate(float time)
-		{
-			if (keys.Length == 0) return 0f;
-			if (time <= keys[0].time) return keys[0].value;
-			Keyframe last = keys[keys.Length - 1];
-			if (time >= last.time) return last.value;
-			for (int i = 0; i < keys.Length - 1; i++)
-			{
-				Keyframe a = keys[i], b = keys[i + 1];
-				if (time >= a.time && time <= b.time)
-				{
-					float dt = b.time - a.time;
-					float t = dt > 0f ? (time - a.time) / dt : 0f;
-					float t2 = t * t, t3 = t2 * t;
-					float h00 = 2 * t3 - 3 * t2 + 1, h10 = t3 - 2 * t2 + t, h01 = -2 * t3 + 3 * t2, h11 = t3 - t2;
-					return h00 * a.value + h10 * dt * a.outTangent + h01 * b.value + h11 * dt * b.inTangent;
-				}
-			}
-			return last.value;
-		}
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			float tangent = (valueEnd - valueStart) / (timeEnd - timeStart);
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
-		}
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
-		}
-	}
-
-	public enum ParticleSystemSimulationSpace { Local = 0, World = 1 }
-
 	public sealed class ParticleSystem : Component
 	{
 		bool m_Playing, m_Paused, m_AutoPlayed;
@@ -321,20 +213,10 @@ namespace UnityEngine
 		public float startSpeed { get; set; } = 5f;
 		public float startSize { get; set; } = 1f;
 		public Color startColor { get; set; } = Color.white;
-		public float startRotation { get; set; }
 		public float gravityModifier { get; set; }
-		public float emissionRate { get; set; } = 10f;
 		public bool enableEmission { get; set; } = true;
 		public float playbackSpeed { get; set; } = 1f;
-		public int maxParticles { get; set; } = 1000;
-		public uint randomSeed { get; set; }
-		public ParticleSystemSimulationSpace simulationSpace { get; set; }
-		public int particleCount { get { return m_Playing && enableEmission ? (int)Mathf.Min(maxParticles, emissionRate * Mathf.Min(m_Time, startLifetime)) : 0; } }
 		public float time { get { return m_Time; } set { m_Time = value; } }
-		public bool isPlaying { get { return m_Playing && !m_Paused; } }
-		public bool isPaused { get { return m_Paused; } }
-		public bool isStopped { get { return !m_Playing && !m_Paused; } }
-		public bool isEmitting { get { return isPlaying && enableEmission; } }
 
 		internal override bool NeedsEngineUpdate { get { return true; } }
 
@@ -343,7 +225,6 @@ namespace UnityEngine
 			if (!withChildren) return new[] { this };
 			return gameObject.GetComponentsInChildren<ParticleSystem>(true);
 		}
-		public void Play() { Play(true); }
 		public void Play(bool withChildren)
 		{
 			foreach (ParticleSystem p in Targets(withChildren))
@@ -352,21 +233,7 @@ namespace UnityEngine
 				p.m_Playing = true; p.m_Paused = false; p.m_AutoPlayed = true;
 			}
 		}
-		public void Stop() { Stop(true); }
-		public void Stop(bool withChildren) { foreach (ParticleSystem p in Targets(withChildren)) { p.m_Playing = false; p.m_Paused = false; p.m_AutoPlayed = true; } }
-		public void Pause() { Pause(true); }
 		public void Pause(bool withChildren) { foreach (ParticleSystem p in Targets(withChildren)) { if (p.m_Playing) p.m_Paused = true; p.m_AutoPlayed = true; } }
-		public void Clear() { Clear(true); }
-		public void Clear(bool withChildren) { }
-		public bool IsAlive() { return IsAlive(true); }
-		public bool IsAlive(bool withChildren) { foreach (ParticleSystem p in Targets(withChildren)) if (p.m_Playing) return true; return false; }
-		public void Simulate(float t) { Simulate(t, true, true); }
-		public void Simulate(float t, bool withChildren) { Simulate(t, withChildren, true); }
-		public void Simulate(float t, bool withChildren, bool restart)
-		{
-			foreach (ParticleSystem p in Targets(withChildren)) { if (restart) p.m_Time = 0f; p.m_Time += t; p.m_Playing = true; p.m_Paused = true; p.m_AutoPlayed = true; }
-		}
-		public void Emit(int count) { }
 
 		internal override void EngineUpdate()
 		{

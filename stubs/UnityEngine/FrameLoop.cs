@@ -17,10 +17,9 @@ namespace UnityEngine
 		public static readonly List<Exception> Exceptions = new List<Exception>();
 
 		public static bool Quitting { get; private set; }
-		public static bool InFrame { get { return s_InFrame; } }
 
 		internal static double s_Time, s_UnscaledTime, s_RealTime, s_LevelLoadTime;
-		internal static float s_DeltaTime = 1f / 30f, s_UnscaledDeltaTime = 1f / 30f, s_TimeScale = 1f, s_MaximumDeltaTime = 1f / 3f, s_FixedDeltaTime = 0.02f;
+		internal static float s_DeltaTime = 1f / 30f, s_UnscaledDeltaTime = 1f / 30f, s_TimeScale = 1f, s_MaximumDeltaTime = 1f / 3f;
 		internal static int s_FrameCount;
 		static bool s_InFrame, s_InEndOfFrame, s_QuitPending;
 
@@ -113,60 +112,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static void SendApplicationPause(bool paused)
-		{
-			foreach (MonoBehaviour b in s_Behaviours.ToArray())
-			{
-				if (b.m_Destroyed || !b.m_Awoken || !b.m_GameObject.IsLive) continue;
-				LifecycleMethods lm = Methods(b.GetType());
-				if (lm.OnApplicationPause != null) Call(b, lm.OnApplicationPause, new object[] { paused });
-			}
-			foreach (MonoBehaviour b in s_Behaviours.ToArray())
-			{
-				if (b.m_Destroyed || !b.m_Awoken || !b.m_GameObject.IsLive) continue;
-				LifecycleMethods lm = Methods(b.GetType());
-				if (lm.OnApplicationFocus != null) Call(b, lm.OnApplicationFocus, new object[] { !paused });
-			}
-		}
-
-		public static void Reset()
-		{
-			foreach (GameObject go in s_Objects.ToArray())
-			{
-				if (go.m_Destroyed || !ReferenceEquals(go.m_Transform.m_Parent, null)) continue;
-				try { DestroyGameObject(go); } catch (Exception e) { Debug.LogException(e); }
-			}
-			s_Objects.Clear();
-			s_Behaviours.Clear();
-			s_Engine.Clear();
-			s_Coroutines.Clear();
-			s_Invokes.Clear();
-			s_PendingDestroy.Clear();
-			lock (s_PendingWww) s_PendingWww.Clear();
-			s_PendingLevel = null;
-			s_PendingLevelOp = null;
-			s_LevelIndices.Clear();
-			s_Time = s_UnscaledTime = s_RealTime = s_LevelLoadTime = 0;
-			s_DeltaTime = s_UnscaledDeltaTime = StepSeconds;
-			s_TimeScale = 1f;
-			s_MaximumDeltaTime = 1f / 3f;
-			s_FixedDeltaTime = 0.02f;
-			s_FrameCount = 0;
-			s_QuitPending = false;
-			Quitting = false;
-			Exceptions.Clear();
-			Input.ResetAll();
-			Application.ResetState();
-			Screen.ResetState();
-			Resources.ResetState();
-			PlayerPrefs.ResetCache();
-			Random.ResetState();
-			TouchScreenKeyboard.ResetState();
-			Shader.ResetState();
-			RenderSettings.ResetState();
-			Physics.ResetState();
-		}
-
 		// ---------------------------------------------------------------- registration
 		internal static void RegisterGameObject(GameObject go) { s_Objects.Add(go); }
 
@@ -179,15 +124,6 @@ namespace UnityEngine
 				if (lifecycle && c.m_GameObject.IsLive) AwakeAndEnable(mb);
 			}
 			if (c.NeedsEngineUpdate) s_Engine.Add(c);
-		}
-
-		internal static IEnumerable<GameObject> SceneObjects()
-		{
-			for (int i = 0; i < s_Objects.Count; i++)
-			{
-				GameObject go = s_Objects[i];
-				if (!go.m_Destroyed) yield return go;
-			}
 		}
 
 		internal static IEnumerable<Object> FindObjects(Type type, bool firstOnly)
@@ -314,12 +250,6 @@ namespace UnityEngine
 				Debug.LogException(e);
 				return null;
 			}
-		}
-
-		internal static void CallIfExists(object target, string name)
-		{
-			MethodInfo m = FindMethod(target.GetType(), name, 0);
-			if (m != null) Call(target, m, null);
 		}
 
 		static void AwakeAndEnable(MonoBehaviour mb)
@@ -652,17 +582,6 @@ namespace UnityEngine
 			}
 			s_Invokes.Add(new InvokeEntry { owner = owner, method = method, time = s_Time + time, repeat = repeat });
 		}
-		internal static void CancelInvoke(MonoBehaviour owner, string method)
-		{
-			foreach (InvokeEntry e in s_Invokes)
-				if (ReferenceEquals(e.owner, owner) && (method == null || e.method == method)) e.cancelled = true;
-		}
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			foreach (InvokeEntry e in s_Invokes)
-				if (!e.cancelled && ReferenceEquals(e.owner, owner) && (method == null || e.method == method)) return true;
-			return false;
-		}
 		static void InvokePhase()
 		{
 			foreach (InvokeEntry e in s_Invokes.ToArray())
@@ -775,14 +694,8 @@ namespace UnityEngine
 
 	public sealed class Time
 	{
-		public static float time { get { return (float)FrameLoop.s_Time; } }
-		public static float timeSinceLevelLoad { get { return (float)(FrameLoop.s_Time - FrameLoop.s_LevelLoadTime); } }
 		public static float deltaTime { get { return FrameLoop.s_DeltaTime; } }
 		public static float unscaledDeltaTime { get { return FrameLoop.s_UnscaledDeltaTime; } }
-		public static float unscaledTime { get { return (float)FrameLoop.s_UnscaledTime; } }
-		public static float smoothDeltaTime { get { return FrameLoop.s_DeltaTime; } }
-		public static float fixedTime { get { return (float)FrameLoop.s_Time; } }
-		public static float fixedDeltaTime { get { return FrameLoop.s_FixedDeltaTime; } set { FrameLoop.s_FixedDeltaTime = value; } }
 		public static float maximumDeltaTime { get { return FrameLoop.s_MaximumDeltaTime; } set { FrameLoop.s_MaximumDeltaTime = value; } }
 		public static float timeScale
 		{
@@ -793,9 +706,6 @@ namespace UnityEngine
 				FrameLoop.s_TimeScale = value;
 			}
 		}
-		public static int frameCount { get { return FrameLoop.s_FrameCount; } }
-		public static int renderedFrameCount { get { return FrameLoop.s_FrameCount; } }
 		public static float realtimeSinceStartup { get { return (float)FrameLoop.s_RealTime; } }
-		public static int captureFramerate { get; set; }
 	}
 }

@@ -18,10 +18,6 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
-		public GameObject(string name, params Type[] components) : this(name, false)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
 		internal GameObject(string name, bool hidden)
 		{
 			base.name = name;
@@ -39,7 +35,6 @@ namespace UnityEngine
 		public string tag { get { return m_Tag; } set { m_Tag = value ?? "Untagged"; } }
 		public bool CompareTag(string tag) { return m_Tag == tag; }
 		public bool activeSelf { get { return m_ActiveSelf; } }
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 		public bool activeInHierarchy
 		{
 			get
@@ -59,22 +54,6 @@ namespace UnityEngine
 			bool nowLive = IsLive;
 			if (!wasLive && nowLive) FrameLoop.ActivateTree(this);
 			else if (wasLive && !nowLive) FrameLoop.DeactivateTree(this);
-		}
-		public void SetActiveRecursively(bool state)
-		{
-			foreach (Transform t in new List<Transform>(m_Transform.m_Children)) t.gameObject.SetActiveRecursively(state);
-			SetActive(state);
-		}
-
-		public static GameObject CreatePrimitive(PrimitiveType type)
-		{
-			GameObject go = new GameObject(type.ToString());
-			go.AddComponent<MeshFilter>();
-			go.AddComponent<MeshRenderer>();
-			if (type == PrimitiveType.Sphere) go.AddComponent<SphereCollider>();
-			else if (type == PrimitiveType.Capsule || type == PrimitiveType.Cylinder) go.AddComponent<CapsuleCollider>();
-			else go.AddComponent<BoxCollider>();
-			return go;
 		}
 
 		// ---- components
@@ -157,25 +136,8 @@ namespace UnityEngine
 			if (c == null && m_Placeholder && !m_Destroyed) c = Placeholders.AddFor(this, type);
 			return c;
 		}
-		public Component GetComponent(string type)
-		{
-			for (int i = 0; i < m_Components.Count; i++)
-			{
-				Component c = m_Components[i];
-				if (c.m_Destroyed) continue;
-				for (Type t = c.GetType(); t != null; t = t.BaseType) if (t.Name == type) return c;
-			}
-			if (m_Placeholder && !m_Destroyed)
-			{
-				Type t = FrameLoop.FindTypeByName(type);
-				if (t != null) return Placeholders.AddFor(this, t);
-			}
-			return null;
-		}
 
 		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T), false); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
-		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
 		public Component GetComponentInChildren(Type type, bool includeInactive)
 		{
 			Component c = FindInChildren(this, type, includeInactive);
@@ -203,7 +165,6 @@ namespace UnityEngine
 			GetComponentsInChildren<T>(includeInactive, r);
 			return r.ToArray();
 		}
-		public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren<T>(false, results); }
 		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
 		{
 			results.Clear();
@@ -237,52 +198,10 @@ namespace UnityEngine
 			if (m_Placeholder && !m_Destroyed) return Placeholders.AddFor(this, type);
 			return null;
 		}
-		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-		public T[] GetComponentsInParent<T>(bool includeInactive)
-		{
-			List<T> r = new List<T>();
-			foreach (Component c in GetComponentsInParent(typeof(T), includeInactive)) r.Add((T)(object)c);
-			return r.ToArray();
-		}
-		public Component[] GetComponentsInParent(Type type) { return GetComponentsInParent(type, false); }
-		public Component[] GetComponentsInParent(Type type, bool includeInactive)
-		{
-			List<Component> r = new List<Component>();
-			for (Transform t = m_Transform; !ReferenceEquals(t, null); t = t.m_Parent)
-			{
-				if (!includeInactive && !t.m_GameObject.activeInHierarchy) continue;
-				foreach (Component c in t.m_GameObject.m_Components) if (!c.m_Destroyed && type.IsInstanceOfType(c)) r.Add(c);
-			}
-			return r.ToArray();
-		}
-
-		public T[] GetComponents<T>()
-		{
-			List<T> r = new List<T>();
-			GetComponents<T>(r);
-			return r.ToArray();
-		}
-		public void GetComponents<T>(List<T> results)
-		{
-			results.Clear();
-			foreach (Component c in m_Components) if (!c.m_Destroyed && c is T) results.Add((T)(object)c);
-		}
-		public Component[] GetComponents(Type type)
-		{
-			List<Component> r = new List<Component>();
-			foreach (Component c in m_Components) if (!c.m_Destroyed && type.IsInstanceOfType(c)) r.Add(c);
-			return r.ToArray();
-		}
 
 		// ---- legacy shortcuts
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
 
 		// ---- messages
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
@@ -320,17 +239,5 @@ namespace UnityEngine
 
 		// ---- finding
 		public static GameObject Find(string name) { return FrameLoop.FindGameObject(name); }
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			foreach (GameObject go in FrameLoop.SceneObjects()) if (go.IsLive && go.m_Tag == tag) return go;
-			return null;
-		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> r = new List<GameObject>();
-			foreach (GameObject go in FrameLoop.SceneObjects()) if (go.IsLive && go.m_Tag == tag) r.Add(go);
-			return r.ToArray();
-		}
 	}
 }

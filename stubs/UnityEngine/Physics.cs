@@ -4,30 +4,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
-	public enum CollisionFlags { None = 0, Sides = 1, CollidedSides = 1, Above = 2, CollidedAbove = 2, Below = 4, CollidedBelow = 4 }
-	public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
-	public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
-	public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic }
-	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
-
-	public class PhysicMaterial : Object
-	{
-		public float dynamicFriction { get; set; } = 0.6f;
-		public float staticFriction { get; set; } = 0.6f;
-		public float bounciness { get; set; }
-		public PhysicMaterial() { }
-		public PhysicMaterial(string name) { this.name = name; }
-	}
-
 	public abstract class Collider : Component
 	{
 		internal bool m_Enabled = true;
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 		public bool isTrigger { get; set; }
-		public PhysicMaterial material { get; set; }
-		public PhysicMaterial sharedMaterial { get { return material; } set { material = value; } }
-		public float contactOffset { get; set; } = 0.01f;
 		public Rigidbody attachedRigidbody
 		{
 			get
@@ -45,7 +26,6 @@ namespace UnityEngine
 		internal virtual bool IsSphere { get { return false; } }
 		internal virtual float WorldRadius { get { return bounds.extents.magnitude; } }
 
-		public Vector3 ClosestPointOnBounds(Vector3 position) { return bounds.ClosestPoint(position); }
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
 		{
 			return Physics.RayTest(this, ray, maxDistance, out hitInfo);
@@ -71,7 +51,6 @@ namespace UnityEngine
 	{
 		public Vector3 center { get; set; } = Vector3.zero;
 		public Vector3 size { get; set; } = Vector3.one;
-		public Vector3 extents { get { return size * 0.5f; } set { size = value * 2f; } }
 		public override Bounds bounds { get { return WorldBox(center, size); } }
 	}
 
@@ -90,28 +69,9 @@ namespace UnityEngine
 		}
 	}
 
-	public class CapsuleCollider : Collider
-	{
-		public Vector3 center { get; set; } = Vector3.zero;
-		public float radius { get; set; } = 0.5f;
-		public float height { get; set; } = 2f;
-		public int direction { get; set; } = 1;
-		public override Bounds bounds
-		{
-			get
-			{
-				float h = Mathf.Max(height, radius * 2f);
-				Vector3 size = direction == 0 ? new Vector3(h, radius * 2f, radius * 2f) : direction == 2 ? new Vector3(radius * 2f, radius * 2f, h) : new Vector3(radius * 2f, h, radius * 2f);
-				return WorldBox(center, size);
-			}
-		}
-	}
-
 	public class MeshCollider : Collider
 	{
 		public Mesh sharedMesh { get; set; }
-		public bool convex { get; set; }
-		public bool smoothSphereCollisions { get; set; }
 		public override Bounds bounds
 		{
 			get
@@ -127,26 +87,6 @@ namespace UnityEngine
 		public Vector3 center { get; set; } = Vector3.zero;
 		public float radius { get; set; } = 0.5f;
 		public float height { get; set; } = 2f;
-		public float slopeLimit { get; set; } = 45f;
-		public float stepOffset { get; set; } = 0.3f;
-		public float skinWidth { get; set; } = 0.08f;
-		public bool detectCollisions { get; set; } = true;
-		public bool isGrounded { get; private set; }
-		public Vector3 velocity { get; private set; }
-		public CollisionFlags collisionFlags { get; private set; }
-		public CollisionFlags Move(Vector3 motion)
-		{
-			transform.position += motion;
-			velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero;
-			return CollisionFlags.None;
-		}
-		public bool SimpleMove(Vector3 speed)
-		{
-			speed.y = 0f;
-			transform.position += speed * Time.deltaTime;
-			velocity = speed;
-			return true;
-		}
 		public override Bounds bounds
 		{
 			get { return WorldBox(center, new Vector3(radius * 2f, Mathf.Max(height, radius * 2f), radius * 2f)); }
@@ -155,41 +95,6 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		public Vector3 velocity { get; set; }
-		public Vector3 angularVelocity { get; set; }
-		public float mass { get; set; } = 1f;
-		public float drag { get; set; }
-		public float angularDrag { get; set; } = 0.05f;
-		public bool useGravity { get; set; } = true;
-		public bool isKinematic { get; set; }
-		public bool freezeRotation { get; set; }
-		public bool detectCollisions { get; set; } = true;
-		public RigidbodyConstraints constraints { get; set; }
-		public RigidbodyInterpolation interpolation { get; set; }
-		public CollisionDetectionMode collisionDetectionMode { get; set; }
-		public Vector3 centerOfMass { get; set; }
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-		public void MovePosition(Vector3 position) { transform.position = position; }
-		public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
-		public void AddForce(Vector3 force) { }
-		public void AddForce(Vector3 force, ForceMode mode) { }
-		public void AddForce(float x, float y, float z) { }
-		public void AddRelativeForce(Vector3 force) { }
-		public void AddTorque(Vector3 torque) { }
-		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) { }
-		public void Sleep() { m_Sleeping = true; }
-		public void WakeUp() { m_Sleeping = false; }
-		public bool IsSleeping() { return m_Sleeping; }
-		bool m_Sleeping;
-	}
-
-	public struct ContactPoint
-	{
-		public Vector3 point { get; set; }
-		public Vector3 normal { get; set; }
-		public Collider thisCollider { get; set; }
-		public Collider otherCollider { get; set; }
 	}
 
 	public class Collision
@@ -197,18 +102,6 @@ namespace UnityEngine
 		internal Collider m_Collider;
 		internal Collider m_Own;
 		public Collider collider { get { return m_Collider; } }
-		public GameObject gameObject { get { return m_Collider == null ? null : m_Collider.gameObject; } }
-		public Transform transform { get { return m_Collider == null ? null : m_Collider.transform; } }
-		public Rigidbody rigidbody { get { return m_Collider == null ? null : m_Collider.attachedRigidbody; } }
-		public Vector3 relativeVelocity { get { return Vector3.zero; } }
-		public ContactPoint[] contacts
-		{
-			get
-			{
-				Vector3 p = m_Collider == null ? Vector3.zero : m_Collider.bounds.ClosestPoint(m_Own == null ? Vector3.zero : m_Own.bounds.center);
-				return new[] { new ContactPoint { point = p, normal = Vector3.up, thisCollider = m_Own, otherCollider = m_Collider } };
-			}
-		}
 	}
 
 	public struct RaycastHit
@@ -232,54 +125,23 @@ namespace UnityEngine
 			s_Names[0] = "Default"; s_Names[1] = "TransparentFX"; s_Names[2] = "Ignore Raycast"; s_Names[4] = "Water"; s_Names[5] = "UI";
 			s_Names[8] = "GUI"; s_Names[9] = "Focus"; s_Names[10] = "Shadow"; s_Names[11] = "Unit"; s_Names[12] = "Map"; s_Names[13] = "Effect";
 		}
-		int m_Mask;
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
-		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
-		public static implicit operator LayerMask(int intVal) { LayerMask m; m.m_Mask = intVal; return m; }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? (s_Names[layer] ?? "") : ""; }
 		public static int NameToLayer(string layerName)
 		{
 			for (int i = 0; i < 32; i++) if (s_Names[i] != null && s_Names[i] == layerName) return i;
 			return -1;
 		}
-		public static int GetMask(params string[] layerNames)
-		{
-			int m = 0;
-			foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
-			return m;
-		}
 	}
 
 	public sealed class Physics
 	{
-		public const int IgnoreRaycastLayer = 4;
 		public const int DefaultRaycastLayers = -5;
 		public const int AllLayers = -1;
-		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 		public static bool queriesHitTriggers { get; set; } = true;
 		static readonly HashSet<long> s_IgnoredLayers = new HashSet<long>();
 		static readonly HashSet<long> s_IgnoredPairs = new HashSet<long>();
 		static Dictionary<long, KeyValuePair<Collider, Collider>> s_Contacts = new Dictionary<long, KeyValuePair<Collider, Collider>>();
 
-		internal static void ResetState()
-		{
-			s_IgnoredLayers.Clear();
-			s_IgnoredPairs.Clear();
-			s_Contacts = new Dictionary<long, KeyValuePair<Collider, Collider>>();
-			gravity = new Vector3(0f, -9.81f, 0f);
-			queriesHitTriggers = true;
-		}
-
 		static long PairKey(int a, int b) { if (a > b) { int t = a; a = b; b = t; } return ((long)a << 32) | (uint)b; }
-		public static void IgnoreLayerCollision(int layer1, int layer2) { IgnoreLayerCollision(layer1, layer2, true); }
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) { if (ignore) s_IgnoredLayers.Add(PairKey(layer1, layer2)); else s_IgnoredLayers.Remove(PairKey(layer1, layer2)); }
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return s_IgnoredLayers.Contains(PairKey(layer1, layer2)); }
-		public static void IgnoreCollision(Collider collider1, Collider collider2) { IgnoreCollision(collider1, collider2, true); }
-		public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore)
-		{
-			long k = PairKey(collider1.GetInstanceID(), collider2.GetInstanceID());
-			if (ignore) s_IgnoredPairs.Add(k); else s_IgnoredPairs.Remove(k);
-		}
 
 		static List<Collider> LiveColliders(int layerMask)
 		{
@@ -361,15 +223,6 @@ namespace UnityEngine
 		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance) { return RaycastAll(new Ray(origin, direction), maxDistance); }
 		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { return RaycastAll(new Ray(origin, direction), maxDistance, layerMask); }
 
-		public static bool Linecast(Vector3 start, Vector3 end) { RaycastHit h; return Linecast(start, end, out h, DefaultRaycastLayers); }
-		public static bool Linecast(Vector3 start, Vector3 end, int layerMask) { RaycastHit h; return Linecast(start, end, out h, layerMask); }
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) { return Linecast(start, end, out hitInfo, DefaultRaycastLayers); }
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask)
-		{
-			Vector3 d = end - start;
-			return Raycast(new Ray(start, d), out hitInfo, d.magnitude, layerMask);
-		}
-
 		public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, AllLayers); }
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
 		{
@@ -385,9 +238,6 @@ namespace UnityEngine
 			}
 			return r.ToArray();
 		}
-		public static bool CheckSphere(Vector3 position, float radius) { return OverlapSphere(position, radius).Length > 0; }
-		public static bool CheckSphere(Vector3 position, float radius, int layerMask) { return OverlapSphere(position, radius, layerMask).Length > 0; }
-		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance); }
 
 		static bool Overlaps(Collider a, Collider b)
 		{

@@ -29,7 +29,6 @@ namespace UnityEngine
 				return m_Text;
 			}
 		}
-		public byte[] bytes { get { return m_Bytes; } }
 		public override string ToString() { return text; }
 	}
 
@@ -43,8 +42,6 @@ namespace UnityEngine
 			get { return s_Root ?? Path.Combine(AppContext.BaseDirectory, "Resources"); }
 			set { s_Root = value; s_Cache.Clear(); }
 		}
-
-		internal static void ResetState() { s_Cache.Clear(); }
 
 		static string FindFile(string path)
 		{
@@ -73,7 +70,6 @@ namespace UnityEngine
 		}
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			Type t = systemTypeInstance ?? typeof(Object);
@@ -122,34 +118,9 @@ namespace UnityEngine
 			return go;
 		}
 
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-		public static T[] LoadAll<T>(string path) where T : Object
-		{
-			List<T> r = new List<T>();
-			foreach (Object o in LoadAll(path, typeof(T))) if (o is T) r.Add((T)o);
-			return r.ToArray();
-		}
-		public static Object[] LoadAll(string path, Type systemTypeInstance)
-		{
-			List<Object> r = new List<Object>();
-			string dir = Path.Combine(RootPath, path ?? "");
-			if (Directory.Exists(dir) && (systemTypeInstance == typeof(Object) || typeof(TextAsset).IsAssignableFrom(systemTypeInstance)))
-			{
-				foreach (string f in Directory.GetFiles(dir))
-				{
-					if (f.EndsWith(".meta", StringComparison.OrdinalIgnoreCase)) continue;
-					string rel = (string.IsNullOrEmpty(path) ? "" : path.TrimEnd('/') + "/") + Path.GetFileNameWithoutExtension(f);
-					Object o = Load(rel, systemTypeInstance);
-					if (o != null) r.Add(o);
-				}
-			}
-			return r.ToArray();
-		}
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(true); }
-		public static void UnloadAsset(Object assetToUnload) { }
 		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
 		public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest(Load(path, type)); }
-		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
 	}
 
 	public sealed class ResourceRequest : AsyncOperation
@@ -163,11 +134,6 @@ namespace UnityEngine
 	{
 		const int DefaultSeed = 12345;
 		static System.Random s_Rng = new System.Random(DefaultSeed);
-		static int s_Seed = DefaultSeed;
-
-		internal static void ResetState() { InitState(DefaultSeed); }
-		public static void InitState(int seed) { s_Seed = seed; s_Rng = new System.Random(seed); }
-		public static int seed { get { return s_Seed; } set { InitState(value); } }
 
 		public static float value { get { return (float)(s_Rng.Next(0, 16777217) / 16777216.0); } }
 		public static float Range(float min, float max) { return min + (max - min) * value; }
@@ -188,30 +154,5 @@ namespace UnityEngine
 				}
 			}
 		}
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				while (true)
-				{
-					Vector2 v = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
-					if (v.sqrMagnitude <= 1f) return v;
-				}
-			}
-		}
-		public static Vector3 onUnitSphere
-		{
-			get
-			{
-				while (true)
-				{
-					Vector3 v = insideUnitSphere;
-					if (v.sqrMagnitude > 1e-6f) return v.normalized;
-				}
-			}
-		}
-		public static Quaternion rotation { get { return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f)); } }
-		public static Quaternion rotationUniform { get { return rotation; } }
-		public static Color ColorHSV() { return new Color(value, value, value, 1f); }
 	}
 }

@@ -26,16 +26,6 @@ namespace UnityEngine
 			m_FileNames.Add(null);
 			m_Types.Add("text/plain; charset=\"" + e.WebName + "\"");
 		}
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
-		public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, null, null); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName) { AddBinaryData(fieldName, contents, fileName, null); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
-		{
-			m_ContainsFiles = true;
-			m_Fields.Add(new KeyValuePair<string, byte[]>(fieldName, contents ?? new byte[0]));
-			m_FileNames.Add(fileName ?? fieldName + ".dat");
-			m_Types.Add(mimeType ?? "application/octet-stream");
-		}
 
 		public Dictionary<string, string> headers
 		{
@@ -95,11 +85,9 @@ namespace UnityEngine
 		string m_Text;
 		Dictionary<string, string> m_ResponseHeaders = new Dictionary<string, string>();
 		double m_WaitedSeconds;
-		Texture2D m_Texture;
 
 		public WWW(string url) : this(url, null, null) { }
 		public WWW(string url, WWWForm form) : this(url, form == null ? null : form.data, form == null ? null : form.headers) { }
-		public WWW(string url, byte[] postData) : this(url, postData, null) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			m_Url = url;
@@ -153,11 +141,8 @@ namespace UnityEngine
 			m_WaitedSeconds += (DateTime.UtcNow - start).TotalSeconds;
 		}
 
-		public string url { get { return m_Url; } }
 		public bool isDone { get { return m_IsDone; } }
 		public float progress { get { return m_IsDone ? 1f : 0f; } }
-		public float uploadProgress { get { return m_IsDone ? 1f : 0f; } }
-		public int bytesDownloaded { get { return m_IsDone ? m_Bytes.Length : 0; } }
 		public string error { get { return m_IsDone ? m_Error : null; } }
 		public byte[] bytes { get { return m_IsDone ? m_Bytes : new byte[0]; } }
 		public string text
@@ -173,28 +158,10 @@ namespace UnityEngine
 				return m_Text;
 			}
 		}
-		public Dictionary<string, string> responseHeaders { get { return m_IsDone ? m_ResponseHeaders : new Dictionary<string, string>(); } }
-		public Texture2D texture
-		{
-			get
-			{
-				if (m_Texture == null) { m_Texture = new Texture2D(2, 2); if (m_IsDone) m_Texture.LoadImage(m_Bytes); }
-				return m_Texture;
-			}
-		}
-		public AudioClip audioClip { get { return new AudioClip(); } }
-		public void LoadImageIntoTexture(Texture2D tex) { if (tex != null && m_IsDone) tex.LoadImage(m_Bytes); }
-		public ThreadPriority threadPriority { get; set; }
 
 		public void Dispose()
 		{
 			if (!m_IsDone) m_Cancel.Cancel();
 		}
-
-		public static string EscapeURL(string s) { return s == null ? null : Uri.EscapeDataString(s).Replace("%20", "+"); }
-		public static string EscapeURL(string s, Encoding e) { return EscapeURL(s); }
-		public static string UnEscapeURL(string s) { return s == null ? null : Uri.UnescapeDataString(s.Replace('+', ' ')); }
-		public static string UnEscapeURL(string s, Encoding e) { return UnEscapeURL(s); }
-		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
 	}
 }
