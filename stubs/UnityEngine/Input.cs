@@ -23,17 +23,14 @@ namespace UnityEngine
 		}
 	}
 
-	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
-
 	public sealed class Input
 	{
 		sealed class State
 		{
 			public Touch[] touches = new Touch[0];
-			public readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysHeld = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
+			public readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 			public readonly bool[] mouseDown = new bool[7], mouseHeld = new bool[7], mouseUp = new bool[7];
 			public readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-			public string inputString = "";
 			public bool touchesSet;
 		}
 
@@ -41,14 +38,11 @@ namespace UnityEngine
 		static State s_Current = new State();
 		static Vector3 s_MousePosition, s_PrevMousePosition, s_PendingMousePosition;
 		static bool s_MouseMoved;
-		static Vector3 s_Acceleration = new Vector3(0f, 0f, -1f);
 
 		public static bool multiTouchEnabled { get; set; } = true;
 		public static bool simulateMouseWithTouches { get; set; } = true;
 		public static bool touchSupported { get { return true; } }
 		public static bool mousePresent { get { return false; } }
-		public static bool compensateSensors { get; set; } = true;
-		public static DeviceOrientation deviceOrientation { get; set; } = DeviceOrientation.LandscapeLeft;
 
 		public static Touch[] touches { get { return (Touch[])s_Current.touches.Clone(); } }
 		public static int touchCount { get { return s_Current.touches.Length; } }
@@ -58,23 +52,11 @@ namespace UnityEngine
 			return s_Current.touches[index];
 		}
 		public static Vector3 mousePosition { get { return s_MousePosition; } }
-		public static Vector3 acceleration { get { return s_Acceleration; } }
-		public static string inputString { get { return s_Current.inputString; } }
-		public static bool anyKey { get { return s_Current.keysHeld.Count > 0 || Array.IndexOf(s_Current.mouseHeld, true) >= 0; } }
-		public static bool anyKeyDown { get { return s_Current.keysDown.Count > 0 || Array.IndexOf(s_Current.mouseDown, true) >= 0; } }
 
 		public static bool GetMouseButton(int button) { return button >= 0 && button < 7 && s_Current.mouseHeld[button]; }
 		public static bool GetMouseButtonDown(int button) { return button >= 0 && button < 7 && s_Current.mouseDown[button]; }
 		public static bool GetMouseButtonUp(int button) { return button >= 0 && button < 7 && s_Current.mouseUp[button]; }
-		public static bool GetKey(KeyCode key) { return s_Current.keysHeld.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_Current.keysDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return s_Current.keysUp.Contains(key); }
-		public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
-		public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
-		public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
-		public static bool GetButton(string buttonName) { return GetAxisRaw(buttonName) != 0f; }
-		public static bool GetButtonDown(string buttonName) { return false; }
-		public static bool GetButtonUp(string buttonName) { return false; }
 		public static float GetAxis(string axisName)
 		{
 			float v;
@@ -83,24 +65,6 @@ namespace UnityEngine
 			if (axisName == "Mouse Y") return (s_MousePosition.y - s_PrevMousePosition.y) * 0.1f;
 			return 0f;
 		}
-		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-		public static void ResetInputAxes() { s_Current.axes.Clear(); }
-
-		static KeyCode KeyFromName(string name)
-		{
-			if (string.IsNullOrEmpty(name)) return KeyCode.None;
-			switch (name)
-			{
-				case "escape": return KeyCode.Escape;
-				case "space": return KeyCode.Space;
-				case "return": case "enter": return KeyCode.Return;
-				case "backspace": return KeyCode.Backspace;
-				case "tab": return KeyCode.Tab;
-			}
-			KeyCode k;
-			if (Enum.TryParse(name, true, out k)) return k;
-			return KeyCode.None;
-		}
 
 		// ---- setters for the host and tests: they take effect on the next frame
 		public static void SetTouches(params Touch[] touches) { s_Pending.touches = touches ?? new Touch[0]; s_Pending.touchesSet = true; }
@@ -108,12 +72,6 @@ namespace UnityEngine
 		public static void SetMouseButtonDown(int button) { s_Pending.mouseDown[button] = true; s_Pending.mouseHeld[button] = true; }
 		public static void SetMouseButton(int button) { s_Pending.mouseHeld[button] = true; }
 		public static void SetMouseButtonUp(int button) { s_Pending.mouseUp[button] = true; }
-		public static void SetKeyDown(KeyCode key) { s_Pending.keysDown.Add(key); s_Pending.keysHeld.Add(key); }
-		public static void SetKey(KeyCode key) { s_Pending.keysHeld.Add(key); }
-		public static void SetKeyUp(KeyCode key) { s_Pending.keysUp.Add(key); }
-		public static void SetAxis(string axisName, float value) { s_Pending.axes[axisName] = value; }
-		public static void SetInputString(string text) { s_Pending.inputString = text ?? ""; }
-		public static void SetAcceleration(Vector3 value) { s_Acceleration = value; }
 
 		internal static void BeginFrame()
 		{
@@ -138,16 +96,6 @@ namespace UnityEngine
 		{
 			s_Current = new State();
 		}
-		internal static void ResetAll()
-		{
-			s_Pending = new State();
-			s_Current = new State();
-			s_MousePosition = s_PrevMousePosition = s_PendingMousePosition = Vector3.zero;
-			s_MouseMoved = false;
-			s_Acceleration = new Vector3(0f, 0f, -1f);
-			multiTouchEnabled = true;
-			simulateMouseWithTouches = true;
-		}
 	}
 
 	public enum TouchScreenKeyboardType { Default, ASCIICapable, NumbersAndPunctuation, URL, NumberPad, PhonePad, NamePhonePad, EmailAddress }
@@ -155,32 +103,22 @@ namespace UnityEngine
 	public class TouchScreenKeyboard
 	{
 		public static bool hideInput { get; set; }
-		public static bool isSupported { get { return true; } }
-		public static bool visible { get { return s_Last != null && s_Last.active; } }
-		public static Rect area { get { return new Rect(0f, 0f, 0f, 0f); } }
 		static TouchScreenKeyboard s_Last;
 		public static TouchScreenKeyboard Last { get { return s_Last; } }
 
 		public string text { get; set; }
 		public bool active { get; set; }
 		public bool done { get; set; }
-		public bool wasCanceled { get; set; }
 		public TouchScreenKeyboardType type { get; private set; }
 
 		TouchScreenKeyboard(string text, TouchScreenKeyboardType type) { this.text = text ?? ""; this.type = type; active = true; }
 
-		public static TouchScreenKeyboard Open(string text) { return Open(text, TouchScreenKeyboardType.Default); }
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType) { return Open(text, keyboardType, true, false, false, false, ""); }
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection) { return Open(text, keyboardType, autocorrection, false, false, false, ""); }
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline) { return Open(text, keyboardType, autocorrection, multiline, false, false, ""); }
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure) { return Open(text, keyboardType, autocorrection, multiline, secure, false, ""); }
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure, bool alert) { return Open(text, keyboardType, autocorrection, multiline, secure, alert, ""); }
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure, bool alert, string textPlaceholder)
 		{
 			s_Last = new TouchScreenKeyboard(text, keyboardType);
 			return s_Last;
 		}
-		internal static void ResetState() { s_Last = null; hideInput = false; }
 	}
 
 	public enum KeyCode
