@@ -21,21 +21,17 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		bool m_IsDone;
-		float m_Progress;
 		public AsyncOperation() { }
-		internal AsyncOperation(bool done) { m_IsDone = done; m_Progress = done ? 1f : 0f; }
+		internal AsyncOperation(bool done) { m_IsDone = done; }
 		public bool isDone { get { return m_IsDone; } }
 		public bool allowSceneActivation { get; set; } = true;
-		internal void Complete() { m_IsDone = true; m_Progress = 1f; }
+		internal void Complete() { m_IsDone = true; }
 	}
 
 	public sealed class Application
 	{
 		static string s_PersistentDataPath;
 		static SystemLanguage? s_SystemLanguage;
-		static string s_LoadedLevelName = "";
-		static int s_LoadedLevel;
-		public static readonly List<string> OpenedURLs = new List<string>();
 
 		public static event Action<string, string, LogType> logMessageReceived;
 		public static event Action<string, string, LogType> logMessageReceivedThreaded;
@@ -97,7 +93,7 @@ namespace UnityEngine
 			}
 		}
 
-		public static void OpenURL(string url) { lock (OpenedURLs) OpenedURLs.Add(url); }
+		public static void OpenURL(string url) { }
 		public static void Quit() { FrameLoop.RequestQuit(); }
 		public static AsyncOperation LoadLevelAsync(string levelName)
 		{
@@ -105,8 +101,6 @@ namespace UnityEngine
 			FrameLoop.RequestLevelLoad(levelName, op);
 			return op;
 		}
-
-		internal static void SetLoadedLevel(string name, int index) { s_LoadedLevelName = name; s_LoadedLevel = index; }
 	}
 
 	public sealed class Debug
@@ -129,7 +123,6 @@ namespace UnityEngine
 		public static void LogError(object message) { Write("Error: " + Str(message), LogType.Error); }
 		public static void LogException(Exception exception)
 		{
-			lock (FrameLoop.Exceptions) FrameLoop.Exceptions.Add(exception);
 			Write("Exception: " + exception, LogType.Exception);
 		}
 	}
@@ -237,12 +230,6 @@ namespace UnityEngine
 
 namespace UnityEngine.SocialPlatforms
 {
-	public interface IUserProfile
-	{
-	}
-	public interface ILocalUser : IUserProfile
-	{
-	}
 	public interface ISocialPlatform
 	{
 		void ReportProgress(string achievementID, double progress, Action<bool> callback);
@@ -250,22 +237,7 @@ namespace UnityEngine.SocialPlatforms
 
 	public sealed class Local : ISocialPlatform
 	{
-		sealed class User : ILocalUser
-		{
-			public void Authenticate(Action<bool> callback) { if (callback != null) callback(false); }
-			public bool authenticated { get { return false; } }
-			public bool underage { get { return false; } }
-			public string userName { get { return ""; } }
-			public string id { get { return "0"; } }
-			public bool isFriend { get { return false; } }
-		}
-		readonly User m_User = new User();
-		public ILocalUser localUser { get { return m_User; } }
 		public void ReportProgress(string achievementID, double progress, Action<bool> callback) { if (callback != null) callback(false); }
-		public void ReportScore(long score, string board, Action<bool> callback) { if (callback != null) callback(false); }
-		public void ShowAchievementsUI() { }
-		public void ShowLeaderboardUI() { }
-		public void Authenticate(ILocalUser user, Action<bool> callback) { if (callback != null) callback(false); }
 	}
 }
 

@@ -14,11 +14,10 @@ namespace UnityEngine
 		/// <summary>Real milliseconds each frame waits first, so that sockets and clocks outside the loop keep up with it.</summary>
 		public static int FrameSleepMilliseconds = 0;
 		public static Action<string> LevelLoaded;
-		public static readonly List<Exception> Exceptions = new List<Exception>();
 
 		public static bool Quitting { get; private set; }
 
-		internal static double s_Time, s_UnscaledTime, s_RealTime, s_LevelLoadTime;
+		internal static double s_Time, s_RealTime;
 		internal static float s_DeltaTime = 1f / 30f, s_UnscaledDeltaTime = 1f / 30f, s_TimeScale = 1f, s_MaximumDeltaTime = 1f / 3f;
 		internal static int s_FrameCount;
 		static bool s_InFrame, s_InEndOfFrame, s_QuitPending;
@@ -67,7 +66,6 @@ namespace UnityEngine
 				s_UnscaledDeltaTime = StepSeconds;
 				s_DeltaTime = Math.Min(StepSeconds, s_MaximumDeltaTime) * s_TimeScale;
 				s_Time += s_DeltaTime;
-				s_UnscaledTime += StepSeconds;
 				s_RealTime += StepSeconds;
 
 				if (FrameSleepMilliseconds > 0) System.Threading.Thread.Sleep(FrameSleepMilliseconds);
@@ -188,7 +186,7 @@ namespace UnityEngine
 		// ---------------------------------------------------------------- lifecycle
 		internal sealed class LifecycleMethods
 		{
-			public MethodInfo Awake, Start, Update, LateUpdate, OnEnable, OnDisable, OnDestroy, OnApplicationQuit, OnApplicationPause, OnApplicationFocus, OnLevelWasLoaded;
+			public MethodInfo Awake, Start, Update, LateUpdate, OnEnable, OnDisable, OnDestroy, OnApplicationQuit, OnLevelWasLoaded;
 		}
 		static readonly Dictionary<Type, LifecycleMethods> s_Methods = new Dictionary<Type, LifecycleMethods>();
 
@@ -206,8 +204,6 @@ namespace UnityEngine
 				OnDisable = FindMethod(t, "OnDisable", 0),
 				OnDestroy = FindMethod(t, "OnDestroy", 0),
 				OnApplicationQuit = FindMethod(t, "OnApplicationQuit", 0),
-				OnApplicationPause = FindMethod(t, "OnApplicationPause", 1),
-				OnApplicationFocus = FindMethod(t, "OnApplicationFocus", 1),
 				OnLevelWasLoaded = FindMethod(t, "OnLevelWasLoaded", 1),
 			};
 			s_Methods[t] = lm;
@@ -626,8 +622,6 @@ namespace UnityEngine
 			}
 			int index;
 			if (!s_LevelIndices.TryGetValue(level, out index)) { index = s_LevelIndices.Count; s_LevelIndices[level] = index; }
-			Application.SetLoadedLevel(level, index);
-			s_LevelLoadTime = s_Time;
 			if (op != null) op.Complete();
 			if (LevelLoaded != null)
 			{

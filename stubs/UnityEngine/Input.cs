@@ -28,9 +28,7 @@ namespace UnityEngine
 		sealed class State
 		{
 			public Touch[] touches = new Touch[0];
-			public readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 			public readonly bool[] mouseDown = new bool[7], mouseHeld = new bool[7], mouseUp = new bool[7];
-			public readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 			public bool touchesSet;
 		}
 
@@ -56,11 +54,9 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return button >= 0 && button < 7 && s_Current.mouseHeld[button]; }
 		public static bool GetMouseButtonDown(int button) { return button >= 0 && button < 7 && s_Current.mouseDown[button]; }
 		public static bool GetMouseButtonUp(int button) { return button >= 0 && button < 7 && s_Current.mouseUp[button]; }
-		public static bool GetKeyDown(KeyCode key) { return s_Current.keysDown.Contains(key); }
+		public static bool GetKeyDown(KeyCode key) { return false; }
 		public static float GetAxis(string axisName)
 		{
-			float v;
-			if (s_Current.axes.TryGetValue(axisName, out v)) return v;
 			if (axisName == "Mouse X") return (s_MousePosition.x - s_PrevMousePosition.x) * 0.1f;
 			if (axisName == "Mouse Y") return (s_MousePosition.y - s_PrevMousePosition.y) * 0.1f;
 			return 0f;

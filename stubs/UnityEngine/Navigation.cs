@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (NavMesh, NavMeshAgent, NavMeshObstacle, AudioSource/AudioClip/AudioListener): straight-line moves and kept values, no sound.
+// Stand-in for the Unity engine (NavMesh, NavMeshAgent, NavMeshObstacle, AudioSource/AudioClip): straight-line moves and kept values, no sound.
 using System;
 using System.Collections.Generic;
 
@@ -9,22 +9,18 @@ namespace UnityEngine
 	public struct NavMeshHit
 	{
 		public Vector3 position { get; set; }
-		public Vector3 normal { get; set; }
-		public float distance { get; set; }
-		public int mask { get; set; }
-		public bool hit { get; set; }
 	}
 
 	public sealed class NavMesh
 	{
 		public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
 		{
-			hit = new NavMeshHit { position = sourcePosition, normal = Vector3.up, distance = 0f, mask = areaMask, hit = true };
+			hit = new NavMeshHit { position = sourcePosition };
 			return true;
 		}
 		public static bool Raycast(Vector3 sourcePosition, Vector3 targetPosition, out NavMeshHit hit, int areaMask)
 		{
-			hit = new NavMeshHit { position = targetPosition, normal = Vector3.up, distance = Vector3.Distance(sourcePosition, targetPosition), mask = areaMask, hit = false };
+			hit = new NavMeshHit { position = targetPosition };
 			return false;
 		}
 	}
@@ -132,7 +128,6 @@ namespace UnityEngine
 	{
 		bool m_Playing, m_Paused, m_AutoPlayed;
 		float m_Time;
-		public readonly List<AudioClip> PlayedOneShots = new List<AudioClip>();
 
 		public AudioClip clip { get; set; }
 		public float pitch { get; set; } = 1f;
@@ -140,7 +135,7 @@ namespace UnityEngine
 		public bool playOnAwake { get; set; } = true;
 
 		public void Play() { m_Playing = clip != null; m_Paused = false; m_Time = 0f; m_AutoPlayed = true; }
-		public void PlayOneShot(AudioClip clip) { if (clip != null) PlayedOneShots.Add(clip); }
+		public void PlayOneShot(AudioClip clip) { }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { PlayOneShot(clip); }
 		public void Stop() { m_Playing = false; m_Paused = false; m_Time = 0f; m_AutoPlayed = true; }
 
@@ -165,7 +160,6 @@ namespace UnityEngine
 		{
 			base.CopyFrom(source, cloner);
 			m_Playing = false; m_Paused = false; m_AutoPlayed = false; m_Time = 0f;
-			PlayedOneShots.Clear();
 		}
 	}
 }

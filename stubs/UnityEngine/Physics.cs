@@ -100,7 +100,6 @@ namespace UnityEngine
 	public class Collision
 	{
 		internal Collider m_Collider;
-		internal Collider m_Own;
 		public Collider collider { get { return m_Collider; } }
 	}
 
@@ -137,8 +136,6 @@ namespace UnityEngine
 		public const int DefaultRaycastLayers = -5;
 		public const int AllLayers = -1;
 		public static bool queriesHitTriggers { get; set; } = true;
-		static readonly HashSet<long> s_IgnoredLayers = new HashSet<long>();
-		static readonly HashSet<long> s_IgnoredPairs = new HashSet<long>();
 		static Dictionary<long, KeyValuePair<Collider, Collider>> s_Contacts = new Dictionary<long, KeyValuePair<Collider, Collider>>();
 
 		static long PairKey(int a, int b) { if (a > b) { int t = a; a = b; b = t; } return ((long)a << 32) | (uint)b; }
@@ -266,8 +263,6 @@ namespace UnityEngine
 					Collider a = cols[i], b = cols[j];
 					if (!dyn[i] && !dyn[j]) continue;
 					if (rbs[i] != null && ReferenceEquals(rbs[i], rbs[j])) continue;
-					if (s_IgnoredLayers.Contains(PairKey(a.gameObject.layer, b.gameObject.layer))) continue;
-					if (s_IgnoredPairs.Contains(PairKey(a.GetInstanceID(), b.GetInstanceID()))) continue;
 					if (!Overlaps(a, b)) continue;
 					now[PairKey(a.GetInstanceID(), b.GetInstanceID())] = new KeyValuePair<Collider, Collider>(a, b);
 				}
@@ -299,7 +294,7 @@ namespace UnityEngine
 		{
 			if (Object.IsNull(self) || Object.IsNull(other)) return;
 			string name = (trigger ? "OnTrigger" : "OnCollision") + phase;
-			object arg = trigger ? (object)other : new Collision { m_Collider = other, m_Own = self };
+			object arg = trigger ? (object)other : new Collision { m_Collider = other };
 			GameObject go = self.gameObject;
 			FrameLoop.SendMessageTo(go, name, arg);
 			Rigidbody rb = self.attachedRigidbody;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (Camera, renderers, materials, shaders, textures, TextMesh, GUI, lights, render settings): values kept, nothing is drawn.
+// Stand-in for the Unity engine (Camera, renderers, materials, shaders, textures, TextMesh, GUI, render settings): values kept, nothing is drawn.
 using System;
 using System.Collections.Generic;
 

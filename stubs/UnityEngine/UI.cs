@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (RectTransform, Canvas, UnityEngine.UI Graphic/Image/Text, UnityEngine.Events, UnityEngine.iOS): values kept, nothing is drawn.
+// Stand-in for the Unity engine (RectTransform, UnityEngine.UI Graphic/Image/Text, UnityEngine.iOS): values kept, nothing is drawn.
 using System;
 using System.Collections.Generic;
 
@@ -24,10 +24,6 @@ namespace UnityEngine
 	}
 }
 
-namespace UnityEngine.Events
-{
-}
-
 namespace UnityEngine.EventSystems
 {
 	public class UIBehaviour : MonoBehaviour
@@ -37,7 +33,6 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.UI
 {
-	using UnityEngine.Events;
 	using UnityEngine.EventSystems;
 
 	[RequireComponent(typeof(RectTransform))]

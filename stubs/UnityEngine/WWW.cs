@@ -76,21 +76,18 @@ namespace UnityEngine
 	{
 		static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
 
-		readonly string m_Url;
 		readonly Task m_Task;
 		readonly CancellationTokenSource m_Cancel = new CancellationTokenSource();
 		volatile bool m_IsDone;
 		byte[] m_Bytes = new byte[0];
 		string m_Error;
 		string m_Text;
-		Dictionary<string, string> m_ResponseHeaders = new Dictionary<string, string>();
 		double m_WaitedSeconds;
 
 		public WWW(string url) : this(url, null, null) { }
 		public WWW(string url, WWWForm form) : this(url, form == null ? null : form.data, form == null ? null : form.headers) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
-			m_Url = url;
 			lock (FrameLoop.s_PendingWww) FrameLoop.s_PendingWww.Add(this);
 			m_Task = Task.Run(() => Fetch(url, postData, headers));
 		}
@@ -113,11 +110,6 @@ namespace UnityEngine
 				using (HttpResponseMessage resp = await s_Client.SendAsync(req, m_Cancel.Token).ConfigureAwait(false))
 				{
 					byte[] body = await resp.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-					Dictionary<string, string> rh = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-					rh["STATUS"] = "HTTP/1.1 " + (int)resp.StatusCode + " " + resp.ReasonPhrase;
-					foreach (KeyValuePair<string, IEnumerable<string>> h in resp.Headers) rh[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-					foreach (KeyValuePair<string, IEnumerable<string>> h in resp.Content.Headers) rh[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-					m_ResponseHeaders = rh;
 					m_Bytes = body;
 					if ((int)resp.StatusCode >= 400) m_Error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
 				}
