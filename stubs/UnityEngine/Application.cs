@@ -123,6 +123,7 @@ namespace UnityEngine
 		public static void LogError(object message) { Write("Error: " + Str(message), LogType.Error); }
 		public static void LogException(Exception exception)
 		{
+			lock (FrameLoop.Exceptions) FrameLoop.Exceptions.Add(exception);
 			Write("Exception: " + exception, LogType.Exception);
 		}
 	}

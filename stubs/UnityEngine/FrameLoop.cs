@@ -14,6 +14,7 @@ namespace UnityEngine
 		/// <summary>Real milliseconds each frame waits first, so that sockets and clocks outside the loop keep up with it.</summary>
 		public static int FrameSleepMilliseconds = 0;
 		public static Action<string> LevelLoaded;
+		public static readonly List<Exception> Exceptions = new List<Exception>();
 
 		public static bool Quitting { get; private set; }
 

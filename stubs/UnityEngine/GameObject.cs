@@ -129,6 +129,12 @@ namespace UnityEngine
 			return null;
 		}
 
+		public T[] GetComponents<T>()
+		{
+			List<T> r = new List<T>();
+			foreach (Component c in m_Components) if (!c.m_Destroyed && c is T) r.Add((T)(object)c);
+			return r.ToArray();
+		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component GetComponent(Type type)
 		{
