@@ -13,11 +13,6 @@ public class GuildAndTownTests
 		Assert.True(FrameLoop.RunUntil(() => Math.Abs((TimeManager.instance.Now - time).TotalMinutes) < 1, 300));
 	}
 
-	static void AddUnit(int _tableID)
-	{
-		UserMain.instance.set_UnitData(_tableID, new UnitData((System.Collections.Generic.Dictionary<string, object>)MiniJSON.Json.Deserialize("{\"MonIdx\":" + _tableID + ",\"SoStn\":0,\"MonLv\":5,\"MonExp\":0,\"EvIdx\":1,\"PmtRare\":1,\"SkLv\":[1,1,1],\"EquiGrds\":[129,145,161,177,193,209],\"EquiRefs\":[0,0,0,0,0,0],\"PmtMtrGrds\":[0,0,0,0,0,0],\"SknNumLst\":1,\"ApySknNum\":0}")));
-	}
-
 	[Fact]
 	public void AGuildlessPlayerJoinsARecommendedGuildAndLeavesIt()
 	{
@@ -55,9 +50,6 @@ public class GuildAndTownTests
 		long blkCo = UserMain.instance.playerPoint(MoneyType.BlkCo);
 		try
 		{
-			// A guild battle fields five heroes: the Guardian and the Mage join the player's three.
-			AddUnit(2);
-			AddUnit(5);
 			SetServerTime(DateTime.Now.Date.AddHours(DefineClass.GuildBattleStartHour).AddMinutes(30));
 			// The server knows the player's guild: the guild list opens the guild instead.
 			GameSession.Server.SetReply("FindBldAlcLst", "{\"Data\":{\"GudIdx\":7}}");
@@ -84,7 +76,7 @@ public class GuildAndTownTests
 			GameSession.Tap("m_StartBtn");
 			Assert.True(FrameLoop.RunUntil(() => Main.instance.mainState == MainState.GuildBattle, 600));
 			Assert.Contains(GameSession.Server.Requests, r => r.Name == "BldAlcFightStart" && r.Fields["PtnNum"] == "2");
-			Assert.Equal(new[] { 1, 2, 3, 5, 6 }, GameData.battlePartyList.OrderBy(u => u));
+			Assert.Equal(new[] { 1, 3, 6, 26, 37 }, GameData.battlePartyList.OrderBy(u => u));
 			Assert.Equal(2, GuildManager.instance.enemyGuildUnitList.Count(u => u.bFirst));
 			Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.Result_GuildBattle, 20000), BattleManager.instance.battleState.ToString());
 			Assert.Contains(GameSession.Server.Requests, r => r.Name == "BldAlcFightEnd" && r.Fields["KillMonCnt"] == "2" && r.Fields["WinGudIdx"] == "11");
@@ -103,8 +95,6 @@ public class GuildAndTownTests
 			GameSession.Server.ClearReplies();
 			UserMain.instance.updateSeverPoint(MoneyType.GoBell, goBell);
 			UserMain.instance.updateSeverPoint(MoneyType.BlkCo, blkCo);
-			UserMain.instance.get_UnitDataDic.Remove(2);
-			UserMain.instance.get_UnitDataDic.Remove(5);
 			UserMain.instance.GuildIdx = 0;
 		}
 		GameSession.ToLobby();

@@ -239,11 +239,13 @@ public class RealTimeAndEvdafenTests
 		Assert.Equal(UI_InfoType.EvdafenEnterSetPartyUI, GameSession.Screen);
 		UI_EvdafenEnterSetParty2 party = (UI_EvdafenEnterSetParty2)UIManager.instance.NowUiBase();
 		Assert.Equal("Rival C", party.m_RivalName.text);
-		foreach (EvdafenUnitIconObj icon in party.m_aUnitList.Where(u => !party.partyUnitTableList.Contains(u.unitIconObj.tableID)).ToList())
+		foreach (EvdafenUnitIconObj icon in party.m_aUnitList.Where(u => !party.partyUnitTableList.Contains(u.unitIconObj.tableID)).Take(3 - party.partyUnitTableList.Count).ToList())
 			icon.unitIconObj.m_UnitIconObj.SimulateClick();
 		FrameLoop.Run(2);
 		Assert.Equal(3, party.partyUnitTableList.Count);
 		GameSession.Tap("m_Btn_Start");
+		// Five heroes owned and three sent: the game asks first.
+		GameSession.Tap("btn_Yes");
 		Assert.True(FrameLoop.RunUntil(() => Main.instance.mainState == MainState.EvdafenBattle, 600), "the battle did not load");
 
 		Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.EvdafenWin || GameSession.Screen == UI_InfoType.EvdafenLose, 20000), "the battle did not end");

@@ -126,7 +126,7 @@ public class SweepAndRaidTests
 		try
 		{
 			GameSession.Server.SetReply("StgEnd", "{\"Data\":{\"UserInfo\":{\"UserLv\":30,\"UserExp\":150,\"Gold\":50000,\"ClrTk\":5,\"WtBell\":4,\"GoBell\":300},"
-				+ "\"MonLst\":[{\"MonIdx\":1,\"MonExp\":40,\"MonLv\":10},{\"MonIdx\":3,\"MonExp\":40,\"MonLv\":5},{\"MonIdx\":6,\"MonExp\":40,\"MonLv\":12}],"
+				+ "\"MonLst\":[{\"MonIdx\":1,\"MonExp\":40,\"MonLv\":10},{\"MonIdx\":3,\"MonExp\":40,\"MonLv\":5},{\"MonIdx\":6,\"MonExp\":40,\"MonLv\":12},{\"MonIdx\":26,\"MonExp\":40,\"MonLv\":1},{\"MonIdx\":37,\"MonExp\":40,\"MonLv\":1}],"
 				+ "\"PmtMtrLst\":[[1,3]],\"RdChoCheck\":true,\"MaxRdCho\":4,\"RdChoList\":\"B_R\",\"BossDrop\":{\"PmtMtrLst\":[[1,3]]}}}");
 			Result_Clear clear = WinStage(Stage);
 			Result_Gamble gamble = null;

@@ -36,15 +36,15 @@ public class UnitTests
 		GameSession.ToLobby();
 		UI_UnitList list = OpenList();
 		Func<int[]> shown = () => list.Get_UnitList.Where(c => c.gameObject.activeSelf).Select(c => c.m_Data.unitTableID).OrderBy(i => i).ToArray();
-		Assert.Equal(new[] { 1, 3, 4, 6 }, shown());
-		Assert.Equal(new[] { 1, 3, 6 }, list.Get_UnitList.Where(c => c.m_bIsHave).Select(c => c.m_Data.unitTableID).OrderBy(i => i).ToArray());
+		Assert.Equal(new[] { 1, 3, 4, 6, 26, 37 }, shown());
+		Assert.Equal(new[] { 1, 3, 6, 26, 37 }, list.Get_UnitList.Where(c => c.m_bIsHave).Select(c => c.m_Data.unitTableID).OrderBy(i => i).ToArray());
 
 		GameSession.Tap("m_aBtn_Type[2]");
-		Assert.Equal(new[] { 6 }, shown());
+		Assert.Equal(new[] { 6, 37 }, shown());
 		GameSession.Tap("m_aBtn_Type[0]");
 		Assert.Equal(new[] { 1 }, shown());
 		GameSession.Tap("m_aBtn_Type[3]");
-		Assert.Equal(4, shown().Length);
+		Assert.Equal(6, shown().Length);
 
 		list.Get_UnitList.First(c => c.m_Data.unitTableID == 1).m_UnitCardObj.SimulateClick();
 		FrameLoop.Run(2);
