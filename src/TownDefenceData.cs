@@ -34,6 +34,6 @@ public class TownDefenceData
 		JsonDecode.CheckDecode(ref sTime, JsonKey.StartTime, _data);
 		time = TimeManager.instance.ParseExact(sTime);
 
-		TownManager.add_DropItem(itemList, _data);
+		TownManager.add_DropItem(itemList, _data, false);
 	}
 }

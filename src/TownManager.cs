@@ -170,12 +170,12 @@ public class TownManager
 
 	/// <summary>
 	/// Reads the loot keys of a reply into the list: gold, clear tickets, and the lists of
-	/// promotion materials, equipment, soul stones and other items as [idx, count] pairs. The
-	/// player gets them: gold as the reply's total (Gold), the items added to what the player holds.
+	/// promotion materials, equipment, soul stones and other items as [idx, count] pairs. With _bGet
+	/// the player gets them: gold as the reply's total (Gold), the items added to what the player holds.
 	/// </summary>
-	public static void add_DropItem(List<GetItemData> _list, Dictionary<string, object> _data)
+	public static void add_DropItem(List<GetItemData> _list, Dictionary<string, object> _data, bool _bGet = true)
 	{
-		if (_data.ContainsKey(JsonKey.Gold))
+		if (_bGet && _data.ContainsKey(JsonKey.Gold))
 			UserMain.instance.updateSeverPoint(MoneyType.Gold, JsonDecode.toLong(JsonKey.Gold, _data));
 
 		int gold = 0;
@@ -191,7 +191,7 @@ public class TownManager
 		add_DropItemList(_list, MoneyType.SoStn, JsonKey.DrSoStn, _data);
 		add_DropItemList(_list, MoneyType.EtcIt, JsonKey.DrEtcItLst, _data);
 
-		for (int i = 0; i < _list.Count; i++)
+		for (int i = 0; _bGet && i < _list.Count; i++)
 			UserMain.instance.set_UpdateItemCount(_list[i].itemIconType, _list[i].itemID, (int)(UserMain.instance.get_ItemCount(_list[i].itemIconType, _list[i].itemID) + _list[i].itemCount));
 	}
 

@@ -345,11 +345,12 @@ public class GuildAndTownTests
 	{
 		GameSession.ToLobby();
 		long pdCnt = UserMain.instance.playerPoint(MoneyType.PdCnt);
+		int held = UserMain.instance.get_EtcItemCount(2);
 		try
 		{
 			SetPlunderReplies();
 			string now = TimeManager.instance.Now.ToString("yyyy-MM-dd HH:mm:ss");
-			GameSession.Server.SetReply("PlunderLog", "{\"Data\":{\"PlunderLst\":[{\"Type\":1,\"UserID\":2002,\"UserLv\":12,\"NkNm\":\"Raider\",\"WinFlg\":1,\"StartTime\":\"" + now + "\"},{\"Type\":0,\"UserID\":2003,\"UserLv\":20,\"NkNm\":\"Thief\",\"WinFlg\":0,\"StartTime\":\"" + now + "\"}]}}");
+			GameSession.Server.SetReply("PlunderLog", "{\"Data\":{\"PlunderLst\":[{\"Type\":1,\"UserID\":2002,\"UserLv\":12,\"NkNm\":\"Raider\",\"WinFlg\":1,\"DrEtcItLst\":[[2,1]],\"StartTime\":\"" + now + "\"},{\"Type\":0,\"UserID\":2003,\"UserLv\":20,\"NkNm\":\"Thief\",\"WinFlg\":0,\"StartTime\":\"" + now + "\"}]}}");
 			OpenPlunderList();
 			TownAttackListItem[] rivals = UnityEngine.Object.FindObjectsOfType<TownAttackListItem>().Where(r => r.gameObject.activeInHierarchy).ToArray();
 			Assert.Equal(new[] { "Raider", "Thief" }, rivals.Select(r => r.m_UserNameText.text).OrderBy(n => n));
@@ -369,6 +370,8 @@ public class GuildAndTownTests
 			Assert.True(attack.townDefenceData.bWin);
 			Assert.False(log.Single(r => r.m_UserNameText.text == "Thief").townDefenceData.bWin);
 			Assert.Contains(GameSession.Server.Requests, r => r.Name == "PlunderLog");
+			// The log only shows the attack's loot: the player got it back then.
+			Assert.Equal(held, UserMain.instance.get_EtcItemCount(2));
 		}
 		finally
 		{
