@@ -64,9 +64,10 @@ public class PvpAndRaidTests
 	{
 		GameSession.ToLobby();
 		int me = (int)UserMain.instance.UserID;
-		ThreeBattleManager.instance.FriendlyMatch = false;
-		UIManager.instance.addUIMenu(UI_InfoType.ThreeBattle_SetParty);
-		FrameLoop.Run(2);
+		GameSession.TouchDungeonBuilding(DungeonMapType.NetMode);
+		Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.NetDungeonMainUI, 300));
+		((NetworkDungeonMain)UIManager.instance.NowUiBase()).m_Pvp.m_Btn.SimulateClick();
+		FrameLoop.Run(5);
 		ThreeBattle_SetParty setParty = Object.FindObjectOfType<ThreeBattle_SetParty>();
 		PickAllUnits(setParty.m_aUnitList);
 		Assert.Equal(3, setParty.partyUnitTableList.Count);
@@ -106,7 +107,7 @@ public class PvpAndRaidTests
 			Assert.Equal(4, UserMain.instance.get_RealPVPFreeCnt());
 		}
 		GameSession.Tap("m_BtnOk");
-		Assert.True(FrameLoop.RunUntil(() => Main.instance.mainState == MainState.Menu && GameSession.Screen == UI_InfoType.Lobby_Menu, 600));
+		Assert.True(FrameLoop.RunUntil(() => Main.instance.mainState == MainState.Menu && GameSession.Screen == UI_InfoType.NetDungeonMainUI, 600));
 		GameSession.ToLobby();
 	}
 

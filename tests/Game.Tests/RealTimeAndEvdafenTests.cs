@@ -15,11 +15,9 @@ public class RealTimeAndEvdafenTests
 		return All<RealRaidEnterListItem>().SingleOrDefault(s => s.m_UserNickName.text == nick);
 	}
 
-	[Fact]
-	public void ARaidRoomIsMadeAHeroChosenAndTheRoomChatsReadiesAndLeavesOverTheSocket()
+	// The dungeon map's network building, then its menu's raid row.
+	static void OpenRealRaid()
 	{
-		GameSession.ToLobby();
-		Assert.Equal(NETSTATE.CONNECT, NetSockets.instance.state);
 		GameSession.TouchDungeonBuilding(DungeonMapType.NetMode);
 		Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.NetDungeonMainUI, 300));
 		NetworkDungeonMain menu = (NetworkDungeonMain)UIManager.instance.NowUiBase();
@@ -27,6 +25,14 @@ public class RealTimeAndEvdafenTests
 		menu.m_RealRaid.m_Btn.SimulateClick();
 		FrameLoop.Run(5);
 		Assert.Equal(UI_InfoType.RealRaidMainUI, GameSession.Screen);
+	}
+
+	[Fact]
+	public void ARaidRoomIsMadeAHeroChosenAndTheRoomChatsReadiesAndLeavesOverTheSocket()
+	{
+		GameSession.ToLobby();
+		Assert.Equal(NETSTATE.CONNECT, NetSockets.instance.state);
+		OpenRealRaid();
 
 		int me = (int)UserMain.instance.UserID;
 		string nick = UserMain.instance.playerNickName;
@@ -94,9 +100,7 @@ public class RealTimeAndEvdafenTests
 	public void ARoomMemberWithoutAHeroCannotReadyAndIsSentOutOnlyByAKickAimedAtIt()
 	{
 		GameSession.ToLobby();
-		UIManager.instance.Dismiss_UI();
-		UIManager.instance.addUIMenu(UI_InfoType.RealRaidMainUI);
-		FrameLoop.Run(2);
+		OpenRealRaid();
 		int me = (int)UserMain.instance.UserID;
 		string nick = UserMain.instance.playerNickName;
 		using (SocketPeer server = new SocketPeer())
@@ -140,9 +144,7 @@ public class RealTimeAndEvdafenTests
 	public void ARealTimeRaidHostLoadsTheBossFightsItAndTakesTheServersResult()
 	{
 		GameSession.ToLobby();
-		UIManager.instance.Dismiss_UI();
-		UIManager.instance.addUIMenu(UI_InfoType.RealRaidMainUI);
-		FrameLoop.Run(2);
+		OpenRealRaid();
 		int me = (int)UserMain.instance.UserID;
 		string nick = UserMain.instance.playerNickName;
 		(int lv, int exp, int tickets) = (UserMain.instance.playerLv, UserMain.instance.playerExp, UserMain.instance.get_RealRaidFreeCnt());
