@@ -1,4 +1,4 @@
-// Stand-in for the game's missing prefabs (Unity engine side): how many elements some of their serialized arrays hold, and which components, where the game's code counts on that.
+// Stand-in for the game's missing prefabs (Unity engine side): what the game's code counts on in them — the length, element types and objects of some serialized arrays, serialized numbers, button groups, the scripts a prefab carries and the fields it leaves empty.
 using System;
 using System.Collections.Generic;
 
