@@ -232,7 +232,6 @@ public class GuildAndTownTests
 		GameSession.ToLobby();
 		long gold = UserMain.instance.playerPoint(MoneyType.Gold), pdCnt = UserMain.instance.playerPoint(MoneyType.PdCnt);
 		int potions = UserMain.instance.get_EtcItemCount(3);
-		UserMain.instance.updateSeverPoint(MoneyType.PdCnt, 1);
 		GameSession.TouchDungeonBuilding(DungeonMapType.Alchemy);
 		Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.TownUI, 300));
 		// With no room at work there is nothing to plunder with: the town's notice shows.
@@ -274,12 +273,10 @@ public class GuildAndTownTests
 		GameSession.ToLobby();
 	}
 
-	// One attack left, a gold mine at work in town 0, and two rivals to plunder.
+	// The gold mine (room 1) at work.
 	static void SetPlunderReplies()
 	{
-		UserMain.instance.updateSeverPoint(MoneyType.PdCnt, 1);
-		GameSession.Server.SetReply("AlbaEnter", "{\"Data\":{\"AlbaLst\":{\"0\":{\"MonLst\":[1],\"StartTime\":\"2026-01-01 00:00:00\",\"AlbaHour\":1,\"AlbaKind\":1}}}}");
-		GameSession.Server.SetReply("PlunderLst", "{\"Data\":{\"PlunderLst\":[{\"UserID\":2002,\"UserLv\":12,\"NkNm\":\"Raider\",\"TbnTp\":0,\"RepMonIdx\":2,\"RivalPower\":3400,\"AlbaLst\":{\"0\":{\"AlbaKind\":1,\"ItNum\":250}}},{\"UserID\":2003,\"UserLv\":20,\"NkNm\":\"Thief\",\"TbnTp\":0,\"RepMonIdx\":3,\"RivalPower\":5100,\"AlbaLst\":{}}]}}");
+		GameSession.Server.SetReply("AlbaEnter", "{\"Data\":{\"AlbaLst\":{\"1\":{\"MonLst\":[1],\"StartTime\":\"2026-01-01 00:00:00\",\"AlbaHour\":1,\"AlbaKind\":1}}}}");
 	}
 
 	static void OpenPlunderList()
@@ -303,17 +300,17 @@ public class GuildAndTownTests
 			raider.m_AttackBtn.SimulateClick();
 			Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.TownBattleUI, 300));
 			Assert.Contains(GameSession.Server.Requests, r => r.Name == "PlunderStart" && r.Fields["Target"] == "2002");
-			Assert.Equal(0, UserMain.instance.playerPoint(MoneyType.PdCnt));
+			Assert.Equal(4, UserMain.instance.playerPoint(MoneyType.PdCnt));
 			TownBattleUI battle = (TownBattleUI)UIManager.instance.NowUiBase();
 			Assert.Equal("Raider", battle.m_UserNameText.text);
 			Assert.Equal("12", battle.m_UserLevelText.text);
-			TownBattleRoomObj goldMine = battle.m_TownBattleRoomObjArr[0];
+			TownBattleRoomObj goldMine = battle.m_TownBattleRoomObjArr[1];
 			Assert.Equal("3400", goldMine.m_EnemyBattlePointText.text);
 			Assert.Equal(UserMain.instance.get_UnitData(1).power.ToString(), goldMine.m_MyBattlePointText.text);
 
 			Assert.True(FrameLoop.RunUntil(() => goldMine.get_TownBattleRoomState() == TownBattleRoomState.Win, 600));
-			Assert.True(FrameLoop.RunUntil(() => battle.m_TownBattleRoomObjArr[1].get_TownBattleRoomState() == TownBattleRoomState.Lose, 600));
-			Assert.Equal(TownBattleRoomState.End, battle.m_TownBattleRoomObjArr[2].get_TownBattleRoomState());
+			Assert.True(FrameLoop.RunUntil(() => battle.m_TownBattleRoomObjArr[2].get_TownBattleRoomState() == TownBattleRoomState.Lose, 600));
+			Assert.Equal(TownBattleRoomState.End, battle.m_TownBattleRoomObjArr[0].get_TownBattleRoomState());
 			Assert.True(FrameLoop.RunUntil(() => GameSession.Popup == PopUpUI.TownAttackResultPopUp, 900));
 			Assert.Equal(250, TownManager.instance.getItemDataList.Single(i => i.itemIconType == MoneyType.Gold).itemCount);
 			Assert.Equal(50250, UserMain.instance.playerPoint(MoneyType.Gold));
@@ -347,7 +344,7 @@ public class GuildAndTownTests
 			TownAttackListItem raider = rivals.Single(r => r.m_UserNameText.text == "Raider");
 			Assert.Equal("3400", raider.m_AverageBattlePointText.text);
 			Assert.Equal("12", raider.m_UserLevelText.text);
-			Assert.Equal("250", raider.m_TownGetItemCountText[0].text);
+			Assert.Equal("250", raider.m_TownGetItemCountText[1].text);
 			GameSession.Tap("m_OutBtn");
 			Assert.True(FrameLoop.RunUntil(() => GameSession.Popup == PopUpUI.None, 300));
 
