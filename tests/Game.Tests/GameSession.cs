@@ -65,6 +65,18 @@ public static class GameSession
 			PopUpManager.instance.releaseAllPopUp();
 		} while (UIManager.instance.GetBaseLitCount() > 1);
 		Assert.Equal(UI_InfoType.Lobby_Menu, UIManager.instance.NowUiBase().uiInfoType);
+		// Past stage 1-3, the world map first asks for the starter heroes (after each login: the stand-in
+		// keeps nothing): the player takes the offered three.
+		if (TutoManager.instance.Get_TutoFlagCheck(TutoBitFlag.TUTO_CHOICE_MONLST))
+		{
+			Tap("m_StoryBtn");
+			Tap("SelectOkBtn");
+			Tap("SelectOkBtn");
+			Tap("SelectOkBtn");
+			Tap("StartBtn");
+			Assert.True(FrameLoop.RunUntil(() => !TutoManager.instance.Get_TutoFlagCheck(TutoBitFlag.TUTO_CHOICE_MONLST), 300), "the starter heroes were not chosen");
+			ToLobby();
+		}
 	}
 
 	// Taps the named item as soon as it is on screen, then lets a frame pass.
