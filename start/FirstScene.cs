@@ -52,7 +52,7 @@ public static class FirstScene
 	}
 
 	// Gives what a line of input says, once the game takes it: "touch name" touches a 3D object, "type name text"
-	// types into a text field, "send Class.Method" sends a prefab button's message, a plain name taps.
+	// types into a text field, "send Class.Method" sends a prefab button's message, "key name" presses a device key, a plain name taps.
 	public static bool Give(string line)
 	{
 		string[] w = line.Split(new[] { ' ' }, 3);
@@ -63,6 +63,7 @@ public static class FirstScene
 			case "touch": return Touch(w[1]);
 			case "type": return Type(w[1], w.Length > 2 ? w[2] : "");
 			case "send": return Send(w[1]);
+			case "key": Input.SetKeyDown((KeyCode)System.Enum.Parse(typeof(KeyCode), w[1])); return true;
 		}
 		return Tap(line);
 	}

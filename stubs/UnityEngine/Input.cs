@@ -28,14 +28,14 @@ namespace UnityEngine
 		sealed class State
 		{
 			public Touch[] touches = new Touch[0];
+			public readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 			public readonly bool[] mouseDown = new bool[7], mouseHeld = new bool[7], mouseUp = new bool[7];
 			public bool touchesSet;
 		}
 
 		static State s_Pending = new State();
 		static State s_Current = new State();
-		static Vector3 s_MousePosition, s_PrevMousePosition, s_PendingMousePosition;
-		static bool s_MouseMoved;
+		static Vector3 s_MousePosition, s_PrevMousePosition;
 
 		public static bool multiTouchEnabled { get; set; } = true;
 		public static bool simulateMouseWithTouches { get; set; } = true;
@@ -54,7 +54,7 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return button >= 0 && button < 7 && s_Current.mouseHeld[button]; }
 		public static bool GetMouseButtonDown(int button) { return button >= 0 && button < 7 && s_Current.mouseDown[button]; }
 		public static bool GetMouseButtonUp(int button) { return button >= 0 && button < 7 && s_Current.mouseUp[button]; }
-		public static bool GetKeyDown(KeyCode key) { return false; }
+		public static bool GetKeyDown(KeyCode key) { return s_Current.keysDown.Contains(key); }
 		public static float GetAxis(string axisName)
 		{
 			if (axisName == "Mouse X") return (s_MousePosition.x - s_PrevMousePosition.x) * 0.1f;
@@ -64,17 +64,13 @@ namespace UnityEngine
 
 		// ---- setters for the host and tests: they take effect on the next frame
 		public static void SetTouches(params Touch[] touches) { s_Pending.touches = touches ?? new Touch[0]; s_Pending.touchesSet = true; }
-		public static void SetMousePosition(Vector3 position) { s_PendingMousePosition = position; s_MouseMoved = true; }
-		public static void SetMouseButtonDown(int button) { s_Pending.mouseDown[button] = true; s_Pending.mouseHeld[button] = true; }
-		public static void SetMouseButton(int button) { s_Pending.mouseHeld[button] = true; }
-		public static void SetMouseButtonUp(int button) { s_Pending.mouseUp[button] = true; }
+		public static void SetKeyDown(KeyCode key) { s_Pending.keysDown.Add(key); }
 
 		internal static void BeginFrame()
 		{
 			s_Current = s_Pending;
 			s_Pending = new State();
 			s_PrevMousePosition = s_MousePosition;
-			if (s_MouseMoved) { s_MousePosition = s_PendingMousePosition; s_MouseMoved = false; }
 			if (simulateMouseWithTouches && s_Current.touches.Length > 0)
 			{
 				Touch t = s_Current.touches[0];

@@ -62,6 +62,7 @@ public static class GameSession
 			while (UIManager.instance.GetBaseLitCount() > 1)
 				UIManager.instance.TouchBackUIBtn();
 			FrameLoop.Run(2);
+			FrameLoop.RunUntil(() => !NetManager.instance.bConnecting && !UIManager.instance.m_LoadingView.gameObject.activeSelf, 300);
 			PopUpManager.instance.releaseAllPopUp();
 		} while (UIManager.instance.GetBaseLitCount() > 1);
 		Assert.Equal(UI_InfoType.Lobby_Menu, UIManager.instance.NowUiBase().uiInfoType);

@@ -24,14 +24,22 @@ public class LobbyAndAccountTests
 
 		GameSession.Tap("m_Btn_Gold");
 		Assert.Equal(PopUpUI.ChargeGoldPopUp, GameSession.Popup);
-		PopUpManager.instance.releaseAllPopUp();
+		// The device's back key closes the top popup, and with none it goes back a screen.
+		Input.SetKeyDown(KeyCode.Escape);
+		Assert.True(FrameLoop.RunUntil(() => GameSession.Popup == PopUpUI.None, 100));
 
 		// A notice new since the last visit opens when the lobby comes back.
 		UserMain.instance.noticeData.setData(new System.Collections.Generic.List<object> {
 			new System.Collections.Generic.Dictionary<string, object> { { "IDX", 9001L }, { "Text", "Server check at noon." } } });
 		GameSession.Tap("m_DungeonBtn");
 		Assert.Equal(UI_InfoType.DungeonMainUI, GameSession.Screen);
-		UIManager.instance.TouchBackUIBtn();
+		// The map takes the key once it has opened and loaded; the player presses again till then.
+		Assert.True(FrameLoop.RunUntil(() => {
+			if (GameSession.Screen == UI_InfoType.Lobby_Menu)
+				return true;
+			Input.SetKeyDown(KeyCode.Escape);
+			return false;
+		}, 100));
 		FrameLoop.Run(5);
 		Assert.Equal(UI_InfoType.Lobby_Menu, GameSession.Screen);
 		Assert.Equal(PopUpUI.BigPop, GameSession.Popup);
