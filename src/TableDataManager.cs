@@ -630,6 +630,14 @@ public class TableDataManager
 		return null;
 	}
 
+	public UpgradeGrowTableData get_UpgradeGrowTableData(int _growType, int _upgradeNum)
+	{
+		int nKey = (_growType << 4) + _upgradeNum;
+		if (m_DicUpgradeGrowTable.ContainsKey(nKey))
+			return m_DicUpgradeGrowTable[nKey];
+		return null;
+	}
+
 	public UnitEvolutionTableData get_UnitEvolutionTableData(int _evolutionNum)
 	{
 		if (m_DicUnitEvolutionTable.ContainsKey(_evolutionNum))

@@ -647,7 +647,7 @@ public class UnitData
 
 	/// <summary>
 	/// 테이블로부터 능력치를 다시 계산한다.
-	/// 기본(CON/STR/DEX/INT) = 유닛 테이블 + 성장 테이블 * (레벨-1 + 강화 단계), 진화 한 단계마다 10% 상승,
+	/// 기본(CON/STR/DEX/INT) = 유닛 테이블 + 성장 테이블 * (레벨-1) + 강화 단계까지 누적된 강화 성장 테이블, 진화 한 단계마다 10% 상승,
 	/// 강화 단계마다 흡수한 재료와 장착한 강화 재료, 장비 옵션, 연마 수치가 더해진다.
 	/// _bPartyCombie 면 켜진 파티 조합마다 5%, _bBattle 이고 월드 종족이 정해져 있으면 같은 종족은 20% 상승, 다른 종족은 20% 하락.
 	/// </summary>
@@ -663,11 +663,20 @@ public class UnitData
 		GrowTableData grow = TableDataManager.instance.get_GrowTableData(m_UnitTableData.growType);
 		if (grow != null)
 		{
-			int nGrowCnt = Mathf.Max(0, m_nLevel - 1) + m_nUpgradeNum;
+			int nGrowCnt = Mathf.Max(0, m_nLevel - 1);
 			nCon += grow.CON * nGrowCnt;
 			nStr += grow.STR * nGrowCnt;
 			nDex += grow.DEX * nGrowCnt;
 			nInt += grow.INT * nGrowCnt;
+		}
+
+		UpgradeGrowTableData upgradeGrow = TableDataManager.instance.get_UpgradeGrowTableData(m_UnitTableData.growType, m_nUpgradeNum);
+		if (upgradeGrow != null)
+		{
+			nCon += upgradeGrow.CON;
+			nStr += upgradeGrow.STR;
+			nDex += upgradeGrow.DEX;
+			nInt += upgradeGrow.INT;
 		}
 
 		float fEvol = 1f + Mathf.Max(0, m_nEvolutionNum - 1) * 0.1f;

@@ -80,6 +80,7 @@ public class UnitTests
 			main = OpenHero(6);
 			UnitData priest = main.unitdata;
 			int power = priest.power, errors = FrameLoop.Exceptions.Count;
+			int[] before = { priest.CON, priest.STR, priest.DEX, priest.INT };
 			Assert.True(main.m_Btn_Upgrade.gameObject.activeSelf);
 			GameSession.Tap("m_Btn_Upgrade");
 			GameSession.Tap("btn_Yes");
@@ -87,6 +88,12 @@ public class UnitTests
 			Assert.Empty(FrameLoop.Exceptions.Skip(errors));
 			Assert.All(priest.upgradeUnitMat, m => Assert.NotEqual(UpgradeMatState.SET, m.state));
 			Assert.True(priest.power > power);
+			// The set materials are now absorbed, so the stats rise by the step between the cumulative
+			// upgrade growth rows of the Priest's grow type (45), times the evolution's 10 %.
+			UpgradeGrowTableData from = TableDataManager.instance.get_UpgradeGrowTableData(45, 2), to = TableDataManager.instance.get_UpgradeGrowTableData(45, 3);
+			int[] after = { priest.CON, priest.STR, priest.DEX, priest.INT }, step = { to.CON - from.CON, to.STR - from.STR, to.DEX - from.DEX, to.INT - from.INT };
+			for (int i = 0; i < 4; i++)
+				Assert.InRange(after[i] - before[i], (int)(step[i] * 1.1f), (int)(step[i] * 1.1f) + 1);
 			Assert.False(main.m_Btn_Upgrade.gameObject.activeSelf);
 			Assert.Equal(48000, UserMain.instance.playerPoint(MoneyType.Gold));
 			GameSession.Tap("m_aEquipment[4]");
