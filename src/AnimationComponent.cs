@@ -308,7 +308,8 @@ public class AnimationComponent : ComponentBase {
             // None and End have no clip name, so nothing is paused; m_PauseAniName stays null and
             // resuming does nothing.
             if (aniState != AniState.None && 
-                aniState != AniState.End )
+                aniState != AniState.End &&
+                ani.GetClip(TextData.Unit_AniName[(int)aniState]) != null)
             {
                 m_nPauseAniSpeed = ani[TextData.Unit_AniName[(int)aniState]].speed;
                 m_PauseAniName = TextData.Unit_AniName[(int)aniState];
