@@ -201,8 +201,8 @@ public class BaseSkillControl : MonoBehaviour {
 			{
 				if(m_ani[n] != null)
 				{
-					if(!bPause)m_ani[n].Stop();
-					else m_ani[n].Play();
+					if(!bPause)m_ani[n].Play();
+					else m_ani[n].Stop();
 				}
 			}
 		}
