@@ -2104,7 +2104,12 @@ public class BattleManager
     {
         UserMain.instance.setPartyCombieData(ThreeBattleManager.instance.battleEnemyUser.unitList);
         int _nIndex = m_nThreeMakeEnemyNum;
-        UnitData ud = ThreeBattleManager.instance.battleEnemyUser.unitList[_nIndex];
+        UnitData ud = (_nIndex < ThreeBattleManager.instance.battleEnemyUser.unitList.Count) ? ThreeBattleManager.instance.battleEnemyUser.unitList[_nIndex] : null;
+        if (ud == null)
+        {
+            m_nThreeMakeEnemyNum++;
+            return;
+        }
         ud.reset_UnitData(false, true, true);
         bool bBlueZone = ThreeBattleManager.instance.teamZone(TeamType.Monster) == TeamZone.Blue;
         Vector3 targetPos = (bBlueZone) ? CastleManager.instance.getHeroStartPos(BattleRound.Start, _nIndex) : CastleManager.instance.getMonsterStartPos(BattleRound.Round1, pvpEnemyPos[_nIndex]);
