@@ -57,8 +57,9 @@ public class BossRaidDmgListItem : MonoBehaviour
 			else
 			{ // Rank
                 m_RankIcon.gameObject.SetActive(false);
-				// This branch does not activate the number text. A pooled item that last showed a
-				// top-3 icon keeps the number hidden.
+				// This branch activates the number text, also on a pooled item that last showed a
+				// top-3 icon.
+				m_RankNumText.gameObject.SetActive(true);
 				m_RankNumText.text = nRank.ToString();
 			}
 		}
