@@ -43,6 +43,10 @@ public class BuffIconUICon : MonoBehaviour {
 
 
 	public void make_BuffIcon (BuffSkillType _buffSkillType) {
+		if(m_BuffIconDic.ContainsKey(_buffSkillType)) {
+			return;
+		}
+
 		GameObject m_BuffIconObj = GameObject.Instantiate(m_BuffObj) as GameObject;
 		m_BuffIconObj.transform.parent = transform;
 		// The icon starts at zero scale so the spring tween grows it in.
@@ -56,10 +60,6 @@ public class BuffIconUICon : MonoBehaviour {
 		// The current icon count is the slot index for the new icon.
 		m_BuffClass.set_BuffIcon(_buffSkillType, m_BuffIconDic.Count);
 		
-		if(m_BuffIconDic.ContainsKey(_buffSkillType)) {
-			return;
-		}
-
 		m_BuffIconDic.Add(_buffSkillType, m_BuffClass);
 		
 		TransAni.Scale(m_BuffIconObj).set(Vector3.one, 0.3f, 0f, new EasingFunction(TransType.spring));
@@ -78,7 +78,7 @@ public class BuffIconUICon : MonoBehaviour {
 		// Remaining icons are packed into slots 0..n-1 in dictionary enumeration order. Icons
 		// already in their slot are not moved.
 		foreach(var item in m_BuffIconDic) {
-			if(item.Value.iconIndex == nCount) {
+			if(item.Value.transform.localPosition == get_IconPos(nCount)) {
 				nCount++;
 				continue;
 			}
