@@ -162,7 +162,7 @@ public class CashShopUI : UIBase
 				// Moves the deadline forward first so the next second's check does not fire again.
 				m_RefreshCheckTime = m_RefreshCheckTime.AddHours(m_ShopData.resetTerm);
 				backPopUp();
-				load_ItemList();
+				NetManager.instance.SendLoadItemList (m_ShopType, ItemListReceiveDel);
 				PopUpManager.instance.addTimePopDialog(TextData.ShopUIText[1]);
 			}
 		}
