@@ -52,12 +52,14 @@ public class ChargePopUp : PopupControl
     /// </summary>
     void Update()
     {
-        // Right mouse click sets the reset time to now, so the next refresh performs the reset
-        // immediately.
+#if UNITY_EDITOR
+        // In the editor, a right mouse click sets the reset time to now, so the next refresh
+        // performs the reset immediately.
         if ( Input.GetMouseButtonDown(1) )
         {
             m_ResetCountTime = TimeManager.instance.Now;
         }
+#endif
 
 		if (m_bInit)
 			update_ResetTimeText();
