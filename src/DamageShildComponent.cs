@@ -81,9 +81,8 @@ public class DamageShildComponent : ComponentBase {
                 // absorbed 60 gives AD 0, AP 20.
                 _pData.AD -= dmgValue;
                 if (_pData.AD < 0) {
-                    dmgValue = Mathf.Abs (_pData.AD);
+                    _pData.AP -= Mathf.Abs (_pData.AD);
                     _pData.AD = 0;
-                    _pData.AP -= dmgValue;
 
                     if (_pData.AP < 0) {
                         _pData.AP = 0;
