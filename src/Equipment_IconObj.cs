@@ -76,11 +76,12 @@ public class Equipment_IconObj : MonoBehaviour {
 		m_EquipTableData = _data;
 		m_nListIdx = _listIdx;
 
-		// Handlers are added with += on every call, so filling the same icon twice fires the
-		// delegate twice per touch.
+		// Handlers are removed before being added, so filling the same icon again binds them once.
 		if(_addDel) {
 			m_OptionDel = _del;
 
+			m_Collider.OnDown -= this.touch_DownOptionDel;
+			m_Collider.OnRelease -= this.touch_ReleaseOptionDel;
 			m_Collider.OnDown += this.touch_DownOptionDel;
 			m_Collider.OnRelease += this.touch_ReleaseOptionDel;
 		}
@@ -99,6 +100,7 @@ public class Equipment_IconObj : MonoBehaviour {
 		m_nListIdx = _listIdx;
 
 		m_deleteDel = _del;
+		m_Collider.OnClick -= this.touch_DeleteDel;
 		m_Collider.OnClick += this.touch_DeleteDel;
 		
 		m_Sp_Border.SetSprite(TextData.getSpriteName(TextData.Item, (int)m_EquipTableData.grade));
@@ -145,6 +147,7 @@ public class Equipment_IconObj : MonoBehaviour {
 		m_nListIdx = _listIdx;
 
 		m_deleteDel = _del;
+		m_Collider.OnClick -= this.touch_DeleteDel;
 		m_Collider.OnClick += this.touch_DeleteDel;
 
 		// Pieces get the piece border and marker; the background uses the plain grade sprite
@@ -169,6 +172,7 @@ public class Equipment_IconObj : MonoBehaviour {
 		m_nListIdx = _listIdx;
 		
 		m_ClickDel = _del;
+		m_Collider.OnClick -= this.touch_ClickDel;
 		m_Collider.OnClick += this.touch_ClickDel;
 		
 		if(m_EquipMatData.isPiece) {
