@@ -17,7 +17,7 @@ public class EvdafenResult_Clear : UIBase {
 	{
 		base.BringIn();
 
-		// The button handler and sound are set up once, but party icons are added on every
+		// The button handler and sound are set up once, but party icons are rebuilt on every
 		// BringIn.
 		if(!m_bInit)
 		{
@@ -33,6 +33,13 @@ public class EvdafenResult_Clear : UIBase {
 	
 	private void set_ParyUnitList()
 	{
+		for(int i=0; i<m_aUnitList.Count; i++)
+		{
+			m_aUnitList[i].Release();
+			Destroy(m_aUnitList[i].gameObject);
+		}
+		m_aUnitList.Clear();
+		
 		Object prefab = Resources.Load("UI_RH/EvdafenUI/EvdafenUnitIconObj");
 		
 		for(int i=0; i<GameData.battlePartyList.Count; i++)
