@@ -209,6 +209,8 @@ public class EventManager
         // and the package list.
         if (data.ContainsKey(JsonKey.MsnEvList))
             MissionEventInfoReceive (data);//(미션)
+        else
+            NetManager.instance.SendGetPackageEventList(ReceivePackageEventData);
 		BuyCashEventReceive	(data);		// 캐쉬
 		EventAllReceive_ShopEvent(data);// 교환
 		TradeEventReceive	(data);		// 구매
