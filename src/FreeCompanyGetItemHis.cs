@@ -85,5 +85,6 @@ public class FreeCompanyGetItemHis : MonoBehaviour {
 		{
 			m_ItemIconList[i].Release();
 		}
+		m_ItemIconList.Clear();
 	}
 }
