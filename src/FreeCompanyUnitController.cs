@@ -473,7 +473,7 @@ public class FreeCompanyUnitController : object
         }
 
         // Returns the damage taken, or on the killing hit only the health that was left; 30 health
-        // hit for 50 returns 30. Health that reaches exactly 0 does not count as death.
+        // hit for 50 returns 30. Health that reaches exactly 0 counts as death.
         currentHpReturn = m_nHp;
         m_nHp = m_nHp - _damage;
 
@@ -481,7 +481,7 @@ public class FreeCompanyUnitController : object
         Vector3 effPos = get_EffectPos();
         EffectManager.instance.set_FreeCompnayMonHItEffect(effPos, effPos, Quaternion.identity, _damage, _bCri);
 
-        if (m_nHp < 0)
+        if (m_nHp <= 0)
         {
             m_bDie = true;
             m_nHp = 0;
