@@ -137,9 +137,8 @@ public class GuildRaidData
             GuildRaidRankData gData = null;
             while (en.MoveNext())
             {
-                // Keys are user IDs as strings. Convert.ToInt32 throws if an ID does not fit in an
-                // int.
-                gData = new GuildRaidRankData(System.Convert.ToInt32(en.Current.Key), System.Convert.ToInt32(en.Current.Value));
+                // Keys are user IDs as strings, read as long to match user IDs elsewhere.
+                gData = new GuildRaidRankData(System.Convert.ToInt64(en.Current.Key), System.Convert.ToInt32(en.Current.Value));
                 RaidDmgRankList.Add(gData);
                 if (gData.Damage > 0)
                 {
@@ -240,9 +239,15 @@ public class GuildRaidData
         }
         else
         {
-            // Throws KeyNotFoundException when the user has no entry yet. A new entry is only
-            // added when the whole map is null.
-            RaidDmgLst[_userID] = System.Convert.ToInt32(RaidDmgLst[_userID]) + nAddDmg;
+            // A user with no entry yet gets a new entry holding this damage.
+            if (RaidDmgLst.ContainsKey(_userID))
+            {
+                RaidDmgLst[_userID] = System.Convert.ToInt32(RaidDmgLst[_userID]) + nAddDmg;
+            }
+            else
+            {
+                RaidDmgLst.Add(_userID, nAddDmg);
+            }
         }
     }
 
