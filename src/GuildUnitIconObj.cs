@@ -133,6 +133,7 @@ public class GuildUnitIconObj : MonoBehaviour {
             // Member without a unit: your own slot shows the own no-unit text (with its tutorial
             // hook) and others show the member no-unit text.
             set_Option(false, true, !m_UserData.bMyUnit, m_UserData.bMyUnit);
+            m_Power.gameObject.SetActive(false);
             return;
         }
 
