@@ -295,9 +295,8 @@ public class HeroInfoObjUI : MonoBehaviour
 	{
 		for(int i=0; i<m_HeroIconObjList.Count; i++)
 		{
-			// No null check, so this throws on the null entries left for other players in a real
-			// raid.
-			if(m_HeroIconObjList[i].con == _pCon)
+			// Skips the null entries left for other players in a real raid.
+			if(m_HeroIconObjList[i] != null && m_HeroIconObjList[i].con == _pCon)
 			{
 				return m_HeroIconObjList[i].transform.position;
 			}
