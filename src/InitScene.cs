@@ -11,6 +11,7 @@ public class InitScene : MonoBehaviour {
 	string expPath;
 
 	WWW wwwData = null;
+	bool m_saveFailed = false;
 	GUIStyle guiStyle = new GUIStyle();
 	void Awake(){
 		Screen.sleepTimeout = SleepTimeout.NeverSleep;
@@ -124,6 +125,7 @@ public class InitScene : MonoBehaviour {
 			}
 			catch(Exception e){
                 Debug.Log("FileSave Exception " + e);
+				m_saveFailed = true;
             }
 		}
 		else
@@ -139,6 +141,13 @@ public class InitScene : MonoBehaviour {
 		if (null != wwwData) {
 			GUI.Label (new Rect(Screen.width / 2 - 300, Screen.height / 2 + 100, 600, 180), "OBB File Download..", guiStyle);
 			GUI.Label (new Rect(Screen.width / 2 - 300, Screen.height / 2 - 100, 600, 180),  string.Format(TextData.StatInfoText [40], wwwData.progress * 100), guiStyle);
+		}
+		else if (m_saveFailed) {
+			GUI.Label (new Rect(Screen.width / 2 - 300, Screen.height / 2 - 100, 600, 180), "OBB File Save Failed", guiStyle);
+			if (GUI.Button (new Rect(Screen.width / 2 - 300, Screen.height / 2 + 100, 600, 180), "Retry")) {
+				m_saveFailed = false;
+				StartCoroutine (StartObbDownload ());
+			}
 		}
 	}
 }

@@ -260,6 +260,8 @@ namespace UnityEngine
 	public class GUI
 	{
 		public static void Label(Rect position, string text, GUIStyle style) { }
+		// No immediate-mode GUI is drawn here, so no button is ever clicked.
+		public static bool Button(Rect position, string text) { return false; }
 	}
 
 	public sealed class RenderSettings
