@@ -461,14 +461,18 @@ public class LobbyUI3 : UIBase
 	}
 
 	/// <summary>
-	/// Falls back to slot 0 when the name is not found. Two slots holding the same asset name both
-	/// map to the first of them.
+	/// Falls back to slot 0 when the name is not found. Among slots holding the same asset name,
+	/// the first one without a unit object is chosen, else the first of them.
 	/// </summary>
 	int getUnitAssetIdx(string _name) {
+		int _first = -1;
 		for (int i = 0; i < unitAssetName.Length; i++) {
-			if(unitAssetName[i] == _name) return i;
+			if(unitAssetName[i] == _name) {
+				if(unitObjList[i] == null) return i;
+				if(_first < 0) _first = i;
+			}
 		}
-		return 0;
+		return _first < 0 ? 0 : _first;
 	}
 
 	public Transform[] unitPos;
