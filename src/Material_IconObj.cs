@@ -121,6 +121,8 @@ public class Material_IconObj : MonoBehaviour {
         if (m_bEquip != _isEquip)
         {
             m_bEquip = _isEquip;
+            if (m_MatData == null)
+                return;
             set_UpgradeMatState();
             set_LoadImg(m_MatData.tableID, m_bEquip);
             if (m_bEquip && _bRunEquipEff)
