@@ -58,7 +58,7 @@ public class MissionEventData : GSEventData
         }
 
         // 완료조건 만족 시 완료 상태로 마크
-        if (m_ComSta != KEventComSta.RewardCom && m_ComSta != KEventComSta.Closed)
+        if (m_ComSta != KEventComSta.RewardCom)
             m_ComSta = nCount >= nGlCount ? KEventComSta.Complete : KEventComSta.Run;
     }
 
