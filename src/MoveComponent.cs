@@ -292,11 +292,11 @@ public class MoveComponent : ComponentBase
             nav.SetDestination(targetPos);
         }
 
-        // Arrival requires an exact zero remaining distance.
-        if (fLen != Mathf.Infinity && fLen == 0)
+        // Arrival requires a remaining distance within the stopping distance or agent radius.
+        if (fLen != Mathf.Infinity && fLen <= Mathf.Max(nav.stoppingDistance, nav.radius))
         {
 
-            // A zero distance more than 100 from the target during a round move counts as stalled;
+            // An arrival reading more than 100 from the target during a round move counts as stalled;
             // the path is re-requested if the agent stands still.
             if (isRoundMove && Vector3.Distance(controller.get_Pos(), targetPos) > 100f)
             {
