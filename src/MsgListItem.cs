@@ -52,8 +52,19 @@ public class MsgListItem : MonoBehaviour
 		}
 
 
-		// Click handlers are wired only once per item, because rows are reused by Chatting_Window
-		// and set_Data runs again.
+		// Rows are reused by Chatting_Window and set_Data runs again, so the previous click
+		// handlers and nickname hit area are cleared before wiring them for this message.
+		if(ColliderInitFlag && m_Collider != null)
+		{
+			m_Collider.OnClick -= ClickDel;
+			m_Collider.OnClick -= TextClickDel;
+			if(m_NickCollider != null)
+			{
+				m_NickCollider.GetComponent<tk2dUIItem>().OnClick -= ClickDel;
+				m_NickCollider.SetActive(false);
+			}
+		}
+		ColliderInitFlag = false;
 		if(!ColliderInitFlag)
 		{
 			ColliderInitFlag = true;
