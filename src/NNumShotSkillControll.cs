@@ -18,9 +18,9 @@ public class NNumShotSkillControll : BaseSkillControl {
 
 		for(int i = 0; i < m_damageTime.Length; i++)
 		{
-			// Scaled again on every InitSkill call. Note that this multiplies by the speed,
-			// whereas NNumShotSkillMakeControl divides by it.
-			m_damageTime[i] = m_damageTime[i] * 0.0333f * m_nAniSpeed;
+			// Scaled again on every InitSkill call. Note that this divides by the speed,
+			// as NNumShotSkillMakeControl does.
+			m_damageTime[i] = m_damageTime[i] * 0.0333f / m_nAniSpeed;
 		}
 
 		nShotCount = 0;
