@@ -601,6 +601,7 @@ public class NetManager : MonoBehaviour
     private float m_nConnectTime = 0.0f;
 	private float m_nHeartBitTime = 0.0f;
 	private bool m_bShowRetryPop = false;
+	private bool m_bSendingErrLog = false;
 
 	void Start() {
 		
@@ -659,9 +660,9 @@ public class NetManager : MonoBehaviour
 			if (TextData.debug)
 				UnityEngine.Debug.Log("GetBase : " + www.text);
 
-            List<object> baseURLDicList = (List<object>)MiniJSON.Json.Deserialize(www.text);
+            List<object> baseURLDicList = MiniJSON.Json.Deserialize(www.text) as List<object>;
 
-            for (int i = 0; i < baseURLDicList.Count; i++)
+            for (int i = 0; baseURLDicList != null && i < baseURLDicList.Count; i++)
             {
                 m_serverList.Add(new ServerData((Dictionary<string, object>)baseURLDicList[i]));
             }
@@ -799,7 +800,14 @@ public class NetManager : MonoBehaviour
                 m_bConnecting = false;
  
                 tk2dUIManager.Instance.InputEnabled = true;
-                setTimeOutError(sendData);
+                if (m_bSendingErrLog)
+                {
+                    // An error-log upload that runs out is dropped without a retry popup.
+                    m_bSendingErrLog = false;
+                    www.Dispose(); www = null;
+                }
+                else
+                    setTimeOutError(sendData);
             }
 		}
 	}
@@ -826,6 +834,7 @@ public class NetManager : MonoBehaviour
 		{
 			m_nConnectTime = 0.0f;
 			m_bConnecting = true;
+			m_bSendingErrLog = false;
 			m_nHeartBitTime = 0.0f;
 
 			// Touch input is blocked while a request is in flight. Every exit path (response,
@@ -1119,7 +1128,7 @@ public class NetManager : MonoBehaviour
 
 		UIManager.instance.showNetConnecting(false);
 
-		if( data.type == NetRequest.CashBuyItem && data.del == null )
+		if( data != null && data.type == NetRequest.CashBuyItem && data.del == null )
 		{
 			return;
 		}
@@ -1357,9 +1366,13 @@ public class NetManager : MonoBehaviour
 
             _pData.data.MakeJsonData();
             www = new WWW(sUrlPage, _pData.data.form());
+            WWW logWWW = www;
+            m_bSendingErrLog = true;
 
 
             yield return www;
+
+            if (www != logWWW) yield break;
 
             if (www.error != null)
             {
@@ -1367,6 +1380,7 @@ public class NetManager : MonoBehaviour
             }
 
             m_bConnecting = false;
+            m_bSendingErrLog = false;
             www.Dispose(); www = null;
         }
     }
