@@ -85,7 +85,14 @@ public class PostListItem_Obj : MonoBehaviour
     {
         bTouch = true;
         touchStartPos = Input.mousePosition;
+        tk2dUIManager.Instance.OnInputUpdate -= this.Touch_Move;
         tk2dUIManager.Instance.OnInputUpdate += this.Touch_Move;
+    }
+
+    void OnDestroy()
+    {
+        if (tk2dUIManager.Instance != null)
+            tk2dUIManager.Instance.OnInputUpdate -= this.Touch_Move;
     }
 
     private void Touch_Move()
@@ -102,6 +109,7 @@ public class PostListItem_Obj : MonoBehaviour
     
     private void Touch_Release()
     {
+        tk2dUIManager.Instance.OnInputUpdate -= this.Touch_Move;
         if (bTouch)
         {
             if (m_PostData.pstPasIDX != 23)
