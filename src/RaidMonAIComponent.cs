@@ -94,6 +94,7 @@ public class RaidMonAIComponent : AIComponent
         base.set_AIState(state);
         if (m_aiState == AIState.DIE)
         {
+            castingRunTime = -1.0f;
             remove_AllSkillArea();
         }
     }
@@ -416,7 +417,7 @@ public class RaidMonAIComponent : AIComponent
             //캐스팅 시간이 됬으면 실제 스킬을 실행
         if (castingRunTime >= 0f)
         {
-            // The cast keeps timing even in SKILL or DIE states; only picking a new order is gated
+            // The cast keeps timing even in SKILL state; only picking a new order is gated
             // by state.
             castingRunTime += Time.deltaTime;
             if (castingRunTime >= skillCastingTime)
