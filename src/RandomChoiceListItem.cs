@@ -133,8 +133,9 @@ public class RandomChoiceListItem : MonoBehaviour {
 			break;
 		default:
 			m_MoneyIcon.gameObject.SetActive(true);
-			// Other money types index the point sprite array by their enum value.
-			m_MoneyIcon.SetSprite( TextData.UserPointSpriteName[(int)m_IconType] );
+			// Other money types below 27 index the point sprite array by their enum value.
+			if( (int)m_IconType < 27 )
+				m_MoneyIcon.SetSprite( TextData.UserPointSpriteName[(int)m_IconType] );
 			m_BorderBack.SetSprite(TextData.getSpriteName(TextData.ItemBack,5));//MoneyType.BlkCo 백그라운드.
 			break;
 		}
