@@ -44,11 +44,12 @@ public class RankBattleEnemyInfo : UIBase
             m_guildTitle.text = TextData.UIInfoText[69];
             m_userRankTitle.text = TextData.RankBattleUIText[3];
             m_userMonFPTitle.text = TextData.RankBattleUIText[7];
-
-            // Filled only on the first BringIn, from the user set in
-            // RankBattleManager.UIRankUIUserData.
-            set_UserData(RankBattleManager.instance.UIRankUIUserData);
         }
+
+        // Filled on every BringIn, from the user set in
+        // RankBattleManager.UIRankUIUserData.
+        if (m_pUserInfoIcon != null) Release();
+        set_UserData(RankBattleManager.instance.UIRankUIUserData);
     }
 
     void set_UserData(RankUserData _userData)
@@ -103,17 +104,20 @@ public class RankBattleEnemyInfo : UIBase
     }
     
     /// <summary>
-    /// Called from the close button; icons are released but not removed from m_UnitIconList.
+    /// Called from the close button; icons are released, destroyed and removed from m_UnitIconList.
     /// </summary>
     void Release()
     {
         m_pUserInfoIcon.Release_Asset();
+        Destroy(m_pUserInfoIcon.gameObject);
         m_pUserInfoIcon = null;
         
         for (int i = 0; i < m_UnitIconList.Count; i++)
         {
             m_UnitIconList[i].Release();
+            Destroy(m_UnitIconList[i].gameObject);
         }
+        m_UnitIconList.Clear();
     }
 
     void CloseBtnUI()
