@@ -63,6 +63,19 @@ public class RankBattle_Rule : UIBase
         // holding the rank, tier and distribution keys.
         List<object> rankFloorList = (List<object>)Json.Deserialize(ResourceManager.instance.LoadLocalText("RankBattleRankFloor"));
         
+        if (m_aRankFloorList == null)
+        {
+            m_aRankFloorList = new List<RankBattleRankFloor_Obj>();
+        }
+        for (int i = 0; i < m_aRankFloorList.Count; i++)
+        {
+            if (m_aRankFloorList[i] != null)
+            {
+                Destroy(m_aRankFloorList[i].gameObject);
+            }
+        }
+        m_aRankFloorList.Clear();
+
         for (int i = 0; i < rankFloorList.Count; i++)
         {
             Dictionary<string, object> floorData = (Dictionary<string, object>)rankFloorList[i];
@@ -97,6 +110,7 @@ public class RankBattle_Rule : UIBase
         
         script.transform.parent = m_RankFloorTr;
         script.transform.localPosition = get_Position(_index);
+        m_aRankFloorList.Add(script);
     }
 
     Vector3 get_Position(int _index)
