@@ -8,10 +8,10 @@ public class RankUserDataCompare : IComparer<RankBattle_RivalListItem>
     public int Compare (RankBattle_RivalListItem x, RankBattle_RivalListItem y)
     {
         // A null item, or one without userData, sorts after every valid item. When both are null,
-        // y's check runs first, so the result is -1.
+        // or both lack userData, they compare as equal.
         if(null==y || null == y.userData)
         {
-            return -1;
+            return (null==x || null == x.userData) ? 0 : -1;
         }
 
         if(null==x || null == x.userData)
