@@ -193,7 +193,6 @@ public class RealRaidMainUI : UIBase
     // to Recv
     private void set_RaidData()
     {
-        // Throws if no boss is open, because the list is then empty.
         RaidManager.instance.RaidStageIndex = m_RaidBossList[m_nSelectBossIndex].realRaidTableData.index;
         RaidManager.instance.MaxUserCnt = 5;
     }
@@ -214,6 +213,8 @@ public class RealRaidMainUI : UIBase
 
     private bool check_Point()
     {
+        if (m_RaidBossList.Count == 0) return false;
+
         // Making or joining a room needs at least one free entry left.
         if (m_nFreeCount <= 0)
         {
