@@ -88,9 +88,8 @@ public class Result_BossRaid : UIBase {
 	void reciveRaidResultDel(Dictionary<string,object> _pData) {
 		UserMain.instance.updateSeverPoint( MoneyType.BlkCo, System.Convert.ToInt32(JsonDecode.toInt(JsonKey.BlkCo, _pData)));
 		
-		// This value is measured against the guild's boss HP, not the fixed raid HP used for the
-		// displayed damage.
-		GuildManager.instance.set_GuildRaidResult( m_pRaidData.BossHp - (int)BattleManager.instance.m_pRaidBossCon.get_UnitData(StatType.Hp) , _pData);
+		// This value is measured against the fixed raid HP, the same as the displayed damage.
+		GuildManager.instance.set_GuildRaidResult( DefineClass.RaidBossHp - (int)BattleManager.instance.m_pRaidBossCon.get_UnitData(StatType.Hp) , _pData);
 		
 		SoundManager.instance.playFxSound( SoundIndex.Gacha_hero );
 	}
