@@ -416,12 +416,9 @@ public class Result_Clear : UIBase
 					}
 				}
 				
-				// Without a boss drop the method returns here, so neither the gamble nor the clear
-				// UI is shown and the star tutorial check at the end never runs.
-				if(!_pData.ContainsKey(JsonKey.BossDrop))
+				// Without a boss drop the boss item parsing below is skipped and no gamble is set.
+				if(_pData.ContainsKey(JsonKey.BossDrop))
 				{
-					return;
-				}
 				
 				Dictionary<string, object> hItemData = JsonDecode.toDic(JsonKey.BossDrop, _pData);
 				
@@ -480,6 +477,7 @@ public class Result_Clear : UIBase
 				}
 
 				GameData.GambleData = new GambleData(nPaitCount, m_RdColoLog, m_BossItem);
+				}
 			}
 		}
 
