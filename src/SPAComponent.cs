@@ -122,8 +122,11 @@ public class SPAComponent : ComponentBase {
 			break;
 		case SPAType.AngelaDash:
 			find_Target ();
-			// This assumes find_Target found a unit; there is no null check here, unlike the other
-			// targeted types.
+			// Like the other targeted types, the skill ends when find_Target finds no unit.
+			if (m_targetUnit == null) {
+				m_spaState 		= SpaState.End;
+				break;
+			}
 			Vector3 basePos 	= m_targetUnit.get_Pos ();
 
 			// Builds three anchor points around the target at 90, 0 and -90 degrees from this
@@ -343,7 +346,12 @@ public class SPAComponent : ComponentBase {
 
 	void getTargetBoundsPos() {
 		if (m_targetUnit == null || !m_targetUnit.check_UnitLive ()) {
+			m_targetUnit = null;
 			find_Target ();
+			if (m_targetUnit == null || !m_targetUnit.check_UnitLive ()) {
+				m_spaState 		= SpaState.End;
+				return;
+			}
 		}
 
 		controller.set_LookAtTarget(m_targetUnit.get_Pos());
