@@ -325,11 +325,18 @@ public class SetMemberMonUI : UIBase
 	{
 		// Runs when the asset load completes; if the selection changed meanwhile,
 		// Delete_Unit3dModel has already released this asset name.
+		if( _name != m_UnitAssetName )
+			return;
+
+		if( m_UnitObj != null )
+			Destroy( m_UnitObj );
+
 		m_UnitObj = UnitManager.instance.make_GUIUnit( _name, Vector3.zero, new Vector3( 0f, 180f, 0f ), UnitModelParent, TextData.GUILayer, false );
-		if( Main.instance.isLowModeOption == false )
+		if( Main.instance.isLowModeOption == false && m_UnitObj != null )
 		{
 			SkinnedMeshRenderer skin = m_UnitObj.GetComponentInChildren<SkinnedMeshRenderer>();
-			skin.quality = SkinQuality.Bone4;
+			if( skin != null )
+				skin.quality = SkinQuality.Bone4;
 		}
 		
 		if( m_UnitObj != null )
