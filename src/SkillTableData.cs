@@ -208,7 +208,7 @@ public class SkillTableData
     /// </summary>
     private int get_SkillPower(int _nSkillLv)
     {
-        if (_nSkillLv == 0)
+        if (_nSkillLv == 0 || (int)lvUpType != 0)
         {
             return skillDamage;
         }
