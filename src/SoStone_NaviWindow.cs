@@ -110,12 +110,10 @@ public class SoStone_NaviWindow : UIBase
 			// When the window is shown again, only the shard count is refreshed.
 			m_nUnitPieceNum	= UserMain.instance.get_UnitPiece( m_UnitTableData.tableID );
 			
-			TextData.commonStringBuilder.Length	= 0;
-			TextData.commonStringBuilder.AppendFormat( TextData.StatInfoText[35], m_nUnitPieceNum, m_nNeedPieceNum );
-			string	strPiece	= TextData.commonStringBuilder.ToString();
+			haveSoStoneCnt.text	= TextData.FormatText( TextData.UnitUIText[1], m_nUnitPieceNum );
 
 			TextData.commonStringBuilder.Length	= 0;
-			TextData.commonStringBuilder.AppendFormat( TextData.StatInfoText[0], m_UnitTableData.name, strPiece );
+			TextData.commonStringBuilder.AppendFormat( TextData.StatInfoText[0], string.Format( TextData.StatInfoText[16], ( GameData.SelectedUnit != null ) ? GameData.SelectedUnit.level : 0 ), m_UnitTableData.name );
 			m_UnitName.textMesh.fontSize	= m_nNormalFontSize;
 			m_UnitName.text	= TextData.commonStringBuilder.ToString();
 
