@@ -49,7 +49,6 @@ public class SocketBase : MonoBehaviour
 	/// </summary>
 	public void NetConnectInit() {
 		ConnectTimer = 0;
-		SendQue.Clear ();
 	}
 
     /// <summary>
