@@ -126,9 +126,8 @@ public class StageClear_IconObj : MonoBehaviour
 		TargetExp = 0.0f;
 		RunTime  = 0;
 
-		// CurrentExp still holds the value from the previous animation here, not _targetExp; each
-		// pass adds one full bar to the target.
-		while (CurrentExp >= TableDataManager.instance.get_ExpTableData(showLevel).unitExp)
+		// Each level threshold reached by the new total adds one full bar to the target.
+		while (targetExp >= TableDataManager.instance.get_ExpTableData(showLevel).unitExp)
 		{
 			++showLevel;
 			++TargetExp;	
