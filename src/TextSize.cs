@@ -153,11 +153,12 @@ public class TextSize
 
 		for (int i = 0; i < lines.Length; i++)
 		{
-			allText += wrapLine(lines[i], wantedWidth);
-			m_nLineNum++;
+			string wrapped = wrapLine(lines[i], wantedWidth);
+			allText += wrapped;
+			m_nLineNum += wrapped.Split(charNewLine).Length;
 
 			// Adds a newline between lines but not after the last one.
-			if (m_nLineNum < lines.Length) 
+			if (i < lines.Length - 1) 
 			{ //여러줄일경우에 다음줄을 사용할때
 				allText += charNewLine;
 			}
