@@ -82,6 +82,11 @@ public class TextureChangeComponent : ComponentBase
 				}
 			}
 			m_baseMatterials = null;
+
+			if(controller.get_AIState() == AIState.Petrifying)
+			{
+				controller.set_AIState(AIState.IDLE);
+			}
 		}
 	}
 
@@ -225,7 +230,7 @@ public class TextureChangeComponent : ComponentBase
 				controller.set_AIState(AIState.IDLE);
 			}
 		}
-		else
+
 		{
 			string szRes = null;
 
