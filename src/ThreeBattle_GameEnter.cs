@@ -70,6 +70,11 @@ public class ThreeBattle_GameEnter : UIBase {
 
 	void Release()
 	{
+		for(int i=0;i<3;i++)
+		{
+			ReleaseUnit(i);
+			ReleaseEnemyUnit(i);
+		}
 	}
 
 	void pvpBattleStart()
