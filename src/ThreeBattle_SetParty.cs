@@ -170,6 +170,7 @@ public class ThreeBattle_SetParty : UIBase
 				UIManager.instance.release_UI();
 				UIManager.instance.addUIMenu(UI_InfoType.Lobby_Menu);
 				PopUpManager.instance.addAlertPopDialog(TextData.RaidText[24]);	// 지정전 파티원 모집에 실패하였습니다.
+				FriendlyMatch = false;
 			}
 			else
 			{
