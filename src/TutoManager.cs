@@ -494,12 +494,12 @@ public class TutoManager : MonoBehaviour {
         // Does nothing when no tutorial is running, so the saved state from the last hide stays as
         // it was.
         if( IsPlay == false ) return;
-        TutoShowSaveData.Clear();
+        if( _show == false ) TutoShowSaveData.Clear();
 
         List<GameObject> tmp = new List<GameObject>();
         // Fixed slots: 0 arrow, 1 block, 2 dark overlay, 3 talk window.
         for( int idx = 0; idx < 4;++idx ) {
-            TutoShowSaveData.Add(false);
+            if( _show == false ) TutoShowSaveData.Add(false);
             tmp.Add(null);
         }
 
@@ -1463,6 +1463,7 @@ public class TutoManager : MonoBehaviour {
         UI_UnitMain _ui = UIManager.instance.FindUIBase(UI_InfoType.Unit_Main).gameObject.GetComponent<UI_UnitMain>();
         for( int i = 0; i < _ui.m_UnitData.equipmentArr.Length; i++ ) {
             EquipmentData _data1 = _ui.m_UnitData.equipmentArr[i];
+            if(_data1 == null) continue;
             EquipmentTableData _tData = TableDataManager.instance.get_EquipmentTableData(_data1.table.nextTableID);
             if(_tData == null) continue;
 
