@@ -48,7 +48,7 @@ public class UIBase : UnityEngine.MonoBehaviour
         m_bRun = false;
         gameObject.SetActive(false);
         // Screens are moved far to the left as well as deactivated, so they sit out of view.
-        transform.position = new UnityEngine.Vector3(dismissPos, 0, transform.position.z);
+        transform.position = new UnityEngine.Vector3(dismissPos, transform.position.y, transform.position.z);
     }
 
 
