@@ -158,8 +158,8 @@ public class UIUnit_TownBattleControl : MonoBehaviour {
         m_TownBattleAniState = _aniState;
 
         switch (townBattleAniState) {
-            // Looping states keep playing; ClampForever states stop on their last frame, which
-            // lets Update see isPlaying turn false and react.
+            // Looping states keep playing; ClampForever states hold their last frame and still
+            // count as playing, so Update reads the Die clip's time to see it end.
             case TownBattleAniState.Idle:       { ani.CrossFade(get_AniName(AniState.IDLE));        ani.wrapMode = WrapMode.Loop;    } break;
             case TownBattleAniState.Attack:     { ani.CrossFade(get_AniName(AniState.ATTACK));      ani.wrapMode = WrapMode.ClampForever; } break;
             case TownBattleAniState.Skill:      { ani.CrossFade(get_AniName(AniState.MainSkill));   ani.wrapMode = WrapMode.ClampForever; } break;
@@ -265,7 +265,7 @@ public class UIUnit_TownBattleControl : MonoBehaviour {
         case TownBattleAniState.Die:
             // The object is destroyed only after the death clip has finished. Clearing m_bUpdate
             // stops every later Update from touching the destroyed object.
-            if(ani.isPlaying == false) {
+            if(ani.isPlaying == false || ani[get_AniName(AniState.DIE)].time >= ani[get_AniName(AniState.DIE)].length) {
                 Destroy(m_Obj);
 
                 m_bUpdate = false;
