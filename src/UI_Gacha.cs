@@ -761,7 +761,8 @@ public class UI_Gacha : UIBase
 
 	void GageBarStartAnimation()
 	{
-		CurrentGauge += 1;
+		if (m_GachaType != MoneyType.Gold)
+			CurrentGauge += 1;
 
 		if (m_GachaType != MoneyType.Gold)
 			m_MileageText.text = string.Format(TextData.StatInfoText[9], CurrentGauge, DefineClass.GACHA_MAXGAGECOUNT);
