@@ -250,6 +250,8 @@ public class UI_GuildBattle : UIBase
 		// 다시 리드로우
 		m_bInit = false;
 		BringIn ();
+		if (checkEndTimeData >= TimeManager.instance.Now)
+			m_nRecheckSeverTimeCount = 0;
 	}
 
 	private void GuildLoadResultReceive (Dictionary<string, object> data) {
