@@ -349,7 +349,7 @@ public class UI_GuildBattleEnter : UIBase
 
         // bCheckFirst stays true only if the nickname pass never reached five; promote the rest
         // and log it.
-        if (bCheckFirst)
+        if (bCheckFirst && nUseCount < 5)
         {
             Debug.LogError("-------------------------- Not Enough FirstTeam -------------------------------------");
             Debug.LogError("firstTeamCount:" + nUseCount);
@@ -366,6 +366,7 @@ public class UI_GuildBattleEnter : UIBase
                     if (nUseCount >= 5)
                     {
                         bCheckFirst = false;
+                        break;
                     }
                 }
             }
