@@ -80,7 +80,7 @@ public class UI_GuildList : UIBase {
 			// recommend request.
 			m_nCallCnt = 1;
 			
-			set_GuildMenu(m_MenuType);		// 길드 메뉴 설정
+			set_GuildMenu(GuildMenuType.GuildSearch);		// 길드 메뉴 설정
 			NetManager.instance.SendRecommendGuildList(m_nCallCnt, RecommendGuildListReceive);	// 추천길드 리스트 Send
 		}
 
