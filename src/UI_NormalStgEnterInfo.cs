@@ -561,6 +561,11 @@ public class UI_NormalStgEnterInfo : UIBase
             {
                 if (m_nLeftCount <= 0)
                 {
+                    if (GameData.bAutoRetry)
+                    {
+                        UIManager.instance.set_AutoRetry(false);
+                    }
+
                     PopUpManager.instance.addAlertPopDialog(TextData.StageUIText[26]);
                     return;
                 }
