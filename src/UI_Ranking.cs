@@ -263,7 +263,7 @@ public class UI_Ranking : UIBase
 		m_nScrollOffset = m_Scroll.Value * (m_Scroll.ContentLength - m_Scroll.VisibleAreaLength);
 		
 		// First visible entry = scrolled distance over row height, e.g. offset 450 gives index 3.
-		m_nNowVisibleIndex = Mathf.FloorToInt(m_nScrollOffset / ListItemHei);
+		m_nNowVisibleIndex = Mathf.Min(Mathf.FloorToInt(m_nScrollOffset / ListItemHei), m_allRankingData.Count-maxVisibleListItem);
 		// The index is clamped so the pool never runs past the data; with fewer entries than
 		// pooled rows no recycling happens.
 		if(m_nNowVisibleIndex >= 0 && m_nNowVisibleIndex <= m_allRankingData.Count-maxVisibleListItem)
