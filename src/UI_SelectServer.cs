@@ -79,10 +79,9 @@ public class UI_SelectServer : UIBase
         {
             if (i == m_nLastPlayServerIndex)
             {
-                // Shows URLData.ServerData, not the list entry at this index, so the labels follow
-                // the current selection.
-                m_lastLoginServerName.text = URLData.ServerData.serverText;
-                m_lastLoginServerStatus.text = URLData.ServerData.statusText;
+                // Shows the list entry at this index, so the labels follow the last played server.
+                m_lastLoginServerName.text = NetManager.instance.m_serverList[i].serverText;
+                m_lastLoginServerStatus.text = NetManager.instance.m_serverList[i].statusText;
             }
 
             // Remembers the first server whose status is not 2, as a default when the account has
