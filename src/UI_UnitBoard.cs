@@ -211,6 +211,10 @@ public class UI_UnitBoard : UIBase
         {
             sendWrite(keyboard.text);
         }
+        else
+        {
+            m_pInputBack.SetActive(false);
+        }
     }
 
     void sendWrite(string _Text)
