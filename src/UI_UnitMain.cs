@@ -171,9 +171,9 @@ public class UI_UnitMain : UIBase
 		UIManager.instance.SetTopUserKind (TopUIType.GoBell_Gold_WtBell);
 		UIManager.instance.hide_BotBtn (true);
 
-		// Icons and the tab are rebuilt only when the selected unit changed; otherwise the
-		// existing icons are just refreshed below.
-		if (m_UnitData != GameData.SelectedUnit)
+		// Icons and the tab are rebuilt when the selected unit changed or none are built yet;
+		// otherwise the existing icons are just refreshed below.
+		if (m_UnitData != GameData.SelectedUnit || m_MatList.Count == 0)
 		{
             // With no selected unit the rest of BringIn is skipped, including the refresh.
             if (GameData.SelectedUnit == null) {
