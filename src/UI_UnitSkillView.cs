@@ -113,6 +113,9 @@ public class UI_UnitSkillView : UIBase
 	void initUnitSkillView( int nSkillID, int nSkillLv )
 	{
 		m_nSkillID = nSkillID;
+		// The skill ID carries its unit table ID above the low 4 bits; skill 0x125 belongs to
+		// unit 0x12.
+		m_nUnitTableID = m_nSkillID >> 4;
 		m_pSkillTable = TableDataManager.instance.get_SkillTableData ( nSkillID );	// IDX로 스킬구하기.
 
 		if ( m_pSkillTable != null ) 
@@ -132,9 +135,6 @@ public class UI_UnitSkillView : UIBase
 			
 			// 유닛.
 			UnitPoolManager.instance.init_UnitAsset ();
-			// The skill ID carries its unit table ID above the low 4 bits; skill 0x125 belongs to
-			// unit 0x12.
-			m_nUnitTableID = m_nSkillID >> 4;
 
 			// The selected unit's asset is used only when it owns this skill; otherwise the
 			// default asset is the table ID times ten.
@@ -170,6 +170,9 @@ public class UI_UnitSkillView : UIBase
 		{
 			// Without view data the preview cannot be staged, so the view removes itself and never
 			// leaves LoadRes.
+			UIManager.instance.showLoading ( false );
+			UIManager.instance.hide_TopUI ( false );
+			UIManager.instance.hide_BotBtn ( false );
 			Destroy ( gameObject );
 		}
 	}
