@@ -95,6 +95,7 @@ public class UnitEventHandler : MonoBehaviour {
 		hpGauge.transform.localRotation = Quaternion.identity;
 		
 		m_HpGaugeCon = hpGauge.GetComponent<HpGaugeCon>();
+		hpGauge.SetActive(!m_bHpHide);
 	}
 	
 	void Awake()
@@ -128,7 +129,7 @@ public class UnitEventHandler : MonoBehaviour {
 		}
 		
 		//체력바 및 몬스터 이름 항상 카메라 바라봄
-		if (m_bHpHide == false)
+		if (m_bHpHide == false && hpBarTransform != null)
 		{
 			// Copying the camera rotation keeps the bar facing the screen.
 			hpBarTransform.rotation = CameraManager.instance.mainCameraRot;
