@@ -311,6 +311,7 @@ public class UnitManager {
 
     public void Update_Hero() {
         m_nValidationTime += Time.deltaTime;
+        bool bValidate = m_nValidationTime > m_nResetValidationTime;
         // Backwards for the same reason as Update_Monster: units in TombStone are removed during
         // the loop.
         for (int i = heroUnitList.Count - 1; i >= 0; i--) {
@@ -324,11 +325,13 @@ public class UnitManager {
                     }
                 }
                 //3초마다 데이터 컴포넌트로 넘어가서 m_nCurHP를 확인해 다르면 그 값으로 체력 갱신
-                if (m_nValidationTime > m_nResetValidationTime) {
+                if (bValidate) {
                     heroUnitList[i].Check_DataComponent();
-                    m_nValidationTime = 0f;
                 }
             }
+        }
+        if (bValidate) {
+            m_nValidationTime = 0f;
         }
     }
 
