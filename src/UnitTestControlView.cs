@@ -141,7 +141,7 @@ public class UnitTestControlView : MonoBehaviour {
 	
 	public bool checkMoveArrived()
 	{
-		// Arrival counts only when the distance is exactly 0 and the path is not invalid. Infinity
+		// Arrival counts only when the distance is within the stopping distance or agent radius and the path is not invalid. Infinity
 		// means the agent has no distance yet.
 		float remainingDistance = 999.0f;
 			
@@ -157,7 +157,7 @@ public class UnitTestControlView : MonoBehaviour {
 			
 		if (remainingDistance != Mathf.Infinity)
 		{
-			if (remainingDistance == 0 && m_pNavAgent.pathStatus != NavMeshPathStatus.PathInvalid)
+			if (remainingDistance <= Mathf.Max(m_pNavAgent.stoppingDistance, m_pNavAgent.radius) && m_pNavAgent.pathStatus != NavMeshPathStatus.PathInvalid)
 			{
 				return true;
 			}
