@@ -80,6 +80,7 @@ public class UnitTestSpaMove
 		playTime = 0.0f;
 		totalTime = 0.0f;
 		objTr = m_obj.transform;
+		startPos = objTr.position;
 		
 		if(m_pSpaData.spaType == SPAType.Teleport)
 		{
@@ -100,7 +101,7 @@ public class UnitTestSpaMove
 	
 	public void set_Destroy()
 	{
-		// Snaps back to startPos, which is set only when Action begins.
+		// Snaps back to startPos, which is set at init and again when Action begins.
 		state = SpaState.None;
 		objTr.position = startPos;
 	}
@@ -225,6 +226,7 @@ public class UnitTestSpaMove
 		case SpaState.Wait :
 			if(checkTime >= startTime)
 			{
+				startPos = objTr.position;
 				targetPos = m_targetUnit.transform.position - m_targetUnit.transform.forward*m_pSpaData.spaMoveLen;
 				objTr.position = targetPos;
 				state = SpaState.Action;
@@ -261,6 +263,12 @@ public class UnitTestSpaMove
 	
 	private bool update_Bounds()
 	{
+		// A missing target ends the move at once.
+		if(m_targetUnit == null)
+		{
+			state = SpaState.End;
+		}
+		
 		switch(state)
 		{
 		case SpaState.Wait :
