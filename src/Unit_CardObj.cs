@@ -125,6 +125,12 @@ public class Unit_CardObj : MonoBehaviour
 			}
 			if (this.m_UnitIcon.levelNum != this.m_Data.level)
 			{
+				for (int j = this.m_MatList.Count - 1; j >= 0; j--)
+				{
+					this.m_MatList[j].Release();
+					UnityEngine.Object.Destroy(this.m_MatList[j].gameObject);
+				}
+				this.m_MatList.Clear();
 				this.m_bRefreshFlg = true;
 			}
 			this.m_UnitIcon.set_Level(this.m_Data.level);
@@ -329,7 +335,7 @@ public class Unit_CardObj : MonoBehaviour
 						{
 							this.m_aSp_MatPlus[i].gameObject.SetActive(false);
 							// Each SET slot adds a new icon to m_MatList; Refresh clears that list
-							// on an upgrade change.
+							// on an upgrade or level change.
 							Item_IconObj item_IconObj = UIManager.instance.MakeItemIconObj(this.m_aMat[i].transform, new Vector3(0f, -1f, -1f));
 							item_IconObj.set_IconData(MoneyType.PmtMtr, this.m_Data.upgradeUnitMat[i].tableID);
 							item_IconObj.set_TouchDel(new ItemIcon_ClickDel(this.EquipMatTouchDownDel), null);
