@@ -280,6 +280,11 @@ public class Unit_IconObj : MonoBehaviour
 			if (m_Data.evolutionNum >= 4 && !Main.instance.isLowModeOption)
             {
 				string strEvolEffect = "UI_Ch_Line_" + m_Data.evolutionNum;
+                if (m_EvolEffect != null)
+                {
+                    GameObject.Destroy(m_EvolEffect);
+                    m_EvolEffect = null;
+                }
                 m_EvolEffect = EffectManager.instance.addUIOneShotEffect(strEvolEffect, this.transform, new Vector3(0.0f, 0.0f, -5f));
 				ParticleSize evolSize = m_EvolEffect.GetComponent<ParticleSize>();
 				evolSize.SetSize(m_EvolEffect.transform.lossyScale.x);
