@@ -80,6 +80,7 @@ public class Unit_SkillObj : MonoBehaviour
             m_nUnitIndex = GameData.SelectedUnit.unitTableID;
             m_Data = TableDataManager.instance.get_SkillTableData(GameData.SelectedUnit.unitTableData.aSkill[m_nSkillSlotIndex]);
             m_sIconAssetName = AssetManager.instance.LoadSkillTex(m_Data.idx, skillTextureCompDel);
+            set_Data();
         }
 
         set_SkillLock(false);
