@@ -155,12 +155,13 @@ public class UseExpItem_Window : MonoBehaviour
                     // During the tutorial, the list scrolls to the row of the first unit below the
                     // player level and registers its card for the tutorial. If the list is empty,
                     // card is null.
-                    m_Scroll.Value = (float)(i / 2) / (float)(m_UnitList.Count / 2);
+                    m_Scroll.Value = (m_UnitList.Count / 2 > 0) ? (float)(i / 2) / (float)(m_UnitList.Count / 2) : 0F;
                     break;
                 }
             }
 
-            TutoManager.instance.BtnAdd(63, card.m_UnitCardObj.gameObject);
+            if (card != null)
+                TutoManager.instance.BtnAdd(63, card.m_UnitCardObj.gameObject);
         }
     }
 
