@@ -40,6 +40,7 @@ public class User_IconObj : MonoBehaviour
         if (_del != null)
         {
             m_ClickDel = _del;
+            m_UserIconCollider.collider.enabled = true;
         }
         else
         {
