@@ -23,9 +23,9 @@ public class WideLoopSkillControl : BaseSkillControl {//광역타워,치료타�
 				    _data.unitSkillDataList[i].cmdType == SkillCommandType.Totem_Clean) {
 					// Only a positive timeValue replaces the run time; at 0 the prefab's own times
 					// stay.
-					if (_data.unitSkillDataList[0].timeValue > 0.0f) {
+					if (_data.unitSkillDataList[i].timeValue > 0.0f) {
 						//0리턴시 무한으로 보인다...(최소시간 적용)
-						m_nEffRunTime = _data.unitSkillDataList[0].timeValue + m_nCheckStartTime;
+						m_nEffRunTime = _data.unitSkillDataList[i].timeValue + m_nCheckStartTime;
 						// For example, timeValue 5 with a 0.5 start ends the skill, and its
 						// window, at 5.5.
 						m_nCheckEndTime = m_nEffRunTime;
@@ -34,7 +34,7 @@ public class WideLoopSkillControl : BaseSkillControl {//광역타워,치료타�
 						m_bCheckOwner = true;
 						// Totem_Clean pulses at the skill's cool time and stops once the caster is
 						// gone or dead.
-						m_nCheckLoopTime = _data.unitSkillDataList[0].get_coolTime;
+						m_nCheckLoopTime = _data.unitSkillDataList[i].get_coolTime;
 						Debug.LogError("Totem_Clean m_nEffRunTime:" + m_nEffRunTime + " LoopTime : " + m_nCheckLoopTime);
 					}
 				}
