@@ -686,9 +686,9 @@ public class WorldMapUI : UIBase
             int nGaugeValue = UserMain.instance.SpDungeonGauge;
 
             StageTableData data = TableDataManager.instance.get_SpStageTableData(DungeonType.Sp, SpDungeonType.SpStory, UserMain.instance.playerLv);
-            // data is used without a null check. A level with no SpStory row would throw here,
-            // unlike in GaugeDugeonBtnUI.
-            m_SpGaugeInfoText.text = string.Format(TextData.StatInfoText[ 0 ], data.stageName, string.Format(TextData.StageUIText[29], nGaugeValue));
+            // A level with no SpStory row leaves the info text as it is, as in GaugeDugeonBtnUI.
+            if (data != null)
+                m_SpGaugeInfoText.text = string.Format(TextData.StatInfoText[ 0 ], data.stageName, string.Format(TextData.StageUIText[29], nGaugeValue));
 
             m_DungeonGauge.Value = UserMain.instance.SpDungeonGauge*0.01f;
 
