@@ -86,6 +86,13 @@ public class PvpResult_Clear : UIBase
 
 	private void set_PartyUnitList()
 	{
+		for(int i=0; i<m_aUnitList.Count; i++)
+		{
+			m_aUnitList[i].Release();
+			Destroy(m_aUnitList[i].gameObject);
+		}
+		m_aUnitList.Clear();
+
 		Object prefab = Resources.Load("UI_RH/ResultUI/StageClear_IconObj");
 
         for (int i = 0; i < GameData.battlePartyList.Count; i++)
