@@ -32,6 +32,8 @@ public class GuildAndTownTests
 		Assert.Equal("1", guild.m_GuildRankingText.text);
 
 		GuildUnitIconObj mine = UnityEngine.Object.FindObjectsOfType<GuildUnitIconObj>().First(o => o.m_UserName.text == "Player");
+		// The player has sent no hero: its slot shows the no-unit text and no power.
+		Assert.Equal((true, false), (mine.m_NoneTextObj.activeSelf, mine.m_Power.gameObject.activeSelf));
 		mine.m_Collider.SimulateClick();
 		FrameLoop.Run(3);
 		Assert.Equal(UI_InfoType.GuildMyInfoWindow, GameSession.Screen);
