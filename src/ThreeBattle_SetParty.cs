@@ -469,7 +469,7 @@ public class ThreeBattle_SetParty : UIBase
 	{
 		for(int i=0;i<unitAssetName.Length;i++)
 		{
-			if( unitAssetName[i] == _name )
+			if( unitAssetName[i] == _name && unitObjList[i] == null )
 			{
 				return i;
 			}
