@@ -192,7 +192,7 @@ public class ThreeBattle_GameEnter : UIBase {
 		int idx = 0;
 		for(int i=0;i<unitAssetName.Length;i++)
 		{
-			if( unitAssetName[i] == _name )
+			if( unitAssetName[i] == _name && unitObjList[i] == null )
 			{
 				idx = i;
 				break;
@@ -213,7 +213,7 @@ public class ThreeBattle_GameEnter : UIBase {
 		int idx = 0;
 		for(int i=0;i<enemyUnitAssetName.Length;i++)
 		{
-			if( enemyUnitAssetName[i] == _name )
+			if( enemyUnitAssetName[i] == _name && enemyUnitObjList[i] == null )
 			{
 				idx = i;
 				break;
