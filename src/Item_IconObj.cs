@@ -329,7 +329,7 @@ public class Item_IconObj : MonoBehaviour {
                     if (itemIconSprite.gameObject.GetComponent<MoveScale>() == null) {
                         itemIconSprite.gameObject.AddComponent<MoveScale>().set_Scale(0.9f, 1.1f, 0.5f);
                     }
-                } else if ((int)m_IconType < (int)MoneyType.Post) {
+                } else if ((int)m_IconType < TextData.UserPointSpriteName.Length) {
                     itemIconSprite.SetSprite(TextData.UserPointSpriteName[(int)m_IconType]);
                     itemIconSprite.transform.localScale = m_IconType == MoneyType.GageTk ? DefineClass.g0_7Vector : Vector3.one;
                 } else if (m_IconType == MoneyType.Post) {
