@@ -19,6 +19,13 @@ public class EventTests
 		return GameSession.Server.Requests.Last(r => r.Name == name);
 	}
 
+	static void SetServerTime(System.DateTime time)
+	{
+		GameSession.Server.SetReply("GetSerTm", "{\"Data\":{\"ServerTime\":\"" + time.ToString("yyyy-MM-dd HH:mm:ss") + "\"}}");
+		TimeManager.instance.GetServerTime();
+		Assert.True(FrameLoop.RunUntil(() => System.Math.Abs((TimeManager.instance.Now - time).TotalMinutes) < 1, 300));
+	}
+
 	static EventBtnListItem OpenTab(KEventType type)
 	{
 		GameSession.Tap("m_SpecialEventBtn");
@@ -126,6 +133,32 @@ public class EventTests
 			EventManager.instance.update_EventDataComState(KEventType.MissionEvent, 1, KEventComSta.Run);
 			UserMain.instance.updateSeverPoint(MoneyType.GoBell, goBell);
 		}
+	}
+
+	// The game's clock follows the server time (GetSerTm): the festival, seen before its start, is listed once it starts.
+	[Fact]
+	public void AMissionEventSeenBeforeItsStartIsListedOnceItStarts()
+	{
+		GameSession.ToLobby();
+		KEventComSta login = EventManager.instance.get_LoginEventData(1).getEventState();
+		try
+		{
+			SetServerTime(new System.DateTime(1999, 12, 31, 23, 0, 0));
+			GameSession.Tap("m_SpecialEventBtn");
+			Assert.Null(Item<EventBtnListItem>(t => t.eventType == KEventType.MissionEvent));
+			GameSession.ToLobby();
+
+			SetServerTime(System.DateTime.Now);
+			GameSession.Tap("m_SpecialEventBtn");
+			Assert.NotNull(Item<EventBtnListItem>(t => t.eventType == KEventType.MissionEvent));
+		}
+		finally
+		{
+			SetServerTime(System.DateTime.Now);
+			// The login bonus stays closed once closed (LoginEventData); it gets back the state it had.
+			EventManager.instance.update_EventDataComState(KEventType.LoginEvent, 1, login);
+		}
+		GameSession.ToLobby();
 	}
 
 	// The exchange (ChgItemLst, needs in BuyItemLst, rewards in ItemLst) takes 2 weapon materials for 20 gems, once.
