@@ -28,16 +28,16 @@ public class GuildBattleEnemyInfo : UIBase {
 	{
 		base.BringIn ();
 		
-		// Handlers and icons are set up on the first BringIn only. Later BringIns reuse them.
+		// Handlers are set up on the first BringIn only; the icons are rebuilt on every BringIn.
 		if (m_bInit == false)
 		{
 			m_bInit = true;
 			
 			m_CloseBtn.OnClick += CloseBtnUI;
 			m_StartBattleBtn.OnClick += StartBattleUI;
-			
-			set_EnemyGuildData( GuildManager.instance.enemyGuildData );
 		}
+		Release();
+		set_EnemyGuildData( GuildManager.instance.enemyGuildData );
 	}
 	
 	void set_EnemyGuildData( GuildData _guildData )
@@ -79,7 +79,11 @@ public class GuildBattleEnemyInfo : UIBase {
 	void Release()
 	{
 		for( int i = 0; i < m_GuildUnitIconList.Count; ++i )
+		{
 			m_GuildUnitIconList[i].Release();
+			Destroy( m_GuildUnitIconList[i].gameObject );
+		}
+		m_GuildUnitIconList.Clear();
 	}
 	
 	void CloseBtnUI()
