@@ -153,6 +153,22 @@ public class SocialTests
 	}
 
 	[Fact]
+	public void ChatLinesTypedInQuickSuccessionAllComeBack()
+	{
+		GameSession.ToLobby();
+		GameSession.Tap("m_ChattingBtn");
+		string me = UserMain.instance.playerNickName;
+		foreach (string text in new[] { "one", "two", "three" })
+		{
+			Chatting_Window.instance.m_InputText.SimulateKeyboardInput(text);
+			Assert.True(FrameLoop.RunUntil(() => Chatting_Window.instance.m_InputText.Text == "", 10), "the line was not sent");
+		}
+		Assert.True(ChatShows(me + " : three"), "the last line did not come back");
+		Assert.True(ChatShows(me + " : two"), "a line waiting to be sent was lost");
+		GameSession.ToLobby();
+	}
+
+	[Fact]
 	public void FriendsScreenGiftsInvitesClaimsALevelRewardAndCutsAFriend()
 	{
 		GameSession.ToLobby();
