@@ -124,6 +124,22 @@ public class UnitTests
 	}
 
 	[Fact]
+	public void TheNavigationWindowKeepsTheHeroNameWhenShownAgain()
+	{
+		GameSession.ToLobby();
+		OpenHero(1);
+		GameSession.Tap("m_Btn_Navigation");
+		SoStone_NaviWindow navi = (SoStone_NaviWindow)UIManager.instance.NowUiBase();
+		string name = navi.m_UnitName.text, pieces = navi.haveSoStoneCnt.text;
+		GameSession.Tap("m_aSkillInfoIcon[0]");
+		Assert.Equal(UI_InfoType.Skill_InfoWindow, GameSession.Screen);
+		GameSession.Tap("m_btnBack");
+		Assert.True(FrameLoop.RunUntil(() => GameSession.Screen == UI_InfoType.SoStone_NaviWindow, 100), "the navigation window did not come back");
+		Assert.Equal(name, navi.m_UnitName.text);
+		Assert.Equal(pieces, navi.haveSoStoneCnt.text);
+	}
+
+	[Fact]
 	public void TheMaterialWindowEquipsAndCombinesAndTheEquipmentWindowUpgradesAndReinforces()
 	{
 		GameSession.ToLobby();
