@@ -1302,6 +1302,12 @@ public class UI_UnitMain : UIBase
 	/// </summary>
 	private void unitLoadComDel(string _name)
 	{
+		if (_name != m_UnitAssetName)
+			return;
+
+		if (m_UnitObj != null)
+			Destroy(m_UnitObj);
+
 		m_UnitObj = UnitManager.instance.make_GUIUnit(_name, Vector3.zero, new Vector3(0, 180f, 0), m_UnitTr, TextData.GUILayer, false);
 
 		if (m_UnitObj != null)
