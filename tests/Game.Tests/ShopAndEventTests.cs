@@ -55,6 +55,34 @@ public class ShopAndEventTests
 		}
 	}
 
+	[Fact]
+	public void AGoldSummonOfAHeroLeavesTheGemMileageAsItWas()
+	{
+		GameSession.ToLobby();
+		long[] kept = Keep();
+		int stars = UserMain.instance.get_StageStarNum(74), pieces = UserMain.instance.get_UnitData(6).piece;
+		UserMain.instance.set_StageStarNum(74, 3);
+		try
+		{
+			UserMain.instance.updateSeverPoint(MoneyType.Gold, 100000);
+			GameSession.Tap("m_aMenu_ListButton[4]");
+			string mileage = Find<UI_Gacha>().m_MileageText.text;
+			GameSession.Tap("m_GoldGacha_1");
+			Assert.Equal(((int)MoneyType.Gold).ToString(), Last("DrawItem").Fields["ItTp"]);
+			Assert.True(FrameLoop.RunUntil(() => GameSession.Popup == PopUpUI.GetUnitPopUp, 300), "no hero shown");
+			Find<GetUnitPopUp>().m_Mask.SimulateClick();
+			Assert.True(FrameLoop.RunUntil(() => Find<UI_Gacha>().m_OKBtn.gameObject.activeSelf, 300), "the reveal did not end");
+			Assert.Equal(mileage, Find<UI_Gacha>().m_MileageText.text);
+			GameSession.Tap("m_OKBtn");
+		}
+		finally
+		{
+			UserMain.instance.set_StageStarNum(74, stars);
+			UserMain.instance.updateSeverPoint(MoneyType.SoStn, 6, pieces);
+			PutBack(kept);
+		}
+	}
+
 	static T Item<T>(System.Func<T, bool> match) where T : Component
 	{
 		return Object.FindObjectsOfType<T>().FirstOrDefault(c => c.gameObject.activeInHierarchy && match(c));
