@@ -21,12 +21,12 @@ public class WorldLoopSkillControl : BaseSkillControl {//세상타워(dot힐 등
 				    _data.unitSkillDataList[i].cmdType == SkillCommandType.Totem_Clean) {
 					// timeValue is applied here even when it is 0, which ends the run at the start
 					// delay.
-					m_nEffRunTime = _data.unitSkillDataList[0].timeValue + m_nCheckStartTime;
+					m_nEffRunTime = _data.unitSkillDataList[i].timeValue + m_nCheckStartTime;
 					m_nCheckEndTime = m_nEffRunTime;
 				}
 				if (_data.unitSkillDataList[i].cmdType == SkillCommandType.Totem_Clean) {
 					m_bCheckOwner = true;
-					m_nCheckLoopTime = _data.unitSkillDataList[0].get_coolTime;
+					m_nCheckLoopTime = _data.unitSkillDataList[i].get_coolTime;
 					Debug.Log("Totem_Clean WorldLoopSkillControl m_nCheckLoopTime: " + m_nCheckLoopTime);
 				}
 			}
