@@ -216,6 +216,38 @@ public class UnitTests
 		}
 	}
 
+	// The skill rows are kept while another tab is shown: back on them after the arrow moved to
+	// another hero, they follow the new hero's skill levels. The Knight's first skill at 6 is past
+	// what the Swordsman's level 5 allows; the Swordsman's is at 1.
+	[Fact]
+	public void ASkillLevelsUpAfterTheArrowMovesToAnotherHero()
+	{
+		GameSession.ToLobby();
+		long gold = UserMain.instance.playerPoint(MoneyType.Gold), skPo = UserMain.instance.playerPoint(MoneyType.SkPo);
+		UnitData knight = UserMain.instance.get_UnitData(1), swordsman = UserMain.instance.get_UnitData(3);
+		int knightSkill = knight.skillLevelArr[0], swordsmanSkill = swordsman.skillLevelArr[0];
+		try
+		{
+			knight.set_UnitSkillLevel(0, 6);
+			UI_UnitMain main = OpenHero(1);
+			GameSession.Tap("m_aBtn_Tab[1]");
+			GameSession.Tap("m_aBtn_Tab[0]");
+			GameSession.Tap("m_PreUnitButton");
+			Assert.Same(swordsman, main.unitdata);
+			GameSession.Tap("m_aBtn_Tab[1]");
+			main.GetComponentsInChildren<Unit_SkillObj>().First().m_Btn_SkillUp.SimulateClick();
+			Assert.True(FrameLoop.RunUntil(() => swordsman.skillLevelArr[0] == 2, 100), "the skill did not level up");
+			Assert.Equal("3", GameSession.Server.Requests.Last(r => r.Name == "MonSkLvUp").Fields["MonIdx"]);
+		}
+		finally
+		{
+			knight.set_UnitSkillLevel(0, knightSkill);
+			swordsman.set_UnitSkillLevel(0, swordsmanSkill);
+			UserMain.instance.updateSeverPoint(MoneyType.SkPo, skPo);
+			GiveBack(gold);
+		}
+	}
+
 	[Fact]
 	public void ASkillLevelsUpForSkillPoints()
 	{
