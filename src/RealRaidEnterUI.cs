@@ -487,7 +487,7 @@ public class RealRaidEnterUI : UIBase
         // check people count
         if(RaidManager.instance.ConnectCount < 1)
         {
-            PopUpManager.instance.addTimePopDialog(TextData.FormatText(TextData.RaidText[6], (int)1));
+            PopUpManager.instance.addTimePopDialog(TextData.FormatText(TextData.RaidText[6], 1));
             return;
         }
 

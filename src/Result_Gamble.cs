@@ -227,7 +227,7 @@ public class Result_Gamble : MonoBehaviour
         m_nGambleNum++;
         // The outcome depends on maxGambleNum, not on chance: a guess is right while 2^n <=
         // maxGambleNum, e.g. a limit of 4 allows two wins and loses the third try.
-        if (GameData.GambleData.maxGambleNum >= Mathf.Pow((float)2, (float)m_nGambleNum)) {
+        if (GameData.GambleData.maxGambleNum >= Mathf.Pow(2f, (float)m_nGambleNum)) {
             set_GambleCard(_selectColor, _selectColor == CardColor.Blue ? CardColor.Blue : CardColor.Red);
         }
         else {
@@ -270,7 +270,7 @@ public class Result_Gamble : MonoBehaviour
         for (int i = 0; i < 2; i++) {
             // Shows the current and next multiplier capped at 8, e.g. after two wins the cards
             // read x4 and x8.
-            int multipleNum = (int)Mathf.Pow((float)2, m_nGambleNum + i);
+            int multipleNum = (int)Mathf.Pow(2f, m_nGambleNum + i);
             multipleNum = multipleNum > 8 ? 8 : multipleNum;
             m_RewardCard[i].set_MultipleNum(multipleNum);
             EffectManager.instance.addUIOneShotEffect("mix_01",m_RewardCard[i].transform, new Vector3(0.0f, 0.0f, -10.0f));
@@ -305,7 +305,7 @@ public class Result_Gamble : MonoBehaviour
     {
         set_UIState(UIState.SendGamble);
         // Collects the reward at 2^n times, e.g. 4 after two wins.
-        NetManager.instance.Send_RdCho(GameData.SelectStage.stageIndex, (int)Mathf.Pow((float)2, (float)m_nGambleNum), m_sColorHistory, Receive_RdCho);
+        NetManager.instance.Send_RdCho(GameData.SelectStage.stageIndex, (int)Mathf.Pow(2f, (float)m_nGambleNum), m_sColorHistory, Receive_RdCho);
     }
 
     private void Receive_RdCho(Dictionary<string, object> _data)

@@ -19,7 +19,7 @@ public class UnitPolishingTableData
 		// Bit idx of the option mask adds StatType idx+1, in rising bit order; for example mask 5
 		// (bits 0 and 2) gives StatType 1 and 3. Only bits 0-14 are read.
 		for ( int idx=0; idx<15; idx++ ) {
-			if ( (((int)0x01 << idx) & m_nOption ) != 0x00 ) {
+			if ( ((0x01 << idx) & m_nOption ) != 0x00 ) {
 				m_StatTypeList.Add((StatType)(idx+1));
 			}
 		}
