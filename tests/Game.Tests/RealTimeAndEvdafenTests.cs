@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using static SocketPeer;
 
-// Jobs 18 (real-time raid rooms and the raid over the socket) and 22 (Evdafen).
+// Real-time raid rooms and the raid over the socket, and Evdafen.
 public class RealTimeAndEvdafenTests
 {
 	static T[] All<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectsOfType<T>(); }

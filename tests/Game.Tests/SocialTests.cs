@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using static SocketPeer;
 
-// Jobs 25 (tap), 26 (network dungeon), 32 (mail), 33 (ranking), 34 (friends), 35 (chat).
+// Tap, network dungeon, mail, ranking, friends, chat.
 public class SocialTests
 {
 	static T[] All<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectsOfType<T>(); }

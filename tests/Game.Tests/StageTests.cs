@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 11-14: world map and stage info, party, stage battle, sweep.
+// World map and stage info, party, stage battle, sweep.
 public class StageTests
 {
 	const int Stage = 65;

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 14 (sweep), 13's random choice and 19 (guild boss raid).
+// Sweep, the stage battle's random choice and the guild boss raid.
 public class SweepAndRaidTests
 {
 	const int Stage = 65;

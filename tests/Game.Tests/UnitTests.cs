@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 4-9: the hero list, growth, materials, skills, polishing, skins and team bonuses, and the hero board.
+// The hero list, growth, materials, skills, polishing, skins and team bonuses, and the hero board.
 // The player owns the Knight (1), Swordsman (3) and Priest (6) and 4 Archer (4) pieces.
 public class UnitTests
 {
