@@ -19,13 +19,6 @@ public class EventTests
 		return GameSession.Server.Requests.Last(r => r.Name == name);
 	}
 
-	static void SetServerTime(System.DateTime time)
-	{
-		GameSession.Server.SetReply("GetSerTm", "{\"Data\":{\"ServerTime\":\"" + time.ToString("yyyy-MM-dd HH:mm:ss") + "\"}}");
-		TimeManager.instance.GetServerTime();
-		Assert.True(FrameLoop.RunUntil(() => System.Math.Abs((TimeManager.instance.Now - time).TotalMinutes) < 1, 300));
-	}
-
 	static EventBtnListItem OpenTab(KEventType type)
 	{
 		GameSession.Tap("m_SpecialEventBtn");
@@ -143,18 +136,18 @@ public class EventTests
 		KEventComSta login = EventManager.instance.get_LoginEventData(1).getEventState();
 		try
 		{
-			SetServerTime(new System.DateTime(1999, 12, 31, 23, 0, 0));
+			GameSession.SetServerTime(new System.DateTime(1999, 12, 31, 23, 0, 0));
 			GameSession.Tap("m_SpecialEventBtn");
 			Assert.Null(Item<EventBtnListItem>(t => t.eventType == KEventType.MissionEvent));
 			GameSession.ToLobby();
 
-			SetServerTime(System.DateTime.Now);
+			GameSession.SetServerTime(System.DateTime.Now);
 			GameSession.Tap("m_SpecialEventBtn");
 			Assert.NotNull(Item<EventBtnListItem>(t => t.eventType == KEventType.MissionEvent));
 		}
 		finally
 		{
-			SetServerTime(System.DateTime.Now);
+			GameSession.SetServerTime(System.DateTime.Now);
 			// The login bonus stays closed once closed (LoginEventData); it gets back the state it had.
 			EventManager.instance.update_EventDataComState(KEventType.LoginEvent, 1, login);
 		}

@@ -95,6 +95,14 @@ public static class GameSession
 		FrameLoop.Run(2);
 	}
 
+	// The game's clock follows the server time (GetSerTm), as after a resume.
+	public static void SetServerTime(DateTime time)
+	{
+		Server.SetReply("GetSerTm", "{\"Data\":{\"ServerTime\":\"" + time.ToString("yyyy-MM-dd HH:mm:ss") + "\"}}");
+		TimeManager.instance.GetServerTime();
+		Assert.True(FrameLoop.RunUntil(() => Math.Abs((TimeManager.instance.Now - time).TotalMinutes) < 1, 300));
+	}
+
 	public static UI_InfoType Screen { get { return UIManager.instance.NowUiBase().uiInfoType; } }
 
 	public static PopUpUI Popup

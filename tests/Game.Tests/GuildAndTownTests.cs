@@ -5,14 +5,6 @@ using Xunit;
 
 public class GuildAndTownTests
 {
-	// The game's clock follows the server time (GetSerTm), as after a resume.
-	static void SetServerTime(DateTime time)
-	{
-		GameSession.Server.SetReply("GetSerTm", "{\"Data\":{\"ServerTime\":\"" + time.ToString("yyyy-MM-dd HH:mm:ss") + "\"}}");
-		TimeManager.instance.GetServerTime();
-		Assert.True(FrameLoop.RunUntil(() => Math.Abs((TimeManager.instance.Now - time).TotalMinutes) < 1, 300));
-	}
-
 	[Fact]
 	public void AGuildlessPlayerJoinsARecommendedGuildAndLeavesIt()
 	{
@@ -52,7 +44,7 @@ public class GuildAndTownTests
 		long blkCo = UserMain.instance.playerPoint(MoneyType.BlkCo);
 		try
 		{
-			SetServerTime(DateTime.Now.Date.AddHours(DefineClass.GuildBattleStartHour).AddMinutes(30));
+			GameSession.SetServerTime(DateTime.Now.Date.AddHours(DefineClass.GuildBattleStartHour).AddMinutes(30));
 			// The server knows the player's guild: the guild list opens the guild instead.
 			GameSession.Server.SetReply("FindBldAlcLst", "{\"Data\":{\"GudIdx\":7}}");
 			GameSession.Tap("m_aMenu_ListButton[3]");
@@ -93,7 +85,7 @@ public class GuildAndTownTests
 		finally
 		{
 			GameSession.Server.ClearReplies();
-			SetServerTime(DateTime.Now);
+			GameSession.SetServerTime(DateTime.Now);
 			GameSession.Server.ClearReplies();
 			UserMain.instance.updateSeverPoint(MoneyType.GoBell, goBell);
 			UserMain.instance.updateSeverPoint(MoneyType.BlkCo, blkCo);

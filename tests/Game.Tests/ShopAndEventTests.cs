@@ -140,22 +140,14 @@ public class ShopAndEventTests
 			GameSession.Tap("m_CashShopBtnArr[3]");
 			Assert.True(FrameLoop.RunUntil(() => Item<ShopListItem>(i => i.shopIDX == 1) != null, 120), "no shop list");
 			GameSession.Server.SetReply("ItemLst", "{\"Data\":{\"RsCnt\":0,\"ItemLst\":{\"Data\":[[4,35,1,3,3,0,0,1],[5,28,1,2,2,0,0,1]]}}}");
-			SetServerTime(TimeManager.instance.Now.AddDays(1));
+			GameSession.SetServerTime(TimeManager.instance.Now.AddDays(1));
 			Assert.True(FrameLoop.RunUntil(() => Item<ShopListItem>(i => i.shopIDX == 4) != null, 300), "the old slots stay");
 		}
 		finally
 		{
 			GameSession.Server.ClearReplies();
-			SetServerTime(System.DateTime.Now);
+			GameSession.SetServerTime(System.DateTime.Now);
 		}
-	}
-
-	// The game's clock follows the server time (GetSerTm), as after a resume.
-	static void SetServerTime(System.DateTime time)
-	{
-		GameSession.Server.SetReply("GetSerTm", "{\"Data\":{\"ServerTime\":\"" + time.ToString("yyyy-MM-dd HH:mm:ss") + "\"}}");
-		TimeManager.instance.GetServerTime();
-		Assert.True(FrameLoop.RunUntil(() => System.Math.Abs((TimeManager.instance.Now - time).TotalMinutes) < 1, 300));
 	}
 
 	[Fact]

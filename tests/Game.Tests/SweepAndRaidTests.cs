@@ -158,14 +158,6 @@ public class SweepAndRaidTests
 		GameSession.ToLobby();
 	}
 
-	// The game's clock follows the server time (GetSerTm), as after a resume.
-	static void SetServerTime(DateTime _time)
-	{
-		GameSession.Server.SetReply("GetSerTm", "{\"Data\":{\"ServerTime\":\"" + _time.ToString("yyyy-MM-dd HH:mm:ss") + "\"}}");
-		TimeManager.instance.GetServerTime();
-		Assert.True(FrameLoop.RunUntil(() => Math.Abs((TimeManager.instance.Now - _time).TotalMinutes) < 1, 300));
-	}
-
 	// Lobby -> guild -> boss raid tab, once the screen has laid out the raid info the server sent.
 	static UI_GuildBossRaidRH OpenGuildBossRaid()
 	{
@@ -187,7 +179,7 @@ public class SweepAndRaidTests
 		long goBell = UserMain.instance.playerPoint(MoneyType.GoBell);
 		try
 		{
-			SetServerTime(DateTime.Now.Date.AddHours(DefineClass.GUILDRAID_STARTTIME - 2));
+			GameSession.SetServerTime(DateTime.Now.Date.AddHours(DefineClass.GUILDRAID_STARTTIME - 2));
 			GameSession.Server.SetReply("FindBldAlcLst", "{\"Data\":{\"GudIdx\":7}}");
 			// The player (1001) is the sub leader of a guild whose leader's unit has 13000 power (the bosses need up to 12000).
 			GameSession.Server.SetReply("BldAlcLobby", "{\"Data\":{\"GudNm\":\"Knights\",\"GudP\":120,\"GudUserID\":2002,\"Sub1UserID\":1001,\"Sub2UserID\":0,\"VgdLst\":1,\"GudMemLst\":["
@@ -233,7 +225,7 @@ public class SweepAndRaidTests
 		finally
 		{
 			GameSession.Server.ClearReplies();
-			SetServerTime(DateTime.Now);
+			GameSession.SetServerTime(DateTime.Now);
 			UserMain.instance.GuildIdx = 0;
 			UserMain.instance.updateSeverPoint(MoneyType.GoBell, goBell);
 			kept.Restore();
@@ -250,7 +242,7 @@ public class SweepAndRaidTests
 		KeptPlayer kept = new KeptPlayer();
 		try
 		{
-			SetServerTime(DateTime.Now.Date.AddHours(DefineClass.GUILDRAID_STARTTIME + 1));
+			GameSession.SetServerTime(DateTime.Now.Date.AddHours(DefineClass.GUILDRAID_STARTTIME + 1));
 			GameSession.Server.SetReply("FindBldAlcLst", "{\"Data\":{\"GudIdx\":7}}");
 			OpenGuildBossRaid();
 			Assert.Contains(GameSession.Server.Requests, r => r.Name == "BldAlcRaid");
@@ -291,7 +283,7 @@ public class SweepAndRaidTests
 		finally
 		{
 			GameSession.Server.ClearReplies();
-			SetServerTime(DateTime.Now);
+			GameSession.SetServerTime(DateTime.Now);
 			UserMain.instance.GuildIdx = 0;
 			kept.Restore();
 		}
