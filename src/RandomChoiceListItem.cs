@@ -133,8 +133,8 @@ public class RandomChoiceListItem : MonoBehaviour {
 			break;
 		default:
 			m_MoneyIcon.gameObject.SetActive(true);
-			// Other money types below 27 index the point sprite array by their enum value.
-			if( (int)m_IconType < 27 )
+			// Other money types that have a point sprite index the point sprite array by their enum value.
+			if( (int)m_IconType < TextData.UserPointSpriteName.Length )
 				m_MoneyIcon.SetSprite( TextData.UserPointSpriteName[(int)m_IconType] );
 			m_BorderBack.SetSprite(TextData.getSpriteName(TextData.ItemBack,5));//MoneyType.BlkCo 백그라운드.
 			break;
@@ -213,8 +213,8 @@ public class RandomChoiceListItem : MonoBehaviour {
 			}
 			break;
 		default:
-			// Only enum values below 27 have a point sprite. Higher values show no icon.
-			if( (int)m_IconType < 27) 
+			// Only enum values below the point sprite count have a point sprite. Higher values show no icon.
+			if( (int)m_IconType < TextData.UserPointSpriteName.Length) 
 			{
 				m_MoneyIcon.gameObject.SetActive(true);
 				m_Icon.gameObject.SetActive(false);
