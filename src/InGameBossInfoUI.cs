@@ -161,11 +161,9 @@ public class InGameBossInfoUI : MonoBehaviour
 		
 		m_nMaxShieldHp = m_nNowShieldHp = _nMaxHp;
 		
-		// Runs while m_bShieldHp is still false, so the guard in set_ShieldGaugeValue skips the
-		// first fill; the bar keeps its last value until the next update.
-		set_ShieldGaugeValue((int)m_nMaxShieldHp);
-		
 		m_bShieldHp = true;		
+		
+		set_ShieldGaugeValue((int)m_nMaxShieldHp);
 	}
 	
 	void endShieldHpBar()
