@@ -113,6 +113,9 @@ public class InGameUnitIconObj : MonoBehaviour {
 			set_ReadySkill(false);
 			m_ChargeTextObj.gameObject.SetActive(false);
 			m_SkillCoolGauge.gameObject.SetActive(false);
+		} else {
+			// On revival the ready state comes back from the last cooldown read, as Update acts only on a change.
+			set_ReadySkill(m_nSkillCoolGauge <= 0);
 		}
 	}
 
