@@ -130,7 +130,8 @@ public class NoticeUIControl : MonoBehaviour {
 		// Clears the queue and skips the notice list, so only new draw logs are shown; the index
 		// record is kept.
 		m_NoticeQueue.Clear();
-		m_bAddNotice = false;
 		GetNoticeList();
+		// Cleared after GetNoticeList sets it; the reply is read only once the request comes back.
+		m_bAddNotice = false;
 	}
 }

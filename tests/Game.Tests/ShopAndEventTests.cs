@@ -29,6 +29,7 @@ public class ShopAndEventTests
 		try
 		{
 			UserMain.instance.updateSeverPoint(MoneyType.GoBell, 300);
+			GameSession.Server.SetReply("DrawItemNotice", "{\"Data\":{\"ResultCode\":0,\"NoticeLst\":[[1,\"Old notice\"]],\"Log\":[[2,\"Aster\",27,6,3]]}}");
 			GameSession.Tap("m_aMenu_ListButton[4]");
 			Assert.Equal(UI_InfoType.GachaUI, GameSession.Screen);
 			GameSession.Tap("m_DiaGacha_1");
@@ -37,10 +38,11 @@ public class ShopAndEventTests
 			Assert.Equal("Priest", Find<GetUnitPopUp>().m_unitName.text);
 			Assert.Equal(10, UserMain.instance.get_UnitData(6).piece);
 			Assert.Equal(0, UserMain.instance.playerPoint(MoneyType.GoBell));
-			// a three-star hero is told to everyone on the notice bar
+			// a three-star hero is told to everyone on the notice bar, without the older notices
 			NoticeUIControl notice = UIManager.instance.NoticeUiCont;
 			Assert.True(FrameLoop.RunUntil(() => notice.m_NoticeText.text != null, 60), "no notice");
 			Assert.Contains(GameSession.Server.Requests, r => r.Name == "DrawItemNotice");
+			Assert.False(SocketPeer.WaitReal(() => notice.m_NoticeText.text == "Old notice", 1000), "the older notices came back");
 
 			GameSession.Tap("m_Mask");
 			Assert.True(FrameLoop.RunUntil(() => Find<UI_Gacha>().m_OKBtn.gameObject.activeSelf, 300), "the reveal did not end");
@@ -52,6 +54,7 @@ public class ShopAndEventTests
 			UserMain.instance.set_StageStarNum(74, stars);
 			UserMain.instance.updateSeverPoint(MoneyType.SoStn, 6, pieces);
 			PutBack(kept);
+			GameSession.Server.ClearReplies();
 		}
 	}
 
