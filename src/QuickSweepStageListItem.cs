@@ -261,9 +261,9 @@ public class QuickSweepStageListItem : MonoBehaviour
         GameData.SelectStage = m_StageData;
         UIManager.instance.addUIMenu(UI_InfoType.ResultSweep);
 
-        // The local entry count is lowered by the tickets used, right after the sweep menu is
+        // The entries left are lowered by the tickets used, right after the sweep menu is
         // added.
-        UserMain.instance.set_DungeonEnterCount(m_StageData.worldIndex, UserMain.instance.get_EliteStageEnterCount(stageTable.stageIndex) - GameData.UseTicketNum);
+        UserMain.instance.set_DungeonEnterCount(m_StageData.worldIndex, m_nEnterCount - GameData.UseTicketNum);
     }
     #endregion
 }
