@@ -114,7 +114,9 @@ public class ShotBoundsSkillControl : BaseSkillControl {//팅겨대는 투사체
 				if(targetUnitList[i].check_UnitLive() && targetUnitList[i].tagetCheckOn()) {
 					float _mDis = Vector3.Distance(_pos, targetUnitList[i].get_Pos());
 					if (_mDis < _dis) {
-						_rValue = targetUnitList[i];
+						// A unit already hit is taken only while no unhit unit has been found.
+						if (_dis == 9999 || !m_targetList.Contains(targetUnitList[i]))
+							_rValue = targetUnitList[i];
 						if (targetUnitList != null && !m_targetList.Contains(targetUnitList[i])) {
 							_dis = _mDis;
 						}
