@@ -31,6 +31,8 @@ public class SocketBase : MonoBehaviour
 	
 	private byte[] ReceiveByte = new byte[ReceiveByteLenth];
 	private const int ReceiveByteLenth = 2048;
+	// Bytes at the start of ReceiveByte that began a packet the last read cut off.
+	private int ReceiveKeptLenth = 0;
 	int GameDataCnt = 0;
 
 	public bool ConnectCheck() {
@@ -75,10 +77,9 @@ public class SocketBase : MonoBehaviour
     protected void BeginReceive()
     {
         try {
-			// The buffer is zeroed before each receive because SetData reads the whole 2048 bytes,
-			// not just the bytes received.
+			// The buffer past the kept bytes is zeroed before each receive; the next read lands after them.
 			ResetReceiveByte();
-			ClientSorket.BeginReceive(ReceiveByte, 0, ReceiveByteLenth, SocketFlags.None, new AsyncCallback(EndNetRecive), ClientSorket);
+			ClientSorket.BeginReceive(ReceiveByte, ReceiveKeptLenth, ReceiveByteLenth - ReceiveKeptLenth, SocketFlags.None, new AsyncCallback(EndNetRecive), ClientSorket);
 		} catch  {
 			NetClose ();
 		}
@@ -103,10 +104,14 @@ public class SocketBase : MonoBehaviour
             // A zero-byte receive means the peer closed the connection.
             if (0 < size)
             {
-				// One read can hold several packets sent back to back (TCP keeps no bounds between them): each is queued.
-				for (int offset = 0; offset + NETPACKET.HeaderSize <= size; ) {
+				// One read can hold several packets sent back to back (TCP keeps no bounds between them): each is queued,
+				// and a packet cut off at the end is kept for the next read.
+				size += ReceiveKeptLenth;
+				int offset = 0;
+				for (; offset + NETPACKET.HeaderSize <= size; ) {
 				int len = Math.Max(BitConverter.ToInt32(this.ReceiveByte, offset), NETPACKET.HeaderSize);
-				byte[] one = new byte[Math.Min(len, size - offset)];
+				if (offset + len > size) break;
+				byte[] one = new byte[len];
 				NETPACKET receivePack = new NETPACKET();
 				lock (this.ReceiveByte) {
 					Buffer.BlockCopy(this.ReceiveByte, offset, one, 0, one.Length);
@@ -118,6 +123,8 @@ public class SocketBase : MonoBehaviour
 					this.ReceiveDataList.Enqueue(receivePack);
 				}
 				}
+				ReceiveKeptLenth = size - offset;
+				Buffer.BlockCopy(this.ReceiveByte, offset, this.ReceiveByte, 0, ReceiveKeptLenth);
 								
 				// Re-arms the receive only after the packet is queued, so the buffer is not
 				// overwritten while it is being copied.
@@ -136,7 +143,7 @@ public class SocketBase : MonoBehaviour
 	private void ResetReceiveByte()
 	{
 		lock (this.ReceiveByte) {
-			for (int i = 0; i < this.ReceiveByte.Length; ++i) {
+			for (int i = ReceiveKeptLenth; i < this.ReceiveByte.Length; ++i) {
 				this.ReceiveByte[i] = 0;
 			}
 		}
@@ -152,6 +159,7 @@ public class SocketBase : MonoBehaviour
             }
             ClientSorket = null;
         }
+        ReceiveKeptLenth = 0;
     }
 	
 	// EventHandle

@@ -134,6 +134,11 @@ public class SocialTests
 
 		using (var other = new SocketPeer())
 		{
+			// a busy channel: lines that come in a burst reach the game in reads that may cut one in two
+			string[] burst = Enumerable.Range(0, 30).Select(i => "line " + i + new string('.', 300)).ToArray();
+			foreach (string text in burst)
+				SendAs(other, NETKIND.CHANEL_MESSAGE, 2102, "Finn", text);
+			Assert.True(WaitReal(() => burst.All(t => All<MsgListItem>().Any(m => m.m_MsgText.text == "Finn : " + t))), "a line of the burst was lost");
 			SendAs(other, NETKIND.CHANEL_MESSAGE, 2101, "Elin", "hi all");
 			Assert.True(ChatShows("Elin : hi all"), "the other player's line did not show");
 			MsgListItem line = All<MsgListItem>().Single(m => m.m_MsgText.text == "Elin : hi all");
