@@ -13,8 +13,8 @@ public class TargetMeTargetSkillControl : BaseSkillControl {
 	public override void InitSkill(UnitSkillCmdData _data) {
 		base.InitSkill(_data);
 		
-		// Hero maps to Hero; every other team maps to Enemy.
-		m_targetTeam = (_data.con.get_TeamType() == TeamType.Hero) ? TeamType.Hero : TeamType.Monster;
+		// The units aiming at the caster are on the other side: a hero's are monsters, anyone else's heroes.
+		m_targetTeam = (_data.con.get_TeamType() == TeamType.Hero) ? TeamType.Monster : TeamType.Hero;
 		m_targetTrans = UnitManager.instance.get_TargetMeUnitList(_data.con, m_targetTeam);
 	}
 
